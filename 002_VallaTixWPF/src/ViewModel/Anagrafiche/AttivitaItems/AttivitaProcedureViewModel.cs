@@ -1,0 +1,231 @@
+using EVNODOR.Commons.ExtensionMethods.DALExtensionMethods;
+using EVNODOR.WPFUtils.Common;
+using EVNODOR.WPFUtils.ViewModel;
+using VallaTix.DAL.Model;
+using VallaTix.DAL.Repository;
+using VallaTix.DAL.Repository.Anagrafiche;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+
+namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
+{
+  /// <summary>
+  /// View model for the operating procedures linked to the activity selected in the parent; it
+  /// shares the parent's context, so its saves also write any other pending changes in that
+  /// context.
+  /// </summary>
+  public class AttivitaProcedureViewModel : ViewModelBase
+  {
+    #region Proprietà
+    //Riferimenti UI
+    private TELLEZAModel _db;
+    private AttivitaViewModel _parent;
+
+    private attivita_elenco_procedure _currentItem;
+    private bool _isSelected;
+    private IList<procedura> _lstItems;
+
+    private RelayCommand _newCommand;
+    private RelayCommand _saveCommand;
+    private RelayCommand _deleteCommand;
+    private RelayCommand _undoCommand;
+    private ObservableCollection<attivita_elenco_procedure> _lstAssociazioni;
+    #endregion
+
+    #region Inizializzazione
+    public AttivitaProcedureViewModel(TELLEZAModel db, AttivitaViewModel parent)
+    {
+      _db = db;
+      _parent = parent;
+      // The handler keeps this view model reachable for as long as the parent lives, and is never
+      // removed.
+      _parent.PropertyChanged += _parent_PropertyChanged;
+    }
+
+    private void _parent_PropertyChanged(object sender, PropertyChangedEventArgs e)
+    {
+      if (e.PropertyName == this._parent.NameOf(p => p.CurrentAttivita))
+      {
+        // Drop the cached list so the next read reloads the links of the newly selected activity
+        // instead of showing the previous one's.
+        _lstAssociazioni = null;
+        this.OnPropertyChanged(this.NameOf(p => p.LstAssociazioni));
+      }
+    }
+    #endregion
+    #region Eventi Command
+    private void New()
+    {
+      try
+      {
+        // The new link is only held in CurrentItem; nothing enters the context until Save adds it.
+        this.CurrentItem = new attivita_elenco_procedure() { DettaglioAttivita = this._parent.CurrentAttivita };
+      }
+      catch (Exception ex)
+      {
+        HandleError(this, "Errore associazione nuova procedura all'attività", ex);
+      }
+    }
+    private void Save()
+    {
+      try
+      {
+        // When validation fails nothing is saved and the item stays selected so the user can
+        // correct it.
+        if (_currentItem.IsValid())
+        {
+          // An id of 0 means the link has never been stored, so it must be added; an existing link
+          // only needs its edits saved.
+          if (this.CurrentItem.id == 0)
+          {
+            AttivitaRepository.AggiungiProcedura(_db, _currentItem);
+            // The item goes into the list before SaveChanges, so if saving throws it stays listed
+            // although not stored.
+            LstAssociazioni.Add(_currentItem);
+          }
+          _db.SaveChanges();
+          // Clearing the selection disables the fields and the Save, Delete and Undo commands.
+          this.CurrentItem = null;
+          this.ShowInfo("Dati salvati correttamente");
+        }
+      }
+      catch (Exception ex)
+      {
+        HandleError(this, "Errore salvataggio procedura attività", ex);
+      }
+    }
+    private void Delete()
+    {
+      try
+      {
+        if (AskQuestion("Rimuovere la procedura selezionata dall'attività?") == MessageBoxResult.Yes)
+        {
+          // Removal and save happen only after a Yes; any other answer leaves the item selected.
+          AttivitaRepository.RimuoviProcedura(_db, _currentItem);
+          _db.SaveChanges();
+          this.CurrentItem = null;
+        }
+      }
+      catch (Exception ex)
+      {
+        HandleError(this, "Errore eliminazione procedura attività", ex);
+      }
+    }
+    private void Undo()
+    {
+      try
+      {
+        // Reverts the selected link's pending changes in the shared context.
+        _db.Undo(_currentItem);
+        this.CurrentItem = null;
+      }
+      catch (Exception ex)
+      {
+        HandleError(this, "Errore annullamento modifiche procedura attività", ex);
+      }
+    }
+    #endregion
+
+    #region Proprietà pubbliche
+    public AttivitaViewModel Parent
+    {
+      get { return _parent; }
+    }
+
+    public IList<procedura> LstItems
+    {
+      get
+      {
+        if (_lstItems == null)
+          _lstItems = ProcedureRepository.Get(_db, true).ToList();
+        return _lstItems;
+      }
+    }
+
+    public bool IsSelected
+    {
+      get { return _isSelected; }
+      set
+      {
+        _isSelected = value;
+        this.OnPropertyChanged(this.NameOf(p => p.IsSelected));
+      }
+    }
+
+    public attivita_elenco_procedure CurrentItem
+    {
+      get { return _currentItem; }
+      set
+      {
+        _currentItem = value;
+        this.OnPropertyChanged(this.NameOf(p => p.CurrentItem));
+        this.OnPropertyChanged(this.NameOf(p => p.FieldsEnabled));
+      }
+    }
+
+    public ObservableCollection<attivita_elenco_procedure> LstAssociazioni
+    {
+      get
+      {
+        // Stays null while no activity is selected, so bindings get no list rather than an empty
+        // one.
+        if (_lstAssociazioni == null && _parent.CurrentAttivita != null)
+          _lstAssociazioni = new ObservableCollection<attivita_elenco_procedure>(AttivitaRepository.GetProcedure(_db, _parent.CurrentAttivita.id));
+        return _lstAssociazioni;
+      }
+    }
+
+    public bool FieldsEnabled
+    {
+      get { return _currentItem != null; }
+    }
+    #endregion
+
+    #region Command
+    public ICommand NewCommand
+    {
+      get
+      {
+        if (_newCommand == null)
+          _newCommand = new RelayCommand(param => New());
+        return _newCommand;
+      }
+    }
+
+    public ICommand SaveCommand
+    {
+      get
+      {
+        if (_saveCommand == null)
+          _saveCommand = new RelayCommand(param => Save(), param => _currentItem != null);
+        return _saveCommand;
+      }
+    }
+
+    public ICommand DeleteCommand
+    {
+      get
+      {
+        if (_deleteCommand == null)
+          _deleteCommand = new RelayCommand(param => Delete(), param => _currentItem != null);
+        return _deleteCommand;
+      }
+    }
+
+    public ICommand UndoCommand
+    {
+      get
+      {
+        if (_undoCommand == null)
+          _undoCommand = new RelayCommand(param => Undo(), param => _currentItem != null);
+        return _undoCommand;
+      }
+    }
+    #endregion
+  }
+}

@@ -1,0 +1,28 @@
+namespace VallaTix.DAL.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class CheckDB_22062015 : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(CheckDB_22062015));
+
+        string IMigrationMetadata.Id
+        {
+            get { return "201506220945020_CheckDB_22062015"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+#pragma warning disable 1591
+
+namespace VallaTix.DAL.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class FeatureGruppoSolaLettura : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(FeatureGruppoSolaLettura));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201512070912398_FeatureGruppoSolaLettura"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

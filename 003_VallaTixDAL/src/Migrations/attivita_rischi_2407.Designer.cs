@@ -1,0 +1,28 @@
+namespace VallaTix.DAL.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed partial class attivita_rischi_2407 : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(attivita_rischi_2407));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201407242031427_attivita_rischi_2407"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

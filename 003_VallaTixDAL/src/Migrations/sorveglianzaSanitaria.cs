@@ -1,0 +1,18 @@
+namespace VallaTix.DAL.Migrations
+{
+    using System.Data.Entity.Migrations;
+    
+    public partial class sorveglianzaSanitaria : DbMigration
+    {
+        /// <summary>
+        /// Changes nothing; applying or reverting only updates the migration history.
+        /// </summary>
+        public override void Up()
+        {
+        }
+        
+        public override void Down()
+        {
+        }
+    }
+}
