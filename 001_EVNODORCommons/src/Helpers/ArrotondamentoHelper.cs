@@ -116,10 +116,10 @@ public static class ArrotondamentoHelper
                 }
             }
 
-            // A carry out of the first decimal goes into the integer part.
+            // A carry out of the first decimal goes into the integer part, away from zero.
             if (addo_1)
             {
-                parteIntera++;
+                parteIntera += isNegativo ? -1 : 1;
             }
 
             my_return = Convert.ToDouble(parteIntera.ToString() + "," + parteDecArrotondata.Substring(0, numDecimali));
