@@ -1,0 +1,9 @@
+// Stand-in for Stimulsoft Reports' border sides.
+namespace Stimulsoft.Base.Drawing
+{
+    public enum StiBorderSides
+    {
+        None,
+        All
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Stimulsoft Reports' vertical alignment.
+namespace Stimulsoft.Base.Drawing
+{
+    public enum StiVertAlignment
+    {
+        Center
+    }
+}

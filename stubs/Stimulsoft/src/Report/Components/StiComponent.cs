@@ -1,0 +1,8 @@
+// Stand-in for Stimulsoft Reports' component base type.
+namespace Stimulsoft.Report.Components
+{
+    public abstract class StiComponent
+    {
+        public string Name { get; set; }
+    }
+}
