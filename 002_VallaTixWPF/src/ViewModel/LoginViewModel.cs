@@ -9,13 +9,12 @@ using System.Windows.Input;
 using EVNODOR.WPFUtils.Common;
 using System.Windows;
 using System.ComponentModel;
+using System.Configuration;
 using EVNODOR.WPFUtils.ViewModel;
 using System.Linq.Expressions;
 using VallaTix.DAL;
-using VallaTix.DAL.ModelHelper;
 using VallaTix.DAL.Helpers;
 using Stimulsoft.Report.Dictionary;
-using VallaTix.DAL.Export;
 
 namespace VallaTix.WPF.ViewModel
 {
@@ -36,10 +35,11 @@ namespace VallaTix.WPF.ViewModel
 
         public LoginViewModel()
         {
-            ModelGlobals.Instance.Server = @"203.0.113.10\SQLEXPRESS";
-            ModelGlobals.Instance.Catalog = @"TELLEZA";
-            ModelGlobals.Instance.User = @"sa";
-            ModelGlobals.Instance.Pwd = @"<db-password>";
+            // Server and credentials come from the appSettings of App.config.
+            ModelGlobals.Instance.Server = ConfigurationManager.AppSettings["Server"];
+            ModelGlobals.Instance.Catalog = ConfigurationManager.AppSettings["Catalog"];
+            ModelGlobals.Instance.User = ConfigurationManager.AppSettings["User"];
+            ModelGlobals.Instance.Pwd = ConfigurationManager.AppSettings["Pwd"];
             ModelGlobals.Instance.TryUpdateDb();
 
             db = ModelGlobals.Instance.GetNewDBModel();

@@ -1,7 +1,6 @@
 using System.Data.Entity;
 using EVNODOR.WPFUtils.Common;
 using EVNODOR.WPFUtils.ViewModel;
-using VallaTix.DAL.Export;
 using VallaTix.DAL.Model;
 
 namespace VallaTix.WPF.ViewModel

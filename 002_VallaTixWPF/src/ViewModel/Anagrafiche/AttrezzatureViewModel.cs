@@ -1,11 +1,10 @@
 using EVNODOR.Commons.ExtensionMethods;
 using EVNODOR.WPFUtils.Common;
-using EVNODOR.WPFUtils.View.Event;
-using EVNODOR.WPFUtils.View.Popup;
 using EVNODOR.WPFUtils.ViewModel;
 using VallaTix.DAL;
 using VallaTix.DAL.Interfaces;
 using VallaTix.DAL.Model;
+using VallaTix.DAL.Repository;
 using VallaTix.DAL.Repository.Anagrafiche;
 using VallaTix.WPF.View.Popup;
 using VallaTix.WPF.ViewModel.Popup;

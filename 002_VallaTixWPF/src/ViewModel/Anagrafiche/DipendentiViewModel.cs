@@ -56,10 +56,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
 
             // Detail view models get the same context and read-only flag, so they obey the same
             // permission as the list.
-            DettaglioCompetenze = new CompetenzeViewModel(db,this,_isReadOnly);
-            DettaglioMansioni = new MansioniViewModel(db, this,_isReadOnly);
+            DettaglioCompetenze = new DipendentiItems.CompetenzeViewModel(db,this,_isReadOnly);
+            DettaglioMansioni = new DipendentiItems.MansioniViewModel(db, this,_isReadOnly);
 
-            DettaglioIncarichi= new IncarichiViewModel(db, this,_isReadOnly);
+            DettaglioIncarichi= new DipendentiItems.IncarichiViewModel(db, this,_isReadOnly);
 
 
             // Default filter: current employees only, departed ones hidden.
@@ -79,11 +79,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
 
         #region Items
 
-        public CompetenzeViewModel DettaglioCompetenze { get; set; }
+        public DipendentiItems.CompetenzeViewModel DettaglioCompetenze { get; set; }
 
-        public MansioniViewModel DettaglioMansioni { get; set; }
+        public DipendentiItems.MansioniViewModel DettaglioMansioni { get; set; }
 
-        public IncarichiViewModel DettaglioIncarichi { get; set; }
+        public DipendentiItems.IncarichiViewModel DettaglioIncarichi { get; set; }
 
         #endregion
 

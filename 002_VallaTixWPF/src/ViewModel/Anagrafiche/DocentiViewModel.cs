@@ -3,19 +3,15 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using VallaTix.WPF.Resources;
 using VallaTix.DAL;
 using VallaTix.DAL.Model;
 using VallaTix.DAL.Repository;
 using EVNODOR.WPFUtils.Common;
 using System.Data.Entity;
-using EVNODOR.WPFUtils.View;
 using EVNODOR.WPFUtils.ViewModel;
 using System.Windows;
 using EVNODOR.Commons.ExtensionMethods;
 using System.Windows.Media;
-using EVNODOR.Commons.Logging;
-using EVNODOR.Commons.Resources;
 
 namespace VallaTix.WPF.ViewModel.Anagrafiche
 {

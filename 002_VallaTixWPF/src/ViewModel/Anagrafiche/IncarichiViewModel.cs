@@ -7,7 +7,6 @@ using EVNODOR.Commons.ExtensionMethods;
 using EVNODOR.WPFUtils.Common;
 using EVNODOR.WPFUtils.ViewModel;
 using VallaTix.DAL;
-using VallaTix.DAL.Globals;
 using VallaTix.DAL.Interfaces;
 using VallaTix.DAL.Model;
 using VallaTix.DAL.Repository;

@@ -1,12 +1,10 @@
 using EVNODOR.WPFUtils.Common;
-using EVNODOR.WPFUtils.Validation;
 using EVNODOR.WPFUtils.ViewModel;
 using VallaTix.DAL;
 using VallaTix.DAL.Interfaces;
 using VallaTix.DAL.Model;
 using VallaTix.DAL.Repository.Anagrafiche;
 using VallaTix.WPF.ViewModel.Anagrafiche.RischiItems;
-using VallaTix.WPF.ViewModel.Rischi;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

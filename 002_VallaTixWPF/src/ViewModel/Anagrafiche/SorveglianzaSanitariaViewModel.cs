@@ -1,5 +1,4 @@
 using EVNODOR.WPFUtils.Common;
-using EVNODOR.WPFUtils.Validation;
 using EVNODOR.WPFUtils.ViewModel;
 using VallaTix.DAL;
 using VallaTix.DAL.Model;

@@ -7,7 +7,6 @@ using EVNODOR.WPFUtils.ViewModel;
 using VallaTix.DAL.Model;
 using VallaTix.DAL.Repository;
 using VallaTix.DAL.Repository.Anagrafiche;
-using VallaTix.WPF.ViewModel.Documenti;
 using System.Windows;
 using VallaTix.DAL.Repository.Anagrafiche;
 

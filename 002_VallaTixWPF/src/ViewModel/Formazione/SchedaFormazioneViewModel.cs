@@ -1,6 +1,5 @@
 using EVNODOR.WPFUtils.Common;
 using EVNODOR.WPFUtils.ViewModel;
-using VallaTix.DAL.Enums;
 using VallaTix.DAL.Helpers;
 using VallaTix.DAL.Model;
 using VallaTix.DAL.Repository;

@@ -130,10 +130,10 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
         {
             get
             {
-                // Loaded on first access, together with the attachments, from the shared context;
-                // later additions and removals are applied to this collection by hand.
+                // Loaded on first access from the shared context, leaving out the documents Delete
+                // has flagged; later additions and removals are applied to this collection by hand.
                 if (_lstItems == null)
-                    _lstItems = new ObservableCollection<DocumentoValutazioneRischio>(DoucmentoValutazioneRischioRepository.Get(this.db, includeAllegati:true));
+                    _lstItems = new ObservableCollection<DocumentoValutazioneRischio>(DoucmentoValutazioneRischioRepository.Get(this.db, soloAttivi:true));
                 return _lstItems;
             }
         }

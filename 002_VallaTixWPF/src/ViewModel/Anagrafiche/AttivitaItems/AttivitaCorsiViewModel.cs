@@ -1,4 +1,3 @@
-using EVNODOR.Commons.ExtensionMethods.DALExtensionMethods;
 using EVNODOR.WPFUtils.Common;
 using EVNODOR.WPFUtils.ViewModel;
 using VallaTix.DAL.Model;

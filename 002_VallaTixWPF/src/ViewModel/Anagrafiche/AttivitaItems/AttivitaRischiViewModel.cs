@@ -7,7 +7,6 @@ using EVNODOR.Commons.ExtensionMethods;
 using EVNODOR.WPFUtils.Common;
 using EVNODOR.WPFUtils.ViewModel;
 using VallaTix.DAL.Model;
-using Telerik.Windows.Controls.Docking;
 using VallaTix.DAL.Interfaces;
 using VallaTix.DAL;
 

@@ -13,7 +13,6 @@ using System.Windows;
 using VallaTix.DAL.Repository.Anagrafiche;
 using VallaTix.DAL.Repository;
 using System.ComponentModel;
-using EVNODOR.WPFUtils.Controls;
 
 namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
 {

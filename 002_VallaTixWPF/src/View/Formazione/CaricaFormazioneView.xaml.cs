@@ -1,0 +1,10 @@
+namespace VallaTix.WPF.View.Formazione
+{
+    public partial class CaricaFormazioneView
+    {
+        public CaricaFormazioneView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

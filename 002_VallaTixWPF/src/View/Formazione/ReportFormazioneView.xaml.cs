@@ -1,0 +1,10 @@
+namespace VallaTix.WPF.View.Formazione
+{
+    public partial class ReportFormazioneView
+    {
+        public ReportFormazioneView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

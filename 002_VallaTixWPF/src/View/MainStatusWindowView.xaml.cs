@@ -1,0 +1,10 @@
+namespace VallaTix.WPF.View
+{
+    public partial class MainStatusWindowView
+    {
+        public MainStatusWindowView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

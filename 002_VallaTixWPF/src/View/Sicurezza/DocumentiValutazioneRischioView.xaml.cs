@@ -1,0 +1,10 @@
+namespace VallaTix.WPF.View.Sicurezza
+{
+    public partial class DocumentiValutazioneRischioView
+    {
+        public DocumentiValutazioneRischioView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
