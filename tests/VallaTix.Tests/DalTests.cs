@@ -149,6 +149,8 @@ namespace VallaTix.Tests
             Assert.Equal(8, new rischi().FK_DocumentoValutazioneRischio);
             Assert.Equal(8, new attivita_elenco_rischi().FK_DocumentoValutazioneRischio);
             Assert.Equal(8, new mansioni().FK_DocumentoValutazioneRischio);
+            Assert.Equal(8, new sorveglianza_sanitaria().FK_DocumentoValutazioneRischio);
+            Assert.Equal(8, new sorveglianza_sanitaria_elenco_visite().FK_DocumentoValutazioneRischio);
         }
 
         [Fact]

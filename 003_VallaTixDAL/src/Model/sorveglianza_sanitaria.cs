@@ -21,6 +21,7 @@ namespace VallaTix.DAL.Model
             _attivo = true;
             ElencoEsami = new ObservableCollection<sorveglianza_sanitaria_elenco_esami>();
             ElencoVisite = new ObservableCollection<sorveglianza_sanitaria_elenco_visite>();
+            FK_DocumentoValutazioneRischio = ModelGlobals.Instance.IdDocumentoValutazioneRischioCorrente;
         }
 
         private DocumentoValutazioneRischio _documentoValutazioneRischo;

@@ -11,6 +11,11 @@ namespace VallaTix.DAL.Model
     [Table("sorveglianza_sanitaria_elenco_esami")]
     public class sorveglianza_sanitaria_elenco_esami:EntityBaseClass
     {
+        public sorveglianza_sanitaria_elenco_esami()
+        {
+            FK_DocumentoValutazioneRischio = ModelGlobals.Instance.IdDocumentoValutazioneRischioCorrente;
+        }
+
         private DocumentoValutazioneRischio _documentoValutazioneRischo;
         private int _periodicita;
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]

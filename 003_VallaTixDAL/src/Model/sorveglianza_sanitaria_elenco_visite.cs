@@ -11,6 +11,11 @@ namespace VallaTix.DAL.Model
     [Table("sorveglianza_sanitaria_elenco_visite")]
     public class sorveglianza_sanitaria_elenco_visite:EntityBaseClass
     {
+        public sorveglianza_sanitaria_elenco_visite()
+        {
+            FK_DocumentoValutazioneRischio = ModelGlobals.Instance.IdDocumentoValutazioneRischioCorrente;
+        }
+
         private DocumentoValutazioneRischio _documentoValutazioneRischo;
         private int _periodicita;
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]

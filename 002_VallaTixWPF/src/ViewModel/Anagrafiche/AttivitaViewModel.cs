@@ -121,6 +121,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             DAL.ModelGlobals.Instance
                 .UnSubscribeDocumentoRischioChangedNotification(this);
 
+            // The risk tab subscribes on its own and is never in the shell's tabs: it is closed here.
+            this.DettaglioRischi.Dispose();
             base.CleanupBeforeClose();
         }
 
