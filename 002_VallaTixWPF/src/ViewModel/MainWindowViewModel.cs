@@ -139,6 +139,13 @@ namespace VallaTix.WPF.ViewModel
 
 				var workspaceFeature = WorkspaceFeatureCode.LstWorkspaceFeatureCode
 					.FirstOrDefault(x => x.TitoloFeature == featureCode);
+				// A screen that may be open only once is selected again instead of opened twice.
+				var aperto = Workspaces.FirstOrDefault(x => x != null && x.OpenOnce && x.GetType() == workspaceFeature.Tipo);
+				if (aperto != null)
+				{
+					CurrentWorkSpace = aperto;
+					return;
+				}
 				var workspace = WorkspaceHelper.GetWorkspaceByFeature(workspaceFeature.CodiceFeature);
 				AddWorkspace(workspace);
 			}

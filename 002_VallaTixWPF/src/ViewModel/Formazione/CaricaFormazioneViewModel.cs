@@ -51,7 +51,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
 
             OpenOnce = true;
 
-            var perms = ModelGlobals.Instance.LstPermessi.Find(x => x.FeatureCode == "AN.DipendentiViewModel");
+            var perms = ModelGlobals.Instance.LstPermessi.Find(x => x.FeatureCode == "FOR.CaricaFormazioneViewModel");
             if (perms != null)
                 _isReadOnly = perms.ReadOnly;
             else
