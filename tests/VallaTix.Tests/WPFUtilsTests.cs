@@ -1,3 +1,4 @@
+using EVNODOR.WPFUtils.Common;
 using EVNODOR.WPFUtils.ViewModel;
 using Xunit;
 
@@ -27,6 +28,20 @@ namespace VallaTix.Tests
         public void NameOf_GivesThePropertyNameInEveryFormTheCallersUse()
         {
             Assert.Equal(new[] { "DisplayName", "IsBusy", "IsBusy", "VisualizzaSoloAttivi" }, new Schermata().Nomi());
+        }
+    
+        [Fact]
+        public void RelayCommand_HandsTheParameterOnAndAsksItsPredicate()
+        {
+            object ricevuto = null;
+            var sempre = new RelayCommand(param => ricevuto = param);
+            var mai = new RelayCommand(param => { }, param => false);
+
+            sempre.Execute("AN.Rischi");
+
+            Assert.Equal("AN.Rischi", ricevuto);
+            Assert.True(sempre.CanExecute(null));
+            Assert.False(mai.CanExecute(null));
         }
     }
 }
