@@ -45,11 +45,13 @@ namespace VallaTix.WPF
             {
                 //app is already running! Exiting the application
                 Application.Current.Shutdown();
+                return;
             }
             // Both cultures are set to Italian before any window is built so the login view and
             // later views format numbers and dates in it.
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("it-IT");
             System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("it-IT");
+            FrameworkElement.LanguageProperty.OverrideMetadata(typeof(FrameworkElement), new FrameworkPropertyMetadata(System.Windows.Markup.XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag)));
 
             var loginVM = new ViewModel.LoginViewModel();
             var login = new View.LoginView() { DataContext = loginVM };

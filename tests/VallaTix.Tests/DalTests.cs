@@ -196,6 +196,7 @@ namespace VallaTix.Tests
 
                 Assert.Equal(EntityState.Detached, db.Entry(nuovo).State);
                 Assert.Equal(EntityState.Unchanged, db.Entry(modificato).State);
+                Assert.Equal("Impiegato", modificato.descrizione);
             }
         }
     }

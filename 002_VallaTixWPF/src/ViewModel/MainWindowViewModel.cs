@@ -345,7 +345,7 @@ namespace VallaTix.WPF.ViewModel
             }
             else
             {
-                AutorizzazioniVisibility = Visibility.Collapsed;
+                UtentiVisibility = Visibility.Collapsed;
             }
 
             if (ModelGlobals.Instance.LstPermessi.Count(x => x.FeatureCode == "AUTH.GruppiFunzionali") > 0)

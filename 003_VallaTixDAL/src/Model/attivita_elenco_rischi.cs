@@ -6,7 +6,7 @@ using EVNODOR.WPFUtils.ExtensionMethods;
 namespace VallaTix.DAL.Model
 {
     /// <summary>
-    /// Risk of an activity with its optional risk grade, within the current risk-evaluation
+    /// Risk of an activity with its risk grade, within the current risk-evaluation
     /// document. The grade navigation is DettaglioGradoRischio here, GradoRischio on the other risk
     /// lists.
     /// </summary>
@@ -54,6 +54,11 @@ namespace VallaTix.DAL.Model
             if (DettaglioRischio == null)
             {
                 ShowExclamation("Selezionare il rischio");
+                return false;
+            }
+            if (DettaglioGradoRischio == null)
+            {
+                ShowExclamation("Selezionare il grado di rischio");
                 return false;
             }
             return true;

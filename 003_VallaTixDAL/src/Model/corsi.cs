@@ -63,7 +63,7 @@ namespace VallaTix.DAL.Model
         public bool IsValid() {
             // Null, empty and whitespace-only names all count as missing.
             if (string.IsNullOrWhiteSpace(nome)) { ShowExclamation("Inserire il nome"); return false; }
-            if (TipoCorso == null) { ShowExclamation("Selezionare il tipo di corso"); }
+            if (TipoCorso == null) { ShowExclamation("Selezionare il tipo di corso"); return false; }
             return true;
         }
 

@@ -326,6 +326,8 @@ namespace VallaTix.DAL.Repository
 
             // From here on the work runs over materialized entities, not SQL.
             List<evento_formazione> lstEventi = queryEventi.ToList();
+            // Tracked entities keep the flag of an earlier search on the same context.
+            lstEventi.ForEach(x => x.DaEliminare = false);
 
             // DaEliminare is a scratch flag on the entity. This pass sets it for every event, and
             // the course and topic passes only revisit events still kept, which makes the filters

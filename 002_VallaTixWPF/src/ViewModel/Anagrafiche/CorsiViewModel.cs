@@ -275,7 +275,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                             // Periods are written as years, months and days. For example, 2, 0 and
                             // 0 give "2 anni 0 mesi 0 giorni".
                             file.WriteLine(String.Format(
-                                "{0};{1};{2};{3} anni {4} mesi {5} giorni;{6};;;{7};{8};{9}",
+                                "{0};{1};{2};{3} anni {4} mesi {5} giorni;;;{6};{7};{8};{9}",
                                 item.nome,
                                 item.TipoCorso.descrizione,
                                 item.descrizione,

@@ -244,7 +244,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                         // The full list is always fetched and filtered here, so toggling
                         // VisualizzaSoloAttivi takes effect only on the next reload; the setter
                         // alone does not refilter.
-                        var lst = IncarichiRepository.Get(db, true);
+                        var lst = IncarichiRepository.Get(db, false);
                         if (_visualizzaSoloAttivi)
                             lst = lst.Where(x => x.attivo).ToList();
 

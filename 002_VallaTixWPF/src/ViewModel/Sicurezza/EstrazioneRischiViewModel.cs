@@ -310,9 +310,9 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     DataTable dtCorsi = new DataTable();
                                                     // The table name becomes the data source name in the
                                                     // report dictionary and the prefix of every field
-                                                    // expression in the bound cells. contaTabelle is
-                                                    // never incremented here, so the name is the same
-                                                    // for each activity.
+                                                    // expression in the bound cells. contaTabelle
+                                                    // grows once per activity, so each one's names
+                                                    // are its own.
                                                     dtCorsi.TableName = $"tblCorsiMansData{contaTabelle}";
                                                     dtCorsi.Columns.Add(new DataColumn("NOME"));
                                                     dtCorsi.Columns.Add(new DataColumn("DESCRIZIONE"));
@@ -547,6 +547,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                             }
 
                                             #endregion
+                                            contaTabelle++;
                                         }
 
                                         // Compile happens only after all components are placed.
@@ -666,13 +667,13 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                                         // The registration names must match the business object
                                         // names used in the .mrt template, or the template finds
-                                        // no data. No LstDatiMezzi is registered even though the
-                                        // list is filled above.
+                                        // no data.
                                         report.RegBusinessObject("LstDatiRischi", lstDatiRischi);
                                         report.RegBusinessObject("LstDatiCompetenze", lstDatiCompetenze);
                                         report.RegBusinessObject("LstDatiCorsi", lstDatiCorsi);
                                         report.RegBusinessObject("LstDatiIncarichi", lstDatiIncarichi);
                                         report.RegBusinessObject("LstDatiAttrezzature", lstDatiAttrezzature);
+                                        report.RegBusinessObject("LstDatiMezzi", lstDatiMezzi);
                                         report.RegBusinessObject("LstDatiLuoghiLavoro", lstDatiLuoghiLavoro);
                                         report.RegBusinessObject("LstDatiProcedure", lstDatiProcedure);
                                         report.RegBusinessObject("LstDatiProdottiChimici", lstDatiProdottiChimici);
@@ -715,8 +716,8 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     mansione.Note, 10f);
 
                                                 DataTable dtAtt = new DataTable();
-                                                // As in the activity branch, contaTabelle stays 0,
-                                                // so every role uses the same table names.
+                                                // As in the activity branch, contaTabelle grows
+                                                // once per role, so each role's names are its own.
                                                 dtAtt.TableName = $"tblAttData{contaTabelle}";
                                                 dtAtt.Columns.Add(new DataColumn("DESCRIZIONE"));
                                                 dtAtt.Columns.Add(new DataColumn("NOTE"));
@@ -1170,6 +1171,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                             }
 
                                             #endregion
+                                            contaTabelle++;
                                         }
 
                                         report.Compile();
@@ -1191,10 +1193,8 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         List<ReportDatiMansioni_ProdottiChimici> lstDatiProdottiChimici = new List<ReportDatiMansioni_ProdottiChimici>();
                                         List<ReportDatiMansioni_Procedure> lstDatiProcedure = new List<ReportDatiMansioni_Procedure>();
 
-                                        // The role data lists take risks, competences, courses and
-                                        // assignments from the role itself. Equipment, vehicles,
-                                        // workplaces, chemicals and procedures are read from the
-                                        // activity helpers in LstAttivita.
+                                        // The role data lists take every section from the role
+                                        // itself, as the role document report does.
                                         foreach (var mansione in mansioni)
                                         {
                                             foreach (RischiReportHelper rischio in mansione.LstRischi)
@@ -1224,50 +1224,38 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 data.Mansione = mansione.Descrizione;
                                                 lstDatiIncarichi.Add(data);
                                             }
-                                            // The AttivitaHelperClass entries in LstAttivita are
-                                            // the ones built in EsportaMansioni, where only
-                                            // Descrizione and Note are filled. Whatever their
-                                            // lists hold is what appears here.
-                                            foreach (var attivit in mansione.LstAttivita)
+                                            foreach (AttrezzatureReportHelper attrezz in mansione.LstAttrezzature)
                                             {
-                                                foreach (AttrezzatureReportHelper attrezz in attivit.LstAttrezzature)
-                                                {
-                                                    var data = (ReportDatiMansioni_Attrezzature)new ReportDatiMansioni_Attrezzature().CopyFrom(attrezz);
-                                                    data.Mansione = mansione.Descrizione;
-                                                    data.Attivita = attivit.Descrizione;
-                                                    lstDatiAttrezzature.Add(data);
-                                                }
-                                                foreach (MezziReportHelper mezzo in attivit.LstMezzi)
-                                                {
-                                                    var data = (ReportDatiMansioni_Mezzi)new ReportDatiMansioni_Mezzi().CopyFrom(mezzo);
-                                                    data.Mansione = mansione.Descrizione;
-                                                    data.Attivita = attivit.Descrizione;
-                                                    lstDatiMezzi.Add(data);
-                                                }
+                                                var data = (ReportDatiMansioni_Attrezzature)new ReportDatiMansioni_Attrezzature().CopyFrom(attrezz);
+                                                data.Mansione = mansione.Descrizione;
+                                                lstDatiAttrezzature.Add(data);
+                                            }
+                                            foreach (MezziReportHelper mezzo in mansione.LstMezzi)
+                                            {
+                                                var data = (ReportDatiMansioni_Mezzi)new ReportDatiMansioni_Mezzi().CopyFrom(mezzo);
+                                                data.Mansione = mansione.Descrizione;
+                                                lstDatiMezzi.Add(data);
+                                            }
 
-                                                foreach (LuoghiLavoroReportHelper luogo in attivit.LstLuoghiLavoro)
-                                                {
-                                                    var data = (ReportDatiMansioni_LuoghiLavoro)new ReportDatiMansioni_LuoghiLavoro().CopyFrom(luogo);
-                                                    data.Mansione = mansione.Descrizione;
-                                                    data.Attivita = attivit.Descrizione;
-                                                    lstDatiLuoghiLavoro.Add(data);
-                                                }
+                                            foreach (LuoghiLavoroReportHelper luogo in mansione.LstLuoghiLavoro)
+                                            {
+                                                var data = (ReportDatiMansioni_LuoghiLavoro)new ReportDatiMansioni_LuoghiLavoro().CopyFrom(luogo);
+                                                data.Mansione = mansione.Descrizione;
+                                                lstDatiLuoghiLavoro.Add(data);
+                                            }
 
-                                                foreach (ProdottiChimiciReportHelper prodotto in attivit.LstProdottiChimici)
-                                                {
-                                                    var data = (ReportDatiMansioni_ProdottiChimici)new ReportDatiMansioni_ProdottiChimici().CopyFrom(prodotto);
-                                                    data.Mansione = mansione.Descrizione;
-                                                    data.Attivita = attivit.Descrizione;
-                                                    lstDatiProdottiChimici.Add(data);
-                                                }
+                                            foreach (ProdottiChimiciReportHelper prodotto in mansione.LstProdottiChimici)
+                                            {
+                                                var data = (ReportDatiMansioni_ProdottiChimici)new ReportDatiMansioni_ProdottiChimici().CopyFrom(prodotto);
+                                                data.Mansione = mansione.Descrizione;
+                                                lstDatiProdottiChimici.Add(data);
+                                            }
 
-                                                foreach (ProcedureHelperClass procedura in attivit.LstProcedure)
-                                                {
-                                                    var data = (ReportDatiMansioni_Procedure)new ReportDatiMansioni_Procedure().CopyFrom(procedura);
-                                                    data.Mansione = mansione.Descrizione;
-                                                    data.Attivita = attivit.Descrizione;
-                                                    lstDatiProcedure.Add(data);
-                                                }
+                                            foreach (ProcedureHelperClass procedura in mansione.LstProcedure)
+                                            {
+                                                var data = (ReportDatiMansioni_Procedure)new ReportDatiMansioni_Procedure().CopyFrom(procedura);
+                                                data.Mansione = mansione.Descrizione;
+                                                lstDatiProcedure.Add(data);
                                             }
                                         }
 
@@ -1288,6 +1276,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         report.RegBusinessObject("LstDatiCorsi", lstDatiCorsi);
                                         report.RegBusinessObject("LstDatiIncarichi", lstDatiIncarichi);
                                         report.RegBusinessObject("LstDatiAttrezzature", lstDatiAttrezzature);
+                                        report.RegBusinessObject("LstDatiMezzi", lstDatiMezzi);
                                         report.RegBusinessObject("LstDatiLuoghiLavoro", lstDatiLuoghiLavoro);
                                         report.RegBusinessObject("LstDatiProcedure", lstDatiProcedure);
                                         report.RegBusinessObject("LstDatiProdottiChimici", lstDatiProdottiChimici);

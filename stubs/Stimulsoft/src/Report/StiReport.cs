@@ -25,15 +25,10 @@ namespace Stimulsoft.Report
         public List<StiPage> Pages { get; } = new List<StiPage>();
 
         /// <summary>
-        /// A report variable; unknown names read as null.
+        /// Sets a report variable.
         /// </summary>
         public object this[string name]
         {
-            get
-            {
-                object value;
-                return variables.TryGetValue(name, out value) ? value : null;
-            }
             set { variables[name] = value; }
         }
 

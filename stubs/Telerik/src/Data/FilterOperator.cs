@@ -4,20 +4,6 @@ namespace Telerik.Windows.Data
     public enum FilterOperator
     {
         IsEqualTo,
-        IsNotEqualTo,
-        IsLessThan,
-        IsLessThanOrEqualTo,
-        IsGreaterThanOrEqualTo,
-        IsGreaterThan,
-        StartsWith,
-        EndsWith,
-        Contains,
-        DoesNotContain,
-        IsContainedIn,
-        IsNotContainedIn,
-        IsNull,
-        IsNotNull,
-        IsEmpty,
-        IsNotEmpty
+        Contains
     }
 }
