@@ -20,6 +20,8 @@ namespace VallaTix.Tests
                 Assert.Equal(1.3, ArrotondamentoHelper.Arrotonda(1.25, 1));
                 Assert.Equal(1.2, ArrotondamentoHelper.Arrotonda(1.24, 1));
                 Assert.Equal(1.23, ArrotondamentoHelper.Arrotonda(1.234, 2));
+                Assert.Equal(1.23, ArrotondamentoHelper.Arrotonda(1.2349, 2));
+                Assert.Equal(2.0, ArrotondamentoHelper.Arrotonda(1.7, 0));
                 Assert.Equal(2.0, ArrotondamentoHelper.Arrotonda(1.97, 1));
                 Assert.Equal(-1.3, ArrotondamentoHelper.Arrotonda(-1.25, 1));
                 Assert.Equal(-2.0, ArrotondamentoHelper.Arrotonda(-1.97, 1));

@@ -33,15 +33,9 @@ namespace VallaTix.Tests
         {
             // The foreign keys the migrations add and do not drop again, applied in Id order.
             var foreignKeys = new HashSet<string>();
-            var operations = typeof(DbMigration).GetProperty("Operations", BindingFlags.Instance | BindingFlags.NonPublic);
-            var migrations = typeof(ModelGlobals).Assembly.GetTypes()
-                .Where(t => typeof(DbMigration).IsAssignableFrom(t) && !t.IsAbstract)
-                .Select(t => (DbMigration)Activator.CreateInstance(t))
-                .OrderBy(m => ((IMigrationMetadata)m).Id, StringComparer.Ordinal);
-            foreach (var migration in migrations)
+            foreach (var migration in Migrations().OrderBy(m => ((IMigrationMetadata)m).Id, StringComparer.Ordinal))
             {
-                migration.Up();
-                foreach (var op in (IEnumerable<MigrationOperation>)operations.GetValue(migration))
+                foreach (var op in Operations(migration, true))
                 {
                     var add = op as AddForeignKeyOperation;
                     var drop = op as DropForeignKeyOperation;
@@ -63,6 +57,49 @@ namespace VallaTix.Tests
             Assert.Equal(new string[0], missing.OrderBy(k => k).ToArray());
             // A navigation that EF could not pair with its key property would add a column of its own.
             Assert.Empty(columns.Where(c => c.EndsWith("_id", StringComparison.Ordinal)));
+        }
+
+        private static IEnumerable<DbMigration> Migrations()
+        {
+            return typeof(ModelGlobals).Assembly.GetTypes()
+                .Where(t => typeof(DbMigration).IsAssignableFrom(t) && !t.IsAbstract)
+                .Select(t => (DbMigration)Activator.CreateInstance(t));
+        }
+
+        private static List<MigrationOperation> Operations(DbMigration migration, bool up)
+        {
+            if (up)
+                migration.Up();
+            else
+                migration.Down();
+            var operations = typeof(DbMigration).GetProperty("Operations", BindingFlags.Instance | BindingFlags.NonPublic);
+            return ((IEnumerable<MigrationOperation>)operations.GetValue(migration)).ToList();
+        }
+
+        [Fact]
+        public void Migrations_RollBackOnlyWhatTheyApplied_AndFillNewKeysOfExistingRows()
+        {
+            var faults = new List<string>();
+            foreach (var migration in Migrations())
+            {
+                var type = migration.GetType();
+                var up = Operations(migration, true);
+                var down = Operations((DbMigration)Activator.CreateInstance(type), false);
+                Func<IEnumerable<MigrationOperation>, IEnumerable<string>> added = ops => ops.OfType<AddColumnOperation>().Select(o => o.Table + "." + o.Column.Name);
+                Func<IEnumerable<MigrationOperation>, IEnumerable<string>> dropped = ops => ops.OfType<DropColumnOperation>().Select(o => o.Table + "." + o.Name);
+
+                // Down adds back only the columns Up dropped, and drops only those Up added.
+                faults.AddRange(added(down).Except(dropped(up)).Concat(dropped(down).Except(added(up))).Select(c => type.Name + " Down: " + c));
+
+                // A required key column added to a table that may hold rows gets a value for them
+                // (a default or an update) before its foreign key is checked.
+                var keys = up.OfType<AddForeignKeyOperation>().Select(o => o.DependentTable + "." + o.DependentColumns.Single());
+                var unfilled = up.OfType<AddColumnOperation>()
+                    .Where(o => o.Column.IsNullable == false && o.Column.DefaultValue == null && keys.Contains(o.Table + "." + o.Column.Name))
+                    .Where(o => !up.OfType<SqlOperation>().Any(s => s.Sql.Contains(o.Table.Replace("dbo.", "")) && (s.Sql.StartsWith("delete") || s.Sql.Contains(o.Column.Name))));
+                faults.AddRange(unfilled.Select(o => type.Name + " Up: " + o.Table + "." + o.Column.Name));
+            }
+            Assert.True(faults.Count == 0, string.Join("\n", faults));
         }
 
         private static string Key(string dependentTable, string column, string principalTable)
@@ -151,6 +188,17 @@ namespace VallaTix.Tests
             Assert.Equal(8, new mansioni().FK_DocumentoValutazioneRischio);
             Assert.Equal(8, new sorveglianza_sanitaria().FK_DocumentoValutazioneRischio);
             Assert.Equal(8, new sorveglianza_sanitaria_elenco_visite().FK_DocumentoValutazioneRischio);
+        }
+
+        [Fact]
+        public void NewTrainingEvent_TakesTopicsBeforeItIsSaved()
+        {
+            var evento = new evento_formazione();
+            Assert.Equal("", evento.ElencoArgomenti);
+
+            evento.Argomenti.Add(new evento_formazione_elenco_argomenti { Argomento = new argomenti_corsi { nome = "Rischio elettrico" } });
+
+            Assert.Equal("Rischio elettrico", evento.ElencoArgomenti);
         }
 
         [Fact]

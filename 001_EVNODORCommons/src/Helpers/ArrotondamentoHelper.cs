@@ -49,8 +49,8 @@ public static class ArrotondamentoHelper
             // is written when i is 1.
             for (int i = arrDecimali.Count() - 1; i > 0; i--)
             {
-                // Digits at or past numDecimali are rounded into their left neighbour.
-                // decimaleCorrente carries the rounded digit on to the next step.
+                // Digits past numDecimali are copied as they are; only the digit at numDecimali
+                // rounds its left neighbour, so a value is rounded once (1.2349 gives 1.23).
                 if (i >= numDecimali)
                 {
                     if (decimaleCorrente != null)
@@ -79,7 +79,7 @@ public static class ArrotondamentoHelper
 
                     // A 9 that is rounded up becomes 0 and carries. Example: 1.97 with one decimal
                     // gives 2.0.
-                    if (dC >= 5)
+                    if (i == numDecimali && dC >= 5)
                     {
                         if (nD < 9)
                         {
@@ -114,6 +114,12 @@ public static class ArrotondamentoHelper
                 {
                     parteDecArrotondata = (arrDecimali[i - 1].ToString() + parteDecArrotondata);
                 }
+            }
+
+            // With no decimals kept, the first decimal rounds the integer part itself.
+            if (numDecimali == 0 && arrDecimali[0] >= '5')
+            {
+                addo_1 = true;
             }
 
             // A carry out of the first decimal goes into the integer part, away from zero.

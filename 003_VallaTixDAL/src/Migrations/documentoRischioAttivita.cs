@@ -6,9 +6,10 @@ namespace VallaTix.DAL.Migrations
     {
         public override void Up()
         {
-            // The column is required. Existing rows must end up holding an id present in
-            // DocumentoValutazioneRischio, or the foreign key below fails.
-            AddColumn("dbo.attivita_elenco_rischi", "FK_DocumentoValutazioneRischio", c => c.Int(nullable: false));
+            // The column is required. Existing rows are assigned to document id 1, as
+            // RelazioniDocValutazioneRischio does for the other tables, so the foreign key below
+            // finds the document.
+            AddColumn("dbo.attivita_elenco_rischi", "FK_DocumentoValutazioneRischio", c => c.Int(nullable: false, defaultValue: 1));
             CreateIndex("dbo.attivita_elenco_rischi", "FK_DocumentoValutazioneRischio");
             AddForeignKey("dbo.attivita_elenco_rischi", "FK_DocumentoValutazioneRischio", "dbo.DocumentoValutazioneRischio", "id");
         }

@@ -22,6 +22,7 @@ namespace VallaTix.DAL.Model
             // saved.
             Allegati = new ObservableCollection<evento_formazione_elenco_allegati>(); Corsi = new ObservableCollection<evento_formazione_elenco_corsi>();
             Dipendenti = new ObservableCollection<evento_formazione_elenco_dipendenti>(); Docenti = new ObservableCollection<evento_formazione_elenco_docenti>();
+            Argomenti = new ObservableCollection<evento_formazione_elenco_argomenti>();
         }
 
         [Key][DatabaseGenerated(DatabaseGeneratedOption.Identity)]
