@@ -117,6 +117,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
+                // Links that could not be stored leave the context and the list, so a retry adds
+                // them once.
+                foreach (var item in LstArgomentiAttivita.Where(x => x.Id == 0).ToList()) { _db.Undo(item); LstArgomentiAttivita.Remove(item); }
                 HandleError(this, "Errore aggiunta corsi all'evento", ex);
             }
         }
@@ -142,6 +145,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.Id == 0) { _db.Undo(_currentItem); LstArgomentiAttivita.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio argomento attività", ex);
             }
         }
@@ -151,10 +157,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             {
                 if (AskQuestion("Rimuovere il argomento selezionato dall'attività?") == System.Windows.MessageBoxResult.Yes)
                 {
-                    // The removed link is not taken out of the bound list, so it is still shown
-                    // until the activity changes.
                     AttivitaRepository.RimuoviArgomento(_db, _currentItem);
                     _db.SaveChanges();
+                    LstArgomentiAttivita.Remove(_currentItem);
 
                     CurrentItem = null;
                 }
@@ -162,6 +167,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione argomento attività", ex);
+                Undo();
             }
         }
         private void Undo()

@@ -87,6 +87,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAttrezzatureAttivita != null) LstAttrezzatureAttivita.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio attrezzatura attività", ex);
             }
         }
@@ -96,10 +99,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             {
                 if (AskQuestion("Rimuovere la attrezzatura selezionata dall'attività?") == System.Windows.MessageBoxResult.Yes)
                 {
-                    // The deleted link stays in the visible list until the activity is selected
-                    // again.
                     AttivitaRepository.RimuoviAttrezzatura(_db, _currentItem);
                     _db.SaveChanges();
+                    LstAttrezzatureAttivita.Remove(_currentItem);
 
                     CurrentItem = null;
                 }
@@ -107,6 +109,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione attrezzatura attività", ex);
+                Undo();
             }
         }
         private void Undo()

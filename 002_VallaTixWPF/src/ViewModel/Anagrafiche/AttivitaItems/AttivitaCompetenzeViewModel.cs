@@ -87,6 +87,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstCompetenzeAttivita != null) LstCompetenzeAttivita.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio competenza attività", ex);
             }
         }
@@ -96,10 +99,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             {
                 if (AskQuestion("Rimuovere la competenza selezionata dall'attività?") == System.Windows.MessageBoxResult.Yes)
                 {
-                    // Committed at once after the user confirms; the list entry is not removed
-                    // here.
+                    // Committed at once after the user confirms.
                     AttivitaRepository.RimuoviCompetenza(_db, _currentItem);
                     _db.SaveChanges();
+                    LstCompetenzeAttivita.Remove(_currentItem);
 
                     CurrentItem = null;
                 }
@@ -107,6 +110,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione competenza attività", ex);
+                Undo();
             }
         }
         private void Undo()

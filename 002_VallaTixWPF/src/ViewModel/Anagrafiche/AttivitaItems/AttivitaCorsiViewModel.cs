@@ -83,8 +83,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
           if (this.CurrentItem.id == 0)
           {
             AttivitaRepository.AggiungiCorso(_db, _currentItem);
-            // The item goes into the list before SaveChanges, so if saving throws it stays listed
-            // although not stored.
+            // The item goes into the list before SaveChanges; if saving throws, the catch takes it
+            // out again.
             LstCorsiAttivita.Add(_currentItem);
           }
           _db.SaveChanges();
@@ -95,6 +95,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
       }
       catch (Exception ex)
       {
+        // A new link that could not be stored leaves the context and the list, so the next Save
+        // adds it once.
+        if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstCorsiAttivita != null) LstCorsiAttivita.Remove(_currentItem); }
         HandleError(this, "Errore salvataggio corso attività", ex);
       }
     }
@@ -107,12 +110,14 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
           // Removal and save happen only after a Yes; any other answer leaves the item selected.
           AttivitaRepository.RimuoviCorso(_db, _currentItem);
           _db.SaveChanges();
+          LstCorsiAttivita.Remove(_currentItem);
           this.CurrentItem = null;
         }
       }
       catch (Exception ex)
       {
         HandleError(this, "Errore eliminazione corso attività", ex);
+        Undo();
       }
     }
     private void Undo()

@@ -82,8 +82,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
           if (this.CurrentItem.id == 0)
           {
             AttivitaRepository.AggiungiLuogoLavoro(_db, _currentItem);
-            // The item goes into the list before SaveChanges, so if saving throws it stays listed
-            // although not stored.
+            // The item goes into the list before SaveChanges; if saving throws, the catch takes it
+            // out again.
             LstLuoghiAttivita.Add(_currentItem);
           }
           _db.SaveChanges();
@@ -94,6 +94,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
       }
       catch (Exception ex)
       {
+        // A new link that could not be stored leaves the context and the list, so the next Save
+        // adds it once.
+        if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstLuoghiAttivita != null) LstLuoghiAttivita.Remove(_currentItem); }
         HandleError(this, "Errore salvataggio luogo di lavoro attività", ex);
       }
     }
@@ -106,12 +109,14 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
           // Removal and save happen only after a Yes; any other answer leaves the item selected.
           AttivitaRepository.RimuoviLuogoLavoro(_db, _currentItem);
           _db.SaveChanges();
+          LstLuoghiAttivita.Remove(_currentItem);
           this.CurrentItem = null;
         }
       }
       catch (Exception ex)
       {
         HandleError(this, "Errore eliminazione luogo di lavoro attività", ex);
+        Undo();
       }
     }
     private void Undo()

@@ -83,8 +83,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
           if (this.CurrentItem.id == 0)
           {
             AttivitaRepository.AggiungiProcedura(_db, _currentItem);
-            // The item goes into the list before SaveChanges, so if saving throws it stays listed
-            // although not stored.
+            // The item goes into the list before SaveChanges; if saving throws, the catch takes it
+            // out again.
             LstAssociazioni.Add(_currentItem);
           }
           _db.SaveChanges();
@@ -95,6 +95,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
       }
       catch (Exception ex)
       {
+        // A new link that could not be stored leaves the context and the list, so the next Save
+        // adds it once.
+        if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAssociazioni != null) LstAssociazioni.Remove(_currentItem); }
         HandleError(this, "Errore salvataggio procedura attività", ex);
       }
     }
@@ -107,12 +110,14 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
           // Removal and save happen only after a Yes; any other answer leaves the item selected.
           AttivitaRepository.RimuoviProcedura(_db, _currentItem);
           _db.SaveChanges();
+          LstAssociazioni.Remove(_currentItem);
           this.CurrentItem = null;
         }
       }
       catch (Exception ex)
       {
         HandleError(this, "Errore eliminazione procedura attività", ex);
+        Undo();
       }
     }
     private void Undo()

@@ -113,6 +113,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAssociazioni != null) LstAssociazioni.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio relazione prodotto chimico / attività", ex);
             }
         }
@@ -123,10 +126,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             {
                 if (AskQuestion("Rimuovere il prodotto chimico selezionato dall'attività?") == System.Windows.MessageBoxResult.Yes)
                 {
-                    // The removed item is not taken out of LstAssociazioni here, so the displayed
-                    // list keeps it until the activity changes.
                     DAL.Repository.Anagrafiche.AttivitaRepository.RimuoviProdottoChimico(_db, _currentItem);
                     _db.SaveChanges();
+                    LstAssociazioni.Remove(_currentItem);
                     CurrentItem = null;
                 }
 
@@ -134,6 +136,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione relazione prodotto chimico / attività", ex);
+                Undo();
             }
         }
 

@@ -98,12 +98,12 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             {
                 if (_currentItem.IsValid())
                 {
-                    // Unlike the chemical products screen, a new risk is not added to
-                    // LstRischiAssociati here; it appears only after the list is refreshed by a
-                    // change of activity or document.
+                    // A new risk is added to LstRischiAssociati by hand, as the list is filtered
+                    // once and not rebuilt after a save.
                     if (CurrentItem.id == 0) // inserimento nuovo
                     {
                         DAL.Repository.Anagrafiche.AttivitaRepository.AggiungiRischio(_db, _currentItem);
+                        LstRischiAssociati.Add(_currentItem);
                     }
                     _db.SaveChanges();
                     CurrentItem = null;
@@ -113,6 +113,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstRischiAssociati != null) LstRischiAssociati.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio rischio attività", ex);
             }
         }
@@ -123,9 +126,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             {
                 if (AskQuestion("Rimuovere il rischio selezionata dall'attività?") == System.Windows.MessageBoxResult.Yes)
                 {
-                    // The removed link stays in LstRischiAssociati until the next refresh.
                     DAL.Repository.Anagrafiche.AttivitaRepository.RimuoviRischio(_db, _currentItem);
                     _db.SaveChanges();
+                    LstRischiAssociati.Remove(_currentItem);
                     CurrentItem = null;
                 }
 
@@ -133,6 +136,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione rischio attività", ex);
+                Undo();
             }
         }
 

@@ -244,6 +244,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
             }
             catch (Exception ex)
             {
+                // A new attachment that could not be stored leaves the context, so no later save
+                // writes it unasked.
+                if (_currentAllegato.id == 0) { this._db.Undo(_currentAllegato); }
                 this.HandleError(this, "Errore salvataggio allegato corso", ex);
             }
         }
@@ -266,6 +269,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
             catch (Exception ex)
             {
                 this.HandleError(this, "Errore eliminazione allegato corso", ex);
+                this.Undo();
             }
         }
 

@@ -79,6 +79,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
             }
             catch (Exception ex)
             {
+                // A new topic that could not be stored leaves the context, so no later save writes
+                // it unasked.
+                if (_currentArgomento.id == 0) { _db.Undo(_currentArgomento); }
                 HandleError(this, "Errore salvataggio argomento corso", ex);
             }
         }
@@ -97,6 +100,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione argomento corso", ex);
+                Undo();
             }
         }
         private void Undo()

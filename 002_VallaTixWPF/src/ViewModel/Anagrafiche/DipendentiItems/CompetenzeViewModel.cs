@@ -92,6 +92,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             }
             catch (Exception ex)
             {
+                // A new skill that could not be stored leaves the context, so no later save writes
+                // it unasked.
+                if (_currentCompetenza.id == 0) { _db.Undo(_currentCompetenza); }
                 HandleError(this, "Errore salvataggio competenza dipendente", ex);
             }
         }
@@ -115,6 +118,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione competenza dipendente", ex);
+
+                Undo();
             }
         }
 

@@ -238,7 +238,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
                     {
                         DipendentiRepository.AddIncarico(_db, _currentIncarico);
                         // The item is added to the list before SaveChanges; if saving throws, the
-                        // list shows an assignment that was never stored until the next refresh.
+                        // catch takes it out again.
                         LstItems.Add(_currentIncarico);
                     }
 
@@ -252,6 +252,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             }
             catch (Exception ex)
             {
+                // A new assignment that could not be stored leaves the context and the list, so
+                // the next Save adds it once.
+                if (_currentIncarico.id == 0) { _db.Undo(_currentIncarico); if (LstItems != null) LstItems.Remove(_currentIncarico); }
                 this.HandleError(this, "Errore salvataggio incarico dipendente", ex);
             }
         }
@@ -263,17 +266,17 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             {
                 if (this.AskQuestion("Rimuovere l'incarico selezionata dal dipendente corrente?") == MessageBoxResult.Yes)
                 {
-                    // The removed assignment is not taken out of LstItems here; the list reflects
-                    // the deletion only after a refresh.
                     DipendentiRepository.RemoveIncarico(_db, _currentIncarico);
 
                     _db.SaveChanges();
+                    LstItems.Remove(_currentIncarico);
                     CurrentIncarico = null;
                 }
             }
             catch (Exception ex)
             {
                 this.HandleError(this, "Errore eliminazione incarico dipendente", ex);
+                this.Undo();
             }
         }
 

@@ -246,6 +246,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             }
             catch (Exception ex)
             {
+                // A new role that could not be stored leaves the context, so no later save writes
+                // it unasked.
+                if (_currentMansione.id == 0) { _db.Undo(_currentMansione); }
                 this.HandleError(this, "Errore salvataggio mansione dipendente", ex);
             }
         }
@@ -257,17 +260,17 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             {
                 if (this.AskQuestion("Rimuovere la mansione selezionata dal dipendente corrente?") == MessageBoxResult.Yes)
                 {
-                    // The removed role is not taken out of LstItems here; the list reflects the
-                    // deletion only after a refresh.
                     DipendentiRepository.RemoveMansione(_db, _currentMansione);
 
                     _db.SaveChanges();
+                    LstItems.Remove(_currentMansione);
                     CurrentMansione = null;
                 }
             }
             catch (Exception ex)
             {
                 this.HandleError(this, "Errore eliminazione mansione dipendente", ex);
+                this.Undo();
             }
         }
 

@@ -107,6 +107,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstCompetenzeAssociate != null) LstCompetenzeAssociate.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio competenza incarico", ex);
             }
         }
@@ -120,11 +123,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
             {
                 if (AskQuestion("Rimuovere la competenza selezionato dall'incarico?") == MessageBoxResult.Yes)
                 {
-                        // The removed link stays visible in LstCompetenzeAssociate until the list
-                        // is rebuilt.
                         IncarichiRepository.RimuoviCompetenza(_db, _currentItem);
 
                         _db.SaveChanges();
+
+                        LstCompetenzeAssociate.Remove(_currentItem);
 
                         CurrentItem = null;
                     }
@@ -133,6 +136,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione competenza incarico", ex);
+
+                Undo();
             }
         }
 

@@ -104,6 +104,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstCorsiAssociati != null) LstCorsiAssociati.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio corso incarico", ex);
             }
         }
@@ -117,11 +120,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
             {
                 if (AskQuestion("Rimuovere la corso selezionato dall'incarico?") == MessageBoxResult.Yes)
                 {
-                        // The removed link stays visible in LstCorsiAssociati until the list is
-                        // rebuilt.
                         IncarichiRepository.RimuoviCorso(_db, _currentItem);
 
                         _db.SaveChanges();
+
+                        LstCorsiAssociati.Remove(_currentItem);
 
                         CurrentItem = null;
                     }
@@ -130,6 +133,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione corso incarico", ex);
+
+                Undo();
             }
         }
 

@@ -141,8 +141,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
                 }
 
 
-                // One SaveChanges stores all picked links together; if it throws, the links stay
-                // in the list and the picker stays open.
+                // One SaveChanges stores all picked links together; if it throws, the catch takes
+                // the links out of the context and the list, and the picker stays open.
                 _db.SaveChanges();
 
                 // The picker is closed only after a successful save.
@@ -150,6 +150,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             }
             catch (Exception ex)
             {
+                foreach (var item in LstArgomentiMansione.Where(x => x.Id == 0).ToList()) { _db.Undo(item); LstArgomentiMansione.Remove(item); }
                 HandleError(this, "Errore aggiunta corsi all'evento", ex);
             }
         }
@@ -179,6 +180,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.Id == 0) { _db.Undo(_currentItem); LstArgomentiMansione.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio argomento mansione", ex);
             }
         }
@@ -189,10 +193,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             {
                 if (AskQuestion("Rimuovere il argomento selezionato dalla mansione?") == MessageBoxResult.Yes)
                 {
-                    // The removed link is not taken out of LstArgomentiMansione here.
                     MansioniRepository.RimuoviArgomento(_db, _currentItem);
 
                     _db.SaveChanges();
+
+                    this.LstArgomentiMansione.Remove(_currentItem);
 
                     this.CurrentItem = null;
                 }
@@ -201,6 +206,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione argomento mansione", ex);
+
+                Undo();
             }
         }
 

@@ -168,6 +168,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAssociazioni != null) LstAssociazioni.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio relazione corso / mansione", ex);
             }
         }
@@ -182,12 +185,14 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
                 {
                     MansioniRepository.RimuoviCorso(_db, _currentItem);
                     _db.SaveChanges();
+                    LstAssociazioni.Remove(_currentItem);
                     CurrentItem = null;
                 }
             }
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione relazione corso / mansione", ex);
+                Undo();
             }
         }
 

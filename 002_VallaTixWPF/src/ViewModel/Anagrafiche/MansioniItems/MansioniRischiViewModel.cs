@@ -111,8 +111,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
                         LstRischiAssociati.Add(CurrentItem);
                     }
 
-                    // The repository call and the Add both come before SaveChanges, so a failed
-                    // save leaves the link added to the context and to the grid.
+                    // The repository call and the Add both come before SaveChanges; a failed save
+                    // takes the link out of the context and the grid again in the catch.
                     _db.SaveChanges();
 
                     CurrentItem = null;
@@ -122,6 +122,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstRischiAssociati != null) LstRischiAssociati.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio rischio mansione", ex);
             }
         }
@@ -135,10 +138,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             {
                 if (AskQuestion("Rimuovere l'rischio selezionata dalla mansione?") == MessageBoxResult.Yes)
                 {
-                    // The removed link stays in LstRischiAssociati until that list is rebuilt.
                     MansioniRepository.RimuoviRischio(_db, _currentItem);
 
                     _db.SaveChanges();
+
+                    LstRischiAssociati.Remove(_currentItem);
 
                     CurrentItem = null;
                 }
@@ -146,6 +150,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione rischio mansione", ex);
+
+                Undo();
             }
         }
 

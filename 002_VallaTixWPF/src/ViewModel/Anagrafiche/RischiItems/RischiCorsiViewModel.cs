@@ -104,8 +104,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
 						this.LstAssociazioni.Add(_currentItem);
 					}
 
-					// If SaveChanges throws, the link has already been added to LstAssociazioni
-					// and CurrentItem stays set.
+					// If SaveChanges throws, the catch takes a new link out of the context and
+					// LstAssociazioni again, and CurrentItem stays set.
 					_db.SaveChanges();
 
 					this.CurrentItem = null;
@@ -116,6 +116,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
 			}
 			catch (Exception ex)
 			{
+				// A new link that could not be stored leaves the context and the list, so the next
+				// Save adds it once.
+				if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAssociazioni != null) LstAssociazioni.Remove(_currentItem); }
 				HandleError(this, "Errore salvataggio corso attività", ex);
 			}
 		}
@@ -126,10 +129,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
 			{
 				if (AskQuestion("Rimuovere il corso selezionato dall'attività?") == MessageBoxResult.Yes)
 				{
-					// The removed link is not taken out of LstAssociazioni here.
 					RischiRepository.RimuoviCorso(_db, _currentItem);
 
 					_db.SaveChanges();
+
+					this.LstAssociazioni.Remove(_currentItem);
 
 					this.CurrentItem = null;
 				}
@@ -138,6 +142,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
 			catch (Exception ex)
 			{
 				HandleError(this, "Errore eliminazione corso attività", ex);
+
+				Undo();
 			}
 		}
 

@@ -103,8 +103,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
                         this.LstAssociazioni.Add(_currentItem);
 					}
 
-					// If SaveChanges throws, the link has already been added to LstAssociazioni
-					// and CurrentItem stays set.
+					// If SaveChanges throws, the catch takes a new link out of the context and
+					// LstAssociazioni again, and CurrentItem stays set.
 					_db.SaveChanges();
 
 					this.CurrentItem = null;
@@ -115,6 +115,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
 			}
 			catch (Exception ex)
 			{
+				// A new link that could not be stored leaves the context and the list, so the next
+				// Save adds it once.
+				if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAssociazioni != null) LstAssociazioni.Remove(_currentItem); }
 				HandleError(this, "Errore salvataggio associazione sorveglianza sanitaria / rischio", ex);
 			}
 		}
@@ -125,10 +128,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
 			{
 				if (AskQuestion("Rimuovere la sorveglianza sanitaria selezionata dal rischio?") == MessageBoxResult.Yes)
 				{
-					// The removed link is not taken out of LstAssociazioni here.
 					RischiRepository.RimuoviSorveglianzaSanitaria(_db, _currentItem);
 
 					_db.SaveChanges();
+
+					this.LstAssociazioni.Remove(_currentItem);
 
 					this.CurrentItem = null;
 				}
@@ -137,6 +141,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
 			catch (Exception ex)
 			{
 				HandleError(this, "Errore eliminazione sorveglianza sanitaria selezionata rischio", ex);
+
+				Undo();
 			}
 		}
 

@@ -67,7 +67,13 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     base.ShowInfo("Dati salvati correttamente");
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore salvataggio esame sorveglianza sanitaria", ex); }
+            catch (Exception ex)
+            {
+                // A new exam that could not be stored leaves the context, so no later save writes
+                // it unasked.
+                if (_currentEsame.id == 0) { _db.Undo(_currentEsame); }
+                base.HandleError(this, "Errore salvataggio esame sorveglianza sanitaria", ex);
+            }
         }
 
         private void Delete()
@@ -83,7 +89,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     this.CurrentEsame = null;
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore eliminazione esame sorveglianza sanitaria", ex); }
+            catch (Exception ex) { base.HandleError(this, "Errore eliminazione esame sorveglianza sanitaria", ex); Undo(); }
         }
 
         private void Undo()

@@ -70,7 +70,13 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     base.ShowInfo("Dati salvati correttamente");
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore salvataggio visita medica sorveglianza sanitaria", ex); }
+            catch (Exception ex)
+            {
+                // A new visit that could not be stored leaves the context, so no later save writes
+                // it unasked.
+                if (_currentVisita.id == 0) { _db.Undo(_currentVisita); }
+                base.HandleError(this, "Errore salvataggio visita medica sorveglianza sanitaria", ex);
+            }
         }
 
         private void Delete()
@@ -86,7 +92,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     this.CurrentVisita = null;
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore eliminazione visita medica sorveglianza sanitaria", ex); }
+            catch (Exception ex) { base.HandleError(this, "Errore eliminazione visita medica sorveglianza sanitaria", ex); Undo(); }
         }
 
         private void Undo()
