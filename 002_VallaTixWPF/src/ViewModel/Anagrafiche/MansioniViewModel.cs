@@ -9,6 +9,7 @@ using System.Windows.Input;
 using System.Collections.ObjectModel;
 using VallaTix.DAL.Model;
 using System.Windows.Media;
+using System.Windows.Threading;
 using Common = EVNODOR.WPFUtils.Common;
 
 
@@ -117,7 +118,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try
             {
                 IsBusy = true;
-                await Task.Run(() =>
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                 {
                     try
                     {
@@ -128,18 +129,17 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                         if (this._visualizzaSoloAttivi)
                             elencoMansioni = elencoMansioni.Where(x => x.attivo == true).ToList();
 
-                        // The collection is replaced, not refilled, because this runs on a worker
-                        // thread. The UI learns of it only through the notification raised after
-                        // the await, back on the calling context.
+                        // The collection is replaced, not refilled. The UI learns of it only
+                        // through the notification raised after the await.
                         this._lstAttivita = new ObservableCollection<mansioni>(elencoMansioni);
                     }
                     catch (Exception ex)
                     {
-                        // A failure inside the worker thread is caught here, so the outer catch
-                        // only sees errors raised outside Task.Run.
+                        // A failure inside the load is caught here, so the outer catch only sees
+                        // errors raised outside it.
                         HandleError(this, "Errore caricamento mansioni", ex);
                     }
-                });
+                }, DispatcherPriority.Background);
                 // This runs even when loading failed, so the list keeps its previous contents, or
                 // stays null on the first load.
                 OnPropertyChanged(this.NameOf(p => LstMansioni));
@@ -178,6 +178,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new role that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentMansione.id == 0) { db.Undo(_currentMansione); this.LstMansioni?.Remove(_currentMansione); }
                 this.HandleError(this, "Errore salvataggio anagrafica mansione", ex);
             }
         }
@@ -200,6 +203,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 this.HandleError(this, "Errore eliminazione anagrafica mansione", ex);
+                this.Undo();
             }
         }
 

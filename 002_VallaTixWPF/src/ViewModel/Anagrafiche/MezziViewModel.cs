@@ -102,6 +102,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new vehicle that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio mezzo", ex);
             }
         }
@@ -123,6 +126,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione mezzo", ex);
+                Undo();
             }
         }
 
@@ -337,6 +341,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentRischioAssociato.id == 0) { db.Undo(_currentRischioAssociato); LstRischiAssociati.Remove(_currentRischioAssociato); }
                 HandleError(this, "Errore salvataggio rischio associato", ex);
             }
         }
@@ -357,6 +364,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione rischio associato", ex);
+                UndoRischio();
             }
         }
 
@@ -402,7 +410,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 var popupVM = sender as SelezioneGradoRischioViewModel;
                 // The grade is only set on the entity. It reaches the database when the link is
                 // saved.
-                CurrentRischioAssociato.GradoRischio = popupVM.GradoRischio;
+                if (CurrentRischioAssociato != null)
+                    CurrentRischioAssociato.GradoRischio = popupVM.GradoRischio;
                 popupVM.Chiudi();
             }
             catch (Exception ex)
@@ -575,6 +584,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }
@@ -595,6 +607,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione corso associato", ex);
+                UndoCorso();
             }
         }
 

@@ -108,6 +108,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new product that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio prodotto chimico", ex);
             }
         }
@@ -127,6 +130,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione prodotto chimico", ex);
+                Undo();
             }
         }
 
@@ -339,7 +343,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (_currentRischioAssociato.id == 0)
                     {
                         // The new link is added to the visible list before SaveChanges; if saving
-                        // throws, the row stays shown though not persisted.
+                        // throws, the catch takes it out of the list and the context again.
                         VallaTix.DAL.Repository.Anagrafiche.ProdottiChimiciRepository.AggiungiRischio(db, _currentRischioAssociato);
                         // Goes through the property rather than the field; a product is required
                         // by the command, so the list is not null here.
@@ -356,6 +360,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentRischioAssociato.id == 0) { db.Undo(_currentRischioAssociato); LstRischiAssociati.Remove(_currentRischioAssociato); }
                 HandleError(this, "Errore salvataggio rischio associato", ex);
             }
         }
@@ -376,6 +383,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione rischio associato", ex);
+                UndoRischio();
             }
         }
 
@@ -397,9 +405,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try
             {
                 VallaTix.WPF.ViewModel.Popup.SelezioneGradoRischioViewModel popupVM = new Popup.SelezioneGradoRischioViewModel(db);
-                // The handler sets the grade on the selected link, so a link must be selected
-                // first; the command checks only for a product, and with no link the handler's
-                // error path runs.
+                // The handler sets the grade on the selected link; the command checks only for a
+                // product, and with no link the handler just closes the popup.
                 popupVM.GradoRischioSelezionato += popupVM_GradoRischioSelezionato;
                 VallaTix.WPF.View.Popup.SelezioneGradoRischioView view = new View.Popup.SelezioneGradoRischioView() { DataContext = popupVM };
                 // Modal; the grade is applied by the event handler before the popup closes itself
@@ -419,7 +426,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 VallaTix.WPF.ViewModel.Popup.SelezioneGradoRischioViewModel popupVM = sender as VallaTix.WPF.ViewModel.Popup.SelezioneGradoRischioViewModel;
                 // Only the grade is changed here; it is written to the database when the link is
                 // saved.
-                CurrentRischioAssociato.GradoRischio = popupVM.GradoRischio;
+                if (CurrentRischioAssociato != null)
+                    CurrentRischioAssociato.GradoRischio = popupVM.GradoRischio;
                 popupVM.Chiudi();
             }
             catch (Exception ex)
@@ -573,7 +581,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (_currentCorsoAssociato.id == 0)
                     {
                         // As with risks, the row joins the visible list before SaveChanges and
-                        // stays there if that call fails.
+                        // leaves it again in the catch if that call fails.
                         VallaTix.DAL.Repository.Anagrafiche.ProdottiChimiciRepository.AggiungiCorso(db, _currentCorsoAssociato);
                         LstCorsiAssociati.Add(_currentCorsoAssociato);
                     }
@@ -588,6 +596,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }
@@ -610,6 +621,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione corso associato", ex);
+                UndoCorso();
             }
         }
 

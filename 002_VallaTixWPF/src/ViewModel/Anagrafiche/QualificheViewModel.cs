@@ -62,7 +62,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         QualificheRepository.Add(db, _currentQualifica);
                         // The new entity goes into the list before SaveChanges. If saving throws,
-                        // it stays listed and stays added to the context.
+                        // the catch takes it out of the list and the context again.
                         LstQualifiche.Add(_currentQualifica);
                     }
                     db.SaveChanges();
@@ -73,6 +73,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new qualification that could not be stored leaves the context and the list, so
+                // the next Save adds it once.
+                if (_currentQualifica.id == 0) { db.Undo(_currentQualifica); LstQualifiche.Remove(_currentQualifica); }
                 HandleError(this, "Errore salvataggio qualifica", ex);
             }
         }
@@ -94,6 +97,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione qualifica", ex);
+                Undo();
             }
         }
 

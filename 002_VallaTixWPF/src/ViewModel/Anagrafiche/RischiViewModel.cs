@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Threading;
 
 namespace VallaTix.WPF.ViewModel.Anagrafiche
 {
@@ -46,7 +47,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             DettaglioDPI = new RischiDPIViewModel(db, this);
             DettaglioSorveglianzaSanitaria = new RischiSSViewModel(db, this);
             // VisualizzaSoloAttivi must be set before this call, because the load reads
-            // _visualizzaSoloAttivi on a worker thread.
+            // _visualizzaSoloAttivi.
             CaricaRischi();
             // This subscription is removed in CleanupBeforeClose. Without that, the global
             // instance would keep this workspace alive and keep reloading it.
@@ -82,7 +83,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try
             {
                 IsBusy = true;
-                await Task.Run(() =>
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                 {
                     try
                     {
@@ -90,15 +91,15 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                         // an empty result the list is empty, not null.
                         IList<rischi> rischi = RischiRepository.Get(db, false);
                         if (_visualizzaSoloAttivi) { rischi = rischi.Where(x => x.attivo).ToList(); }
-                        // The collection is built off the UI thread and is only announced to the
-                        // view after the await returns.
+                        // The collection is built once the busy message has been drawn and is only
+                        // announced to the view after the await returns.
                         _lstRischi = new ObservableCollection<rischi>(rischi);
                     }
                     catch (Exception ex)
                     {
                         HandleError(this, "Errore caricamento rischi", ex);
                     }
-                });
+                }, DispatcherPriority.Background);
                 // If the load failed, the old list or null is notified, and IsBusy is still reset.
                 OnPropertyChanged(this.NameOf(p => p.LstRischi));
                 IsBusy = false;
@@ -189,8 +190,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentRischio.id == 0)
                     {
                         RischiRepository.Add(db, _currentRischio);
-                        // If the save throws, the new risk stays in the list and stays added to
-                        // the context.
+                        // If the save throws, the catch takes the new risk out of the list and
+                        // the context again.
                         LstRischi.Add(_currentRischio);
                     }
                     db.SaveChanges();
@@ -202,6 +203,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new risk that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentRischio.id == 0) { db.Undo(_currentRischio); LstRischi?.Remove(_currentRischio); }
                 HandleError(this, "Errore salvataggio anagrafica rischio", ex);
             }
         }
@@ -222,6 +226,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione anagrafica rischio", ex);
+                Undo();
             }
         }
 

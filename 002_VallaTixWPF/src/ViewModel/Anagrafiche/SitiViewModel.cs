@@ -58,8 +58,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentSito.id == 0)
                     {
                         SitiRepository.AddSito(db, _currentSito);
-                        // Added before saving. A failed save leaves the unsaved site in both the
-                        // list and the context.
+                        // Added before saving. A failed save takes the unsaved site out of both
+                        // the list and the context again in the catch.
                         LstSiti.Add(_currentSito);
                     }
                     db.SaveChanges();
@@ -68,6 +68,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new site that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentSito.id == 0) { db.Undo(_currentSito); LstSiti.Remove(_currentSito); }
                 HandleError(this, "Errore salvataggio sito", ex);
             }
         }
@@ -88,6 +91,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione sito", ex);
+                Undo();
             }
         }
 

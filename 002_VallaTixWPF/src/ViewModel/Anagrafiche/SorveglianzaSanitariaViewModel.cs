@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Threading;
 
 namespace VallaTix.WPF.ViewModel.Anagrafiche
 {
@@ -74,7 +75,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try
             {
                 IsBusy = true;
-                await Task.Run(() =>
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                 {
                     try
                     {
@@ -87,7 +88,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         HandleError(this, "Errore caricamento sorveglianza sanitaria", ex);
                     }
-                });
+                }, DispatcherPriority.Background);
                 // This is raised even when the load failed, in which case the previous list, or
                 // null, is shown again.
                 OnPropertyChanged(this.NameOf(p => p.LstItems));
@@ -145,8 +146,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentItem.id == 0)
                     {
                         SorveglianzaSanitariaRepository.Add(db, _currentItem);
-                        // The new item is added to the list before SaveChanges, so a failed save
-                        // leaves it listed and pending in the context.
+                        // The new item is added to the list before SaveChanges; a failed save
+                        // takes it out of the list and the context again in the catch.
                         LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
@@ -157,6 +158,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new item that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems?.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio anagrafica sorveglianza sanitaria", ex);
             }
         }
@@ -177,6 +181,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione anagrafica sorveglianza sanitaria", ex);
+                Undo();
             }
         }
 

@@ -63,15 +63,21 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (this.CurrentTipoCorso.id == 0)
                     {
                         TipiCorsoRepository.Add(db, _currentTipoCorso);
-                        // The list is updated before SaveChanges; if saving throws, the new item
-                        // stays in the list and in the context.
+                        // The list is updated before SaveChanges; if saving throws, the catch
+                        // takes the new item out of the list and the context again.
                         this.LstTipiCorso.Add(_currentTipoCorso);
                     }
                     db.SaveChanges();
                     this.CurrentTipoCorso = null;
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore salvataggio tipologia di corso", ex); }
+            catch (Exception ex)
+            {
+                // A new item that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentTipoCorso.id == 0) { db.Undo(_currentTipoCorso); this.LstTipiCorso.Remove(_currentTipoCorso); }
+                base.HandleError(this, "Errore salvataggio tipologia di corso", ex);
+            }
         }
 
         private void Delete()
@@ -89,7 +95,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     this.CurrentTipoCorso = null;
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore eliminazione tipologia di corso", ex); }
+            catch (Exception ex)
+            {
+                base.HandleError(this, "Errore eliminazione tipologia di corso", ex);
+                this.Undo();
+            }
         }
 
         private void Undo()

@@ -61,15 +61,21 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (this.CurrentTitoloStudio.id == 0)
                     {
                         TitoliStudioRepository.AddTitoloStudio(db, _currentTitoloStudio);
-                        // The item enters the list before SaveChanges, so a failed save still
-                        // leaves it shown and pending in the context.
+                        // The item enters the list before SaveChanges; a failed save takes it
+                        // out of the list and the context again in the catch.
                         this.LstTitoliStudio.Add(_currentTitoloStudio);
                     }
                     db.SaveChanges();
                     this.CurrentTitoloStudio = null;
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore salvataggio titolo di studio", ex); }
+            catch (Exception ex)
+            {
+                // A new item that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentTitoloStudio.id == 0) { db.Undo(_currentTitoloStudio); this.LstTitoliStudio.Remove(_currentTitoloStudio); }
+                base.HandleError(this, "Errore salvataggio titolo di studio", ex);
+            }
         }
 
         private void Delete()
@@ -86,7 +92,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     this.CurrentTitoloStudio = null;
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore eliminazione titolo di studio", ex); }
+            catch (Exception ex)
+            {
+                base.HandleError(this, "Errore eliminazione titolo di studio", ex);
+                this.Undo();
+            }
         }
 
         private void Undo()

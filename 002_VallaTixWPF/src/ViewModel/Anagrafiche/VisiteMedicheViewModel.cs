@@ -58,15 +58,21 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (this.CurrentItem.id == 0)
                     {
                         VisiteMedicheRepository.Add(db, _currentItem);
-                        // Added to the list before SaveChanges; an exception leaves it listed and
-                        // still pending.
+                        // Added to the list before SaveChanges; on an exception the catch takes it
+                        // out of the list and the context again.
                         this.LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
                     this.CurrentItem = null;
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore salvataggio", ex); }
+            catch (Exception ex)
+            {
+                // A new item that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); this.LstItems.Remove(_currentItem); }
+                base.HandleError(this, "Errore salvataggio", ex);
+            }
         }
 
         private void Delete()
@@ -83,7 +89,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     this.CurrentItem = null;
                 }
             }
-            catch (Exception ex) { base.HandleError(this, "Errore eliminazione", ex); }
+            catch (Exception ex)
+            {
+                base.HandleError(this, "Errore eliminazione", ex);
+                this.Undo();
+            }
         }
 
         private void Undo()
