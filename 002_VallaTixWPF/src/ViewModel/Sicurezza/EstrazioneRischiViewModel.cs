@@ -76,7 +76,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
         /// <summary>
         /// Builds the report off the UI thread and then shows it. Both modes can be on at once: the
-        /// mansioni branch reloads the same StiReport, so only the last template loaded is shown.
+        /// mansioni branch then fills a StiReport of its own, and both reports are shown.
         /// Template placement and compilation happen inside Task.Run, and the viewer is opened
         /// after the await returns on the calling context.
         /// </summary>
@@ -92,6 +92,8 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                 // The report object is created outside the lambda because both the background work
                 // and the ShowWithWpf call after the await use the same instance.
                 StiReport report = new StiReport();
+                // Holds the activity report when the roles are exported too.
+                StiReport reportAttivita = null;
                 // Exceptions inside the lambda go to the inner catch, so the await completes
                 // normally. Execution then continues to IsBusy = false and ShowWithWpf even when
                 // extraction failed, showing whatever the report holds at that point.
@@ -122,8 +124,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                     {
                                         string path = basePath + @"\Resources\Report\ReportAttivita.mrt";
                                         // Loading the template replaces any previous content of
-                                        // the report, including components added by an earlier
-                                        // branch in the same run.
+                                        // the report.
                                         report.Load(path);
                                         // Loads the Italian localization file for the Stimulsoft
                                         // UI before the report is compiled and shown.
@@ -687,6 +688,13 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                     // EsportaMansioni also catches its own exceptions and returns
                                     // what it has built so far.
                                     List<MansioniReportHelper> mansioni = EsportaMansioni();
+                                    // The activity report is kept aside, so the role template
+                                    // loaded below does not replace it.
+                                    if (_esportazioneAttivita)
+                                    {
+                                        reportAttivita = report;
+                                        report = new StiReport();
+                                    }
                                     string basePath = AppDomain.CurrentDomain.BaseDirectory;
                                     int contaTabelle = 0;
 
@@ -1293,6 +1301,8 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             }
                         });
                 IsBusy = false;
+                if (reportAttivita != null)
+                    reportAttivita.ShowWithWpf();
                 report.ShowWithWpf();
             }
             catch (Exception ex)
@@ -1512,8 +1522,8 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                 foreach (dpi_elenco_corsi corsi in dpi.DettaglioDPI.CorsiAssociati)
                 {
-                    // Course keys here are FK_Corso values, placed in the same dictionary that
-                    // other callers fill with keys taken from their own link rows' id.
+                    // Course keys here are FK_Corso values, as in every other caller that fills
+                    // the same dictionary.
                     if (!dictCorsi.ContainsKey(corsi.FK_Corso))
                     {
                         corsiDPIHelper = new CorsiReportHelper()
@@ -1529,7 +1539,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                     else
                     {
                         corsiDPIHelper = dictCorsi[corsi.FK_Corso];
-                        corsiDPIHelper.Provenienza = $"{corsiDPIHelper.Provenienza}\r\n{rischio.nome}";
+                        corsiDPIHelper.Provenienza = $"{corsiDPIHelper.Provenienza}\r\nRischio {rischio.nome}";
                     }
                 }
             }
@@ -1579,16 +1589,16 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                         mansioni_elenco_competenze comp_mans in
                             mansione.LstCompetenze)
                     {
-                        // Keyed by the link row id, so the same competence reached through
-                        // different link rows counts as separate entries.
-                        if (dictCompetenzeHelper.ContainsKey(comp_mans.id))
+                        // Keyed by the competence id, so the same competence reached through
+                        // different link rows merges into one entry.
+                        if (dictCompetenzeHelper.ContainsKey(comp_mans.competenza))
                         {
                             CompetenzeReportHelper competenzeHelper =
-                                dictCompetenzeHelper[comp_mans.id];
+                                dictCompetenzeHelper[comp_mans.competenza];
                             // A repeated role competence resets provenance to "Mansione",
                             // replacing any text collected before.
                             competenzeHelper.Provenienza = "Mansione";
-                            dictCompetenzeHelper[comp_mans.id] = competenzeHelper;
+                            dictCompetenzeHelper[comp_mans.competenza] = competenzeHelper;
                         }
                         else
                         {
@@ -1598,7 +1608,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 Nome = comp_mans.DettaglioCompetenza.nome,
                                 Provenienza = "Mansione"
                             };
-                            dictCompetenzeHelper.Add(comp_mans.id, competenzeHelper);
+                            dictCompetenzeHelper.Add(comp_mans.competenza, competenzeHelper);
                         }
                     }
 
@@ -1680,11 +1690,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                         mansioni_elenco_corsi corso_mans in
                             mansione.LstCorsi)
                     {
-                        if (dictCorsiHelper.ContainsKey(corso_mans.id))
+                        if (dictCorsiHelper.ContainsKey(corso_mans.FK_Corso))
                         {
-                            CorsiReportHelper corsiHelper = dictCorsiHelper[corso_mans.id];
+                            CorsiReportHelper corsiHelper = dictCorsiHelper[corso_mans.FK_Corso];
                             corsiHelper.Provenienza += $"\r\nMansione";
-                            dictCorsiHelper[corso_mans.id] = corsiHelper;
+                            dictCorsiHelper[corso_mans.FK_Corso] = corsiHelper;
                         }
                         else
                         {
@@ -1697,7 +1707,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 $"{corso_mans.DettaglioCorso.periodicitaAnni} anni {corso_mans.DettaglioCorso.PeriodicitaMesi} mesi {corso_mans.DettaglioCorso.PeriodicitaGiorni} giorni";
                             corsiHelper.Provenienza = $"Mansione";
                             corsiHelper.Tipo = corso_mans.DettaglioCorso.TipoCorso.descrizione;
-                            dictCorsiHelper.Add(corso_mans.id, corsiHelper);
+                            dictCorsiHelper.Add(corso_mans.FK_Corso, corsiHelper);
                         }
                     }
 
@@ -1808,13 +1818,13 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             attivita_elenco_competenze comp_attivita in
                                 attivita.DettaglioAttivita.LstCompetenze)
                         {
-                            if (dictCompetenzeHelper.ContainsKey(comp_attivita.id))
+                            if (dictCompetenzeHelper.ContainsKey(comp_attivita.competenza))
                             {
                                 CompetenzeReportHelper competenzeHelper =
-                                    dictCompetenzeHelper[comp_attivita.id];
+                                    dictCompetenzeHelper[comp_attivita.competenza];
                                 competenzeHelper.Provenienza +=
                                     $"\r\nAttività: {attivita.DettaglioAttivita.descrizione}";
-                                dictCompetenzeHelper[comp_attivita.id] = competenzeHelper;
+                                dictCompetenzeHelper[comp_attivita.competenza] = competenzeHelper;
                             }
                             else
                             {
@@ -1826,7 +1836,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         Provenienza =
                                             $"Attività: {attivita.DettaglioAttivita.descrizione}"
                                     };
-                                dictCompetenzeHelper.Add(comp_attivita.id, competenzeHelper);
+                                dictCompetenzeHelper.Add(comp_attivita.competenza, competenzeHelper);
                             }
                         }
 
@@ -1877,8 +1887,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         dictRischi[rischi_attrezzatura.Rischio.id];
 
                                     // Equipment, vehicle, workplace and chemical risks update
-                                    // value and description when higher, but the colour is not
-                                    // reassigned in these blocks.
+                                    // value, description and colour when higher.
                                     if (rischioHelper.ValoreGradoRischio <
                                         rischi_attrezzatura.GradoRischio.Probabilita.valore*
                                         rischi_attrezzatura.GradoRischio.Danno.valore)
@@ -1891,6 +1900,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         // numeric values used for the comparison.
                                         rischioHelper.GradoRischio =
                                             $"{rischi_attrezzatura.GradoRischio.Descrizione} (prob. {rischi_attrezzatura.GradoRischio.Probabilita.livello} / danno {rischi_attrezzatura.GradoRischio.Danno.livello})";
+                                        rischioHelper.BackgroundColor =
+                                            MediaColor.FromRgb(
+                                                Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_R),
+                                                Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_G),
+                                                Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_B));
                                     }
 
                                     rischioHelper.Provenienza +=
@@ -1901,9 +1915,6 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 }
                                 else
                                 {
-                                    // A risk first seen through equipment has no colour set here,
-                                    // so BackgroundColor keeps its default value until a role or
-                                    // activity source raises the grade.
                                     GetDPIRischio(rischi_attrezzatura.Rischio, ref dictDPIHelper, ref dictCorsiHelper);
 
                                     RischiReportHelper rischioHelper = new RischiReportHelper();
@@ -1914,6 +1925,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         rischi_attrezzatura.GradoRischio.Danno.valore;
                                     rischioHelper.GradoRischio =
                                         $"{rischi_attrezzatura.GradoRischio.Descrizione} (prob. {rischi_attrezzatura.GradoRischio.Probabilita.livello} / danno {rischi_attrezzatura.GradoRischio.Danno.livello})";
+                                    rischioHelper.BackgroundColor =
+                                        MediaColor.FromRgb(
+                                            Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_R),
+                                            Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_G),
+                                            Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_B));
                                     rischioHelper.Note = rischi_attrezzatura.Note;
                                     rischioHelper.Provenienza =
                                         $"Attività {attivita.DettaglioAttivita.descrizione} / Attrezzatura {attrez_attivita.DettaglioAttrezzatura.descrizione}";
@@ -1930,16 +1946,16 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 attrezzature_elenco_corsi corso_attrezzatura in
                                     attrez_attivita.DettaglioAttrezzatura.CorsiAssociati)
                             {
-                                // Courses from equipment are keyed by the link row id. The same
-                                // course reached through different link rows gives separate
-                                // entries.
-                                if (dictCorsiHelper.ContainsKey(corso_attrezzatura.id))
+                                // Courses from equipment are keyed by the course id. The same
+                                // course reached through different link rows merges into one
+                                // entry.
+                                if (dictCorsiHelper.ContainsKey(corso_attrezzatura.FK_Corso))
                                 {
                                     CorsiReportHelper corsiHelper =
-                                        dictCorsiHelper[corso_attrezzatura.id];
+                                        dictCorsiHelper[corso_attrezzatura.FK_Corso];
                                     corsiHelper.Provenienza +=
-                                        $"Attività {attivita.DettaglioAttivita.descrizione} / Attrezzatura {attrez_attivita.DettaglioAttrezzatura.descrizione}";
-                                    dictCorsiHelper[corso_attrezzatura.id] = corsiHelper;
+                                        $"\r\nAttività {attivita.DettaglioAttivita.descrizione} / Attrezzatura {attrez_attivita.DettaglioAttrezzatura.descrizione}";
+                                    dictCorsiHelper[corso_attrezzatura.FK_Corso] = corsiHelper;
                                 }
                                 else
                                 {
@@ -1953,7 +1969,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         $"Attività {attivita.DettaglioAttivita.descrizione} / Attrezzatura {attrez_attivita.DettaglioAttrezzatura.descrizione}";
                                     corsiHelper.Tipo =
                                         corso_attrezzatura.Corso.TipoCorso.descrizione;
-                                    dictCorsiHelper.Add(corso_attrezzatura.id, corsiHelper);
+                                    dictCorsiHelper.Add(corso_attrezzatura.FK_Corso, corsiHelper);
                                 }
                             }
 
@@ -2012,10 +2028,15 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                             rischi_mezzo.GradoRischio.Danno.valore;
                                         rischioHelper.GradoRischio =
                                             $"{rischi_mezzo.GradoRischio.Descrizione} (prob. {rischi_mezzo.GradoRischio.Probabilita.livello} / danno {rischi_mezzo.GradoRischio.Danno.livello})";
+                                        rischioHelper.BackgroundColor =
+                                            MediaColor.FromRgb(
+                                                Convert.ToByte(rischi_mezzo.GradoRischio.Color_R),
+                                                Convert.ToByte(rischi_mezzo.GradoRischio.Color_G),
+                                                Convert.ToByte(rischi_mezzo.GradoRischio.Color_B));
                                     }
 
                                     rischioHelper.Provenienza +=
-                                        $"Attività {attivita.DettaglioAttivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
+                                        $"\r\nAttività {attivita.DettaglioAttivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
 
                                     dictRischi[rischi_mezzo.Rischio.id] = rischioHelper;
                                 }
@@ -2030,6 +2051,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         rischi_mezzo.GradoRischio.Danno.valore;
                                     rischioHelper.GradoRischio =
                                         $"{rischi_mezzo.GradoRischio.Descrizione} (prob. {rischi_mezzo.GradoRischio.Probabilita.livello} / danno {rischi_mezzo.GradoRischio.Danno.livello})";
+                                    rischioHelper.BackgroundColor =
+                                        MediaColor.FromRgb(
+                                            Convert.ToByte(rischi_mezzo.GradoRischio.Color_R),
+                                            Convert.ToByte(rischi_mezzo.GradoRischio.Color_G),
+                                            Convert.ToByte(rischi_mezzo.GradoRischio.Color_B));
                                     rischioHelper.Note = rischi_mezzo.Note;
                                     rischioHelper.Provenienza =
                                         $"Attività {attivita.DettaglioAttivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
@@ -2046,11 +2072,12 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 mezzi_elenco_corsi corso_mezzo in
                                     mezzo_attivita.DettaglioMezzo.CorsiAssociati)
                             {
-                                if (dictCorsiHelper.ContainsKey(corso_mezzo.id))
+                                if (dictCorsiHelper.ContainsKey(corso_mezzo.FK_Corso))
                                 {
-                                    CorsiReportHelper corsiHelper = dictCorsiHelper[corso_mezzo.id];
-                                    corsiHelper.Provenienza += $"\r\nMansione";
-                                    dictCorsiHelper[corso_mezzo.id] = corsiHelper;
+                                    CorsiReportHelper corsiHelper = dictCorsiHelper[corso_mezzo.FK_Corso];
+                                    corsiHelper.Provenienza +=
+                                        $"\r\nAttività {attivita.DettaglioAttivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
+                                    dictCorsiHelper[corso_mezzo.FK_Corso] = corsiHelper;
                                 }
                                 else
                                 {
@@ -2062,7 +2089,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                     corsiHelper.Provenienza =
                                         $"Attività {attivita.DettaglioAttivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
                                     corsiHelper.Tipo = corso_mezzo.Corso.TipoCorso.descrizione;
-                                    dictCorsiHelper.Add(corso_mezzo.id, corsiHelper);
+                                    dictCorsiHelper.Add(corso_mezzo.FK_Corso, corsiHelper);
                                 }
                             }
 
@@ -2121,10 +2148,15 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                             rischi_luogo.GradoRischio.Danno.valore;
                                         rischioHelper.GradoRischio =
                                             $"{rischi_luogo.GradoRischio.Descrizione} (prob. {rischi_luogo.GradoRischio.Probabilita.livello} / danno {rischi_luogo.GradoRischio.Danno.livello})";
+                                        rischioHelper.BackgroundColor =
+                                            MediaColor.FromRgb(
+                                                Convert.ToByte(rischi_luogo.GradoRischio.Color_R),
+                                                Convert.ToByte(rischi_luogo.GradoRischio.Color_G),
+                                                Convert.ToByte(rischi_luogo.GradoRischio.Color_B));
                                     }
 
                                     rischioHelper.Provenienza +=
-                                        $"Attività {attivita.DettaglioAttivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
+                                        $"\r\nAttività {attivita.DettaglioAttivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
 
                                     dictRischi[rischi_luogo.Rischio.id] = rischioHelper;
                                 }
@@ -2139,6 +2171,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         rischi_luogo.GradoRischio.Danno.valore;
                                     rischioHelper.GradoRischio =
                                         $"{rischi_luogo.GradoRischio.Descrizione} (prob. {rischi_luogo.GradoRischio.Probabilita.livello} / danno {rischi_luogo.GradoRischio.Danno.livello})";
+                                    rischioHelper.BackgroundColor =
+                                        MediaColor.FromRgb(
+                                            Convert.ToByte(rischi_luogo.GradoRischio.Color_R),
+                                            Convert.ToByte(rischi_luogo.GradoRischio.Color_G),
+                                            Convert.ToByte(rischi_luogo.GradoRischio.Color_B));
                                     rischioHelper.Note = rischi_luogo.Note;
                                     rischioHelper.Provenienza =
                                         $"Attività {attivita.DettaglioAttivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
@@ -2155,12 +2192,12 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 luoghi_lavoro_elenco_corsi corso_luogo in
                                     luogo_attivita.DettaglioLuogo.CorsiAssociati)
                             {
-                                if (dictCorsiHelper.ContainsKey(corso_luogo.id))
+                                if (dictCorsiHelper.ContainsKey(corso_luogo.FK_Corso))
                                 {
-                                    CorsiReportHelper corsiHelper = dictCorsiHelper[corso_luogo.id];
+                                    CorsiReportHelper corsiHelper = dictCorsiHelper[corso_luogo.FK_Corso];
                                     corsiHelper.Provenienza +=
                                         $"\r\nAttività {attivita.DettaglioAttivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
-                                    dictCorsiHelper[corso_luogo.id] = corsiHelper;
+                                    dictCorsiHelper[corso_luogo.FK_Corso] = corsiHelper;
                                 }
                                 else
                                 {
@@ -2172,7 +2209,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                     corsiHelper.Provenienza =
                                         $"Attività {attivita.DettaglioAttivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
                                     corsiHelper.Tipo = corso_luogo.Corso.TipoCorso.descrizione;
-                                    dictCorsiHelper.Add(corso_luogo.id, corsiHelper);
+                                    dictCorsiHelper.Add(corso_luogo.FK_Corso, corsiHelper);
                                 }
                             }
 
@@ -2232,10 +2269,15 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                             rischi_prodotto.GradoRischio.Danno.valore;
                                         rischioHelper.GradoRischio =
                                             $"{rischi_prodotto.GradoRischio.Descrizione} (prob. {rischi_prodotto.GradoRischio.Probabilita.livello} / danno {rischi_prodotto.GradoRischio.Danno.livello})";
+                                        rischioHelper.BackgroundColor =
+                                            MediaColor.FromRgb(
+                                                Convert.ToByte(rischi_prodotto.GradoRischio.Color_R),
+                                                Convert.ToByte(rischi_prodotto.GradoRischio.Color_G),
+                                                Convert.ToByte(rischi_prodotto.GradoRischio.Color_B));
                                     }
 
                                     rischioHelper.Provenienza +=
-                                        $"Attività {attivita.DettaglioAttivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
+                                        $"\r\nAttività {attivita.DettaglioAttivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
 
                                     dictRischi[rischi_prodotto.Rischio.id] = rischioHelper;
                                 }
@@ -2250,6 +2292,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         rischi_prodotto.GradoRischio.Danno.valore;
                                     rischioHelper.GradoRischio =
                                         $"{rischi_prodotto.GradoRischio.Descrizione} (prob. {rischi_prodotto.GradoRischio.Probabilita.livello} / danno {rischi_prodotto.GradoRischio.Danno.livello})";
+                                    rischioHelper.BackgroundColor =
+                                        MediaColor.FromRgb(
+                                            Convert.ToByte(rischi_prodotto.GradoRischio.Color_R),
+                                            Convert.ToByte(rischi_prodotto.GradoRischio.Color_G),
+                                            Convert.ToByte(rischi_prodotto.GradoRischio.Color_B));
                                     rischioHelper.Note = rischi_prodotto.Note;
                                     rischioHelper.Provenienza =
                                         $"Attività {attivita.DettaglioAttivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
@@ -2266,13 +2313,13 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 prodotti_chimici_elenco_corsi corso_prodotto in
                                     prodotto_attivita.ProdottoChimico.CorsiAssociati)
                             {
-                                if (dictCorsiHelper.ContainsKey(corso_prodotto.id))
+                                if (dictCorsiHelper.ContainsKey(corso_prodotto.FK_Corso))
                                 {
                                     CorsiReportHelper corsiHelper =
-                                        dictCorsiHelper[corso_prodotto.id];
+                                        dictCorsiHelper[corso_prodotto.FK_Corso];
                                     corsiHelper.Provenienza +=
-                                        $"Attività {attivita.DettaglioAttivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
-                                    dictCorsiHelper[corso_prodotto.id] = corsiHelper;
+                                        $"\r\nAttività {attivita.DettaglioAttivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
+                                    dictCorsiHelper[corso_prodotto.FK_Corso] = corsiHelper;
                                 }
                                 else
                                 {
@@ -2284,7 +2331,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                     corsiHelper.Provenienza =
                                         $"Attività {attivita.DettaglioAttivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
                                     corsiHelper.Tipo = corso_prodotto.Corso.TipoCorso.descrizione;
-                                    dictCorsiHelper.Add(corso_prodotto.id, corsiHelper);
+                                    dictCorsiHelper.Add(corso_prodotto.FK_Corso, corsiHelper);
                                 }
                             }
 
@@ -2495,13 +2542,13 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                         attivita_elenco_competenze comp_attivita in
                             attivita.LstCompetenze)
                     {
-                        if (dictCompetenzeHelper.ContainsKey(comp_attivita.id))
+                        if (dictCompetenzeHelper.ContainsKey(comp_attivita.competenza))
                         {
                             CompetenzeReportHelper competenzeHelper =
-                                dictCompetenzeHelper[comp_attivita.id];
+                                dictCompetenzeHelper[comp_attivita.competenza];
                             competenzeHelper.Provenienza +=
                                 $"\r\nAttività: {attivita.descrizione}";
-                            dictCompetenzeHelper[comp_attivita.id] = competenzeHelper;
+                            dictCompetenzeHelper[comp_attivita.competenza] = competenzeHelper;
                         }
                         else
                         {
@@ -2511,7 +2558,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 Nome = comp_attivita.DettaglioCompetenza.nome,
                                 Provenienza = $"Attività: {attivita.descrizione}"
                             };
-                            dictCompetenzeHelper.Add(comp_attivita.id, competenzeHelper);
+                            dictCompetenzeHelper.Add(comp_attivita.competenza, competenzeHelper);
                         }
                     }
 
@@ -2567,6 +2614,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         rischi_attrezzatura.GradoRischio.Danno.valore;
                                     rischioHelper.GradoRischio =
                                         $"{rischi_attrezzatura.GradoRischio.Descrizione} (prob. {rischi_attrezzatura.GradoRischio.Probabilita.livello} / danno {rischi_attrezzatura.GradoRischio.Danno.livello})";
+                                    rischioHelper.BackgroundColor =
+                                        MediaColor.FromRgb(
+                                            Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_R),
+                                            Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_G),
+                                            Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_B));
                                 }
 
                                 rischioHelper.Provenienza +=
@@ -2583,6 +2635,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                     rischi_attrezzatura.GradoRischio.Danno.valore;
                                 rischioHelper.GradoRischio =
                                     $"{rischi_attrezzatura.GradoRischio.Descrizione} (prob. {rischi_attrezzatura.GradoRischio.Probabilita.livello} / danno {rischi_attrezzatura.GradoRischio.Danno.livello})";
+                                rischioHelper.BackgroundColor =
+                                    MediaColor.FromRgb(
+                                        Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_R),
+                                        Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_G),
+                                        Convert.ToByte(rischi_attrezzatura.GradoRischio.Color_B));
                                 rischioHelper.Note = rischi_attrezzatura.Note;
                                 rischioHelper.Provenienza =
                                     $"Attività {attivita.descrizione} / Attrezzatura {attrez_attivita.DettaglioAttrezzatura.descrizione}";
@@ -2599,13 +2656,13 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             attrezzature_elenco_corsi corso_attrezzatura in
                                 attrez_attivita.DettaglioAttrezzatura.CorsiAssociati)
                         {
-                            if (dictCorsiHelper.ContainsKey(corso_attrezzatura.id))
+                            if (dictCorsiHelper.ContainsKey(corso_attrezzatura.FK_Corso))
                             {
                                 CorsiReportHelper corsiHelper =
-                                    dictCorsiHelper[corso_attrezzatura.id];
+                                    dictCorsiHelper[corso_attrezzatura.FK_Corso];
                                 corsiHelper.Provenienza +=
-                                    $"Attività {attivita.descrizione} / Attrezzatura {attrez_attivita.DettaglioAttrezzatura.descrizione}";
-                                dictCorsiHelper[corso_attrezzatura.id] = corsiHelper;
+                                    $"\r\nAttività {attivita.descrizione} / Attrezzatura {attrez_attivita.DettaglioAttrezzatura.descrizione}";
+                                dictCorsiHelper[corso_attrezzatura.FK_Corso] = corsiHelper;
                             }
                             else
                             {
@@ -2617,7 +2674,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 corsiHelper.Provenienza =
                                     $"Attività {attivita.descrizione} / Attrezzatura {attrez_attivita.DettaglioAttrezzatura.descrizione}";
                                 corsiHelper.Tipo = corso_attrezzatura.Corso.TipoCorso.descrizione;
-                                dictCorsiHelper.Add(corso_attrezzatura.id, corsiHelper);
+                                dictCorsiHelper.Add(corso_attrezzatura.FK_Corso, corsiHelper);
                             }
                         }
 
@@ -2675,10 +2732,15 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         rischi_mezzo.GradoRischio.Danno.valore;
                                     rischioHelper.GradoRischio =
                                         $"{rischi_mezzo.GradoRischio.Descrizione} (prob. {rischi_mezzo.GradoRischio.Probabilita.livello} / danno {rischi_mezzo.GradoRischio.Danno.livello})";
+                                    rischioHelper.BackgroundColor =
+                                        MediaColor.FromRgb(
+                                            Convert.ToByte(rischi_mezzo.GradoRischio.Color_R),
+                                            Convert.ToByte(rischi_mezzo.GradoRischio.Color_G),
+                                            Convert.ToByte(rischi_mezzo.GradoRischio.Color_B));
                                 }
 
                                 rischioHelper.Provenienza +=
-                                    $"Attività {attivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
+                                    $"\r\nAttività {attivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
 
                                 dictRischi[rischi_mezzo.Rischio.id] = rischioHelper;
                             }
@@ -2691,6 +2753,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                     rischi_mezzo.GradoRischio.Danno.valore;
                                 rischioHelper.GradoRischio =
                                     $"{rischi_mezzo.GradoRischio.Descrizione} (prob. {rischi_mezzo.GradoRischio.Probabilita.livello} / danno {rischi_mezzo.GradoRischio.Danno.livello})";
+                                rischioHelper.BackgroundColor =
+                                    MediaColor.FromRgb(
+                                        Convert.ToByte(rischi_mezzo.GradoRischio.Color_R),
+                                        Convert.ToByte(rischi_mezzo.GradoRischio.Color_G),
+                                        Convert.ToByte(rischi_mezzo.GradoRischio.Color_B));
                                 rischioHelper.Note = rischi_mezzo.Note;
                                 rischioHelper.Provenienza =
                                     $"Attività {attivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
@@ -2707,11 +2774,12 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             mezzi_elenco_corsi corso_mezzo in
                                 mezzo_attivita.DettaglioMezzo.CorsiAssociati)
                         {
-                            if (dictCorsiHelper.ContainsKey(corso_mezzo.id))
+                            if (dictCorsiHelper.ContainsKey(corso_mezzo.FK_Corso))
                             {
-                                CorsiReportHelper corsiHelper = dictCorsiHelper[corso_mezzo.id];
-                                corsiHelper.Provenienza += $"\r\nMansione";
-                                dictCorsiHelper[corso_mezzo.id] = corsiHelper;
+                                CorsiReportHelper corsiHelper = dictCorsiHelper[corso_mezzo.FK_Corso];
+                                corsiHelper.Provenienza +=
+                                    $"\r\nAttività {attivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
+                                dictCorsiHelper[corso_mezzo.FK_Corso] = corsiHelper;
                             }
                             else
                             {
@@ -2723,7 +2791,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 corsiHelper.Provenienza =
                                     $"Attività {attivita.descrizione} / Mezzo {mezzo_attivita.DettaglioMezzo.descrizione}";
                                 corsiHelper.Tipo = corso_mezzo.Corso.TipoCorso.descrizione;
-                                dictCorsiHelper.Add(corso_mezzo.id, corsiHelper);
+                                dictCorsiHelper.Add(corso_mezzo.FK_Corso, corsiHelper);
                             }
                         }
 
@@ -2779,10 +2847,15 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         rischi_luogo.GradoRischio.Danno.valore;
                                     rischioHelper.GradoRischio =
                                         $"{rischi_luogo.GradoRischio.Descrizione} (prob. {rischi_luogo.GradoRischio.Probabilita.livello} / danno {rischi_luogo.GradoRischio.Danno.livello})";
+                                    rischioHelper.BackgroundColor =
+                                        MediaColor.FromRgb(
+                                            Convert.ToByte(rischi_luogo.GradoRischio.Color_R),
+                                            Convert.ToByte(rischi_luogo.GradoRischio.Color_G),
+                                            Convert.ToByte(rischi_luogo.GradoRischio.Color_B));
                                 }
 
                                 rischioHelper.Provenienza +=
-                                    $"Attività {attivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
+                                    $"\r\nAttività {attivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
 
                                 dictRischi[rischi_luogo.Rischio.id] = rischioHelper;
                             }
@@ -2795,6 +2868,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                     rischi_luogo.GradoRischio.Danno.valore;
                                 rischioHelper.GradoRischio =
                                     $"{rischi_luogo.GradoRischio.Descrizione} (prob. {rischi_luogo.GradoRischio.Probabilita.livello} / danno {rischi_luogo.GradoRischio.Danno.livello})";
+                                rischioHelper.BackgroundColor =
+                                    MediaColor.FromRgb(
+                                        Convert.ToByte(rischi_luogo.GradoRischio.Color_R),
+                                        Convert.ToByte(rischi_luogo.GradoRischio.Color_G),
+                                        Convert.ToByte(rischi_luogo.GradoRischio.Color_B));
                                 rischioHelper.Note = rischi_luogo.Note;
                                 rischioHelper.Provenienza =
                                     $"Attività {attivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
@@ -2811,12 +2889,12 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             luoghi_lavoro_elenco_corsi corso_luogo in
                                 luogo_attivita.DettaglioLuogo.CorsiAssociati)
                         {
-                            if (dictCorsiHelper.ContainsKey(corso_luogo.id))
+                            if (dictCorsiHelper.ContainsKey(corso_luogo.FK_Corso))
                             {
-                                CorsiReportHelper corsiHelper = dictCorsiHelper[corso_luogo.id];
+                                CorsiReportHelper corsiHelper = dictCorsiHelper[corso_luogo.FK_Corso];
                                 corsiHelper.Provenienza +=
                                     $"\r\nAttività {attivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
-                                dictCorsiHelper[corso_luogo.id] = corsiHelper;
+                                dictCorsiHelper[corso_luogo.FK_Corso] = corsiHelper;
                             }
                             else
                             {
@@ -2828,7 +2906,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 corsiHelper.Provenienza =
                                     $"Attività {attivita.descrizione} / Luogo di lav. {luogo_attivita.DettaglioLuogo.descrizione}";
                                 corsiHelper.Tipo = corso_luogo.Corso.TipoCorso.descrizione;
-                                dictCorsiHelper.Add(corso_luogo.id, corsiHelper);
+                                dictCorsiHelper.Add(corso_luogo.FK_Corso, corsiHelper);
                             }
                         }
 
@@ -2888,10 +2966,15 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         rischi_prodotto.GradoRischio.Danno.valore;
                                     rischioHelper.GradoRischio =
                                         $"{rischi_prodotto.GradoRischio.Descrizione} (prob. {rischi_prodotto.GradoRischio.Probabilita.livello} / danno {rischi_prodotto.GradoRischio.Danno.livello})";
+                                    rischioHelper.BackgroundColor =
+                                        MediaColor.FromRgb(
+                                            Convert.ToByte(rischi_prodotto.GradoRischio.Color_R),
+                                            Convert.ToByte(rischi_prodotto.GradoRischio.Color_G),
+                                            Convert.ToByte(rischi_prodotto.GradoRischio.Color_B));
                                 }
 
                                 rischioHelper.Provenienza +=
-                                    $"Attività {attivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
+                                    $"\r\nAttività {attivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
 
                                 dictRischi[rischi_prodotto.Rischio.id] = rischioHelper;
                             }
@@ -2904,6 +2987,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                     rischi_prodotto.GradoRischio.Danno.valore;
                                 rischioHelper.GradoRischio =
                                     $"{rischi_prodotto.GradoRischio.Descrizione} (prob. {rischi_prodotto.GradoRischio.Probabilita.livello} / danno {rischi_prodotto.GradoRischio.Danno.livello})";
+                                rischioHelper.BackgroundColor =
+                                    MediaColor.FromRgb(
+                                        Convert.ToByte(rischi_prodotto.GradoRischio.Color_R),
+                                        Convert.ToByte(rischi_prodotto.GradoRischio.Color_G),
+                                        Convert.ToByte(rischi_prodotto.GradoRischio.Color_B));
                                 rischioHelper.Note = rischi_prodotto.Note;
                                 rischioHelper.Provenienza =
                                     $"Attività {attivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
@@ -2920,12 +3008,12 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             prodotti_chimici_elenco_corsi corso_prodotto in
                                 prodotto_attivita.ProdottoChimico.CorsiAssociati)
                         {
-                            if (dictCorsiHelper.ContainsKey(corso_prodotto.id))
+                            if (dictCorsiHelper.ContainsKey(corso_prodotto.FK_Corso))
                             {
-                                CorsiReportHelper corsiHelper = dictCorsiHelper[corso_prodotto.id];
+                                CorsiReportHelper corsiHelper = dictCorsiHelper[corso_prodotto.FK_Corso];
                                 corsiHelper.Provenienza +=
-                                    $"Attività {attivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
-                                dictCorsiHelper[corso_prodotto.id] = corsiHelper;
+                                    $"\r\nAttività {attivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
+                                dictCorsiHelper[corso_prodotto.FK_Corso] = corsiHelper;
                             }
                             else
                             {
@@ -2937,7 +3025,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 corsiHelper.Provenienza =
                                     $"Attività {attivita.descrizione} / Prod. chimico {prodotto_attivita.ProdottoChimico.descrizione}";
                                 corsiHelper.Tipo = corso_prodotto.Corso.TipoCorso.descrizione;
-                                dictCorsiHelper.Add(corso_prodotto.id, corsiHelper);
+                                dictCorsiHelper.Add(corso_prodotto.FK_Corso, corsiHelper);
                             }
                         }
 
