@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using EVNODOR.WPFUtils.Common;
 using System.Windows;
+using System.Windows.Threading;
 using System.ComponentModel;
 using System.Configuration;
 using EVNODOR.WPFUtils.ViewModel;
@@ -53,7 +54,7 @@ namespace VallaTix.WPF.ViewModel
                 IsBusy = true;
                 BusyMessage = "Autenticazione e caricamento permessi in corso...";
 
-                await Task.Run(() =>
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                     {
                         // login
                         _errorMessage = string.Empty;
@@ -76,7 +77,7 @@ namespace VallaTix.WPF.ViewModel
                                 }
                             }
                         }
-                    });
+                    }, DispatcherPriority.Background);
 
                 IsBusy = false;
                 if (string.IsNullOrWhiteSpace(_errorMessage))
@@ -115,6 +116,7 @@ namespace VallaTix.WPF.ViewModel
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 this.HandleError(this, "Errore nella procedura di login", ex);
             }
         }

@@ -8,6 +8,7 @@ using VallaTix.DAL.Model;
 using EVNODOR.Commons.ExtensionMethods;
 using System.Collections.Generic;
 using System.Linq;
+using System.Data.Entity;
 using VallaTix.DAL;
 
 namespace VallaTix.WPF.ViewModel.Autorizzazioni
@@ -85,13 +86,16 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             }
             catch (Exception ex)
             {
+                // A new group that could not be stored leaves the context, so it is not inserted
+                // by a later save; the next Save adds it again.
+                if (_currentGruppoFunzionale.Id == 0) { db.Undo(_currentGruppoFunzionale); }
                 HandleError(this, "Errore salvataggio dati", ex);
             }
         }
 
         /// <summary>
         /// Feature and user links are removed before the group itself, all in one SaveChanges. The
-        /// group stays in LstGruppiFunzionali and remains CurrentGruppoFunzionale afterwards.
+        /// group then leaves LstGruppiFunzionali and the selection is cleared.
         /// </summary>
         private void Delete()
         {
@@ -103,17 +107,21 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
                     db.UtentiGruppiFunzionali.RemoveRange(CurrentGruppoFunzionale.LstUtenti);
                     db.GruppiFunzioanli.Remove(CurrentGruppoFunzionale);
                     db.SaveChanges();
+                    LstGruppiFunzionali.Remove(CurrentGruppoFunzionale);
+                    CurrentGruppoFunzionale = null;
                 }
             }
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione dati", ex);
+                UndoDelete();
             }
         }
         
         /// <summary>
-        /// The command is enabled only for a saved group (Id &gt; 0). The link is saved at once;
-        /// then the feature choice and read-only flag are cleared so the next grant starts fresh.
+        /// The command is enabled only for a saved group (Id &gt; 0) with a feature chosen, so no
+        /// link without a feature is queued. The link is saved at once; then the feature choice
+        /// and read-only flag are cleared so the next grant starts fresh.
         /// Nothing here stops the same feature being granted twice.
         /// </summary>
         private void AddFeature()
@@ -156,12 +164,14 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione dati", ex);
+                UndoDelete();
             }
         }
 
         /// <summary>
-        /// Like AddFeature, this saves at once and relies on the command requiring a saved group.
-        /// SelectedUtente is not cleared, so pressing again adds the same user another time.
+        /// Like AddFeature, this saves at once and relies on the command requiring a saved group
+        /// and a chosen user. SelectedUtente is not cleared, so pressing again adds the same user
+        /// another time.
         /// </summary>
         private void AddUtente()
         {
@@ -195,6 +205,26 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione dati", ex);
+                UndoDelete();
+            }
+        }
+
+        /// <summary>
+        /// After a failed delete, the group and links it marked deleted go back to their stored
+        /// state, so a later save does not delete them.
+        /// </summary>
+        private void UndoDelete()
+        {
+            try
+            {
+                foreach (var entry in db.ChangeTracker.Entries().Where(x => x.State == EntityState.Deleted).ToList())
+                {
+                    db.Undo(entry.Entity);
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleError(this, "Errore annullamento eliminazione dati", ex);
             }
         }
 
@@ -380,7 +410,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             {
                 if (_addFeatureCommand == null)
                 {
-                    _addFeatureCommand = new RelayCommand(param => this.AddFeature(), param => CurrentGruppoFunzionale != null && CurrentGruppoFunzionale.Id > 0);
+                    _addFeatureCommand = new RelayCommand(param => this.AddFeature(), param => CurrentGruppoFunzionale != null && CurrentGruppoFunzionale.Id > 0 && SelectedFunzionalita != null);
                 }
                 return _addFeatureCommand;
             }
@@ -392,7 +422,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             {
                 if (_addUserCommand == null)
                 {
-                    _addUserCommand = new RelayCommand(param => this.AddUtente(), param => CurrentGruppoFunzionale != null && CurrentGruppoFunzionale.Id > 0);
+                    _addUserCommand = new RelayCommand(param => this.AddUtente(), param => CurrentGruppoFunzionale != null && CurrentGruppoFunzionale.Id > 0 && SelectedUtente != null);
                 }
                 return _addUserCommand;
             }

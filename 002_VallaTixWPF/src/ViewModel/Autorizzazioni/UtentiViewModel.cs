@@ -62,7 +62,8 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
         /// <summary>
         /// Id 0 marks a new user. The password is replaced by its hash only when plain text was
         /// entered, so saving with a blank box keeps the stored hash. The new user is added to the
-        /// list before saving, so it stays listed even if the save fails.
+        /// list before saving; if the save fails it leaves the list and the context again, so the
+        /// next Save adds it once.
         /// </summary>
         private void Save()
         {
@@ -83,6 +84,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             }
             catch (Exception)
             {
+                if (UtenteCorrente.Id == 0) { db.Undo(UtenteCorrente); LstUtenti.Remove(UtenteCorrente); }
                 ShowError("Errore salvataggio utente");
             }
         }
@@ -103,6 +105,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             catch (Exception)
             {
                 ShowError("Errore eliminazione utente corrente");
+                db.Undo(UtenteCorrente);
             }
         }
 

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Threading;
 using EVNODOR.Commons.ExtensionMethods;
 using EVNODOR.WPFUtils.Common;
 using EVNODOR.WPFUtils.ViewModel;
@@ -309,7 +310,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
             try
             {
                 IsBusy = true;
-                await Task.Run(() =>
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                 {
                     // The inner catch keeps a failing query from escaping the task, so IsBusy is
                     // still reset and the list notification still fires.
@@ -327,9 +328,8 @@ namespace VallaTix.WPF.ViewModel.Formazione
                         if (DataFine.HasValue)
                             data = data.Where(x => x.data_inizio <= DataFine.Value);
 
-                        // The field is assigned on the worker thread without raising a change
-                        // notification. The view is told only after the await, when execution is
-                        // back on the calling thread.
+                        // The field is assigned without raising a change notification. The view
+                        // is told only after the await.
                         _lstEventi = new ObservableCollection<evento_formazione>(data);
                     }
                     catch (Exception ex)
@@ -337,7 +337,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                         HandleError(this, "Errore caricamento eventi formazione", ex);
 
                     }
-                });
+                }, DispatcherPriority.Background);
                 IsBusy = false;
 
                 // If loading failed, this notifies the list as it was before, so the view keeps
@@ -412,6 +412,9 @@ namespace VallaTix.WPF.ViewModel.Formazione
             }
             catch (Exception ex)
             {
+                // A new event that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentEvento.id == 0) { db.Undo(_currentEvento); LstEventi.Remove(_currentEvento); }
                 HandleError(this, "Errore salvataggio evento formazione", ex);
             }
         }
@@ -426,7 +429,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                     db.SaveChanges();
 
                     // The event leaves the list only after SaveChanges succeeds, so a failed
-                    // delete keeps it both visible and selected.
+                    // delete keeps it visible; Undo in the catch drops the pending flag.
                     LstEventi.Remove(_currentEvento);
                     CurrentEvento = null;
                 }
@@ -434,7 +437,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione evento formazione", ex);
-
+                Undo();
             }
         }
 

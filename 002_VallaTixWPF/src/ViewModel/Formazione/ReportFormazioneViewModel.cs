@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Threading;
 
 namespace VallaTix.WPF.ViewModel.Formazione
 {
@@ -212,30 +213,30 @@ namespace VallaTix.WPF.ViewModel.Formazione
         }
 
         /// <summary>
-        /// Runs the query off the UI thread so IsBusy can show progress. Exceptions inside the task
-        /// are handled there, so the outer catch only sees failures around the await. IsBusy is
-        /// reset and the list is refreshed in every case, even after an error, so the previous
-        /// result is never cleared on failure.
+        /// Queues the query on the UI thread behind the drawing of IsBusy, so the shared context is
+        /// never used from two threads. Exceptions inside the queued body are handled there, so
+        /// the outer catch only sees failures around the await. IsBusy is reset and the list is
+        /// refreshed in every case, even after an error, so the previous result is never cleared
+        /// on failure.
         /// </summary>
         private async void Filtra()
         {
             try
             {
                 IsBusy = true;
-                await Task.Run(() =>
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                     {
                         try
                         {
-                            // Writes the backing field, not the property, so no change
-                            // notification fires from the worker thread; the list change is raised
-                            // once, back on the UI thread after the await.
+                            // Writes the backing field, not the property; the list change is
+                            // raised once, after the await.
                             _lstDatiCorsiffettuati = EventiFormazioneRepository.Ricerca(db, _corsiFiltro, _dipendentiFiltro, _argomentiFiltro, _dataInizio, _dataFine);
                         }
                         catch (Exception ex)
                         {
                             HandleError(this, "Errore ricerca corsi effettuati", ex);
                         }
-                    });
+                    }, DispatcherPriority.Background);
                 
             }
             catch (Exception ex)
@@ -259,8 +260,9 @@ namespace VallaTix.WPF.ViewModel.Formazione
                     ShowExclamation("Selezionare almeno un dipendente!");
                     return;
                 }
-                // Null means no search has run yet; an empty list means the last search found
-                // nothing. Both stop the export.
+                // The list is searched again with the current filters, so the data matches the
+                // filter texts printed below. An empty result stops the export.
+                LstDatiCorsiEffettuati = EventiFormazioneRepository.Ricerca(db, _corsiFiltro, _dipendentiFiltro, _argomentiFiltro, _dataInizio, _dataFine);
                 if (_lstDatiCorsiffettuati == null || _lstDatiCorsiffettuati.Count == 0)
                 {
                     ShowExclamation("Non sono presenti corsi da esportare");
@@ -286,8 +288,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                 report["filtroDipendenti"] = DettaglioFiltroDipendente;
                 report["filtroCorsi"] = DettaglioFiltroCorso;
                 report["filtroArgomenti"] = DettaglioFiltroArgomento;
-                // Registers the same list the screen shows, so the report always matches the last
-                // search, not the current filter selection.
+                // Registers the same list the screen shows, just searched with the current filters.
                 report.RegBusinessObject("elencoCorsi", LstDatiCorsiEffettuati);
                 report.ShowWithWpf();
             }
@@ -422,7 +423,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
         }
 
         /// <summary>
-        /// Stays null until the first search runs, and the setter is never used by this class.
+        /// Stays null until the first search or export runs; Esporta assigns it through the setter.
         /// </summary>
         public IList<DatiCorsoEffettuato> LstDatiCorsiEffettuati
         {

@@ -12,6 +12,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Threading;
 using System.Windows.Forms;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Export;
@@ -95,7 +96,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
         }
 
         /// <summary>
-        /// async void, because it is a command handler. Exceptions inside the Task.Run body are
+        /// async void, because it is a command handler. Exceptions inside the queued body are
         /// caught there, so they never reach the await.
         /// </summary>
         private async void Filtra()
@@ -108,10 +109,10 @@ namespace VallaTix.WPF.ViewModel.Formazione
                     return;
                 }
 
-                // The search runs off the UI thread on the shared context. The result is written
-                // to the backing field, not to the property, so no change notification is raised
-                // from the worker thread.
-                await Task.Run(() =>
+                // The search runs on the UI thread, queued behind pending input and drawing, so the
+                // shared context is never used from two threads. The result is written to the
+                // backing field, not to the property, and the grid is notified once below.
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                     {
                         try
                         {
@@ -121,7 +122,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                         {
                             this.HandleError(this, "Errore ricerca corsi effettuati", ex);
                         }
-                    });
+                    }, DispatcherPriority.Background);
             }
             catch (Exception ex)
             {
@@ -164,8 +165,8 @@ namespace VallaTix.WPF.ViewModel.Formazione
 
         /// <summary>
         /// Fires when the picker confirms the choice. The selected employees are copied into a list
-        /// before the popup closes. The PDFs are then built in the background, while IsBusy drives
-        /// the progress bar.
+        /// before the popup closes. The PDFs are then built on the UI thread, queued after IsBusy has
+        /// drawn the progress bar, so the shared context is not used from two threads.
         /// </summary>
         private async void popupDipendentiVM_SelezioneCompletata(Object sender, EventArgs e)
         {
@@ -173,7 +174,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
             List<dipendenti> listSelezionati = popupDipendentiVM.LstDipendenti.Where(x => x.IsSelected).ToList();
             popupDipendentiVM.Chiudi();
             IsBusy = true;
-            await Task.Run(() =>
+            await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
             {
                 try
                 {
@@ -185,9 +186,9 @@ namespace VallaTix.WPF.ViewModel.Formazione
                     {
                         // The file name is "Scheda formazione <surname> <name> dal d-M-yyyy al
                         // d-M-yyyy.pdf". For example: "... dal 1-1-2024 al 15-3-2024.pdf".
-                        // DataInizio and DataFine must both have a value here, or .Value throws
-                        // and ends the whole batch. A file with the same name is overwritten.
-                        var pdfPath = $"{this.basePath}\\Scheda formazione {dip.cognome} {dip.nome} dal {this.DataInizio.Value.Day}-{this.DataInizio.Value.Month}-{this.DataInizio.Value.Year} al {this.DataFine.Value.Day}-{this.DataFine.Value.Month}-{this.DataFine.Value.Year}.pdf";
+                        // A missing date leaves its place in the name empty, as in the period
+                        // text below. A file with the same name is overwritten.
+                        var pdfPath = $"{this.basePath}\\Scheda formazione {dip.cognome} {dip.nome} dal {this.DataInizio:d-M-yyyy} al {this.DataFine:d-M-yyyy}.pdf";
                         // Each employee is searched on its own with the shared date range. An
                         // employee with no courses still gets a PDF with an empty list.
                         IList<VallaTix.DAL.Helpers.DatiCorsoEffettuato> LstDatiCorsiEffettuati = VallaTix.DAL.Repository.EventiFormazioneRepository.Ricerca(this.db, dip, this.DataInizio, this.DataFine);
@@ -231,13 +232,13 @@ namespace VallaTix.WPF.ViewModel.Formazione
                 {
                     HandleError(this, "Errore esportazione multipla schede dipendenti", ex);
                 }
-            });
+            }, DispatcherPriority.Background);
             IsBusy = false;
         }
 
         /// <summary>
-        /// Shows the sheet for the current list in the Stimulsoft WPF viewer; it writes no file.
-        /// Filtra must run first, because the list is not refreshed here.
+        /// Shows the sheet in the Stimulsoft WPF viewer; it writes no file. The list is searched
+        /// again here for the current employee and dates, so it matches the sheet's heading.
         /// </summary>
         private void Esporta()
         {
@@ -248,6 +249,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                     ShowExclamation("Selezionare il dipendente!");
                     return;
                 }
+                this.LstDatiCorsiEffettuati = VallaTix.DAL.Repository.EventiFormazioneRepository.Ricerca(this.db, this.SelectedDipendente, this.DataInizio, this.DataFine);
                 // Unlike the batch export, an empty result is refused here rather than rendered as
                 // an empty sheet.
                 if (this.LstDatiCorsiEffettuati == null || this.LstDatiCorsiEffettuati.Count == 0)

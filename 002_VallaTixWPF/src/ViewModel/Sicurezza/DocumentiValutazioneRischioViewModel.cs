@@ -81,6 +81,9 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
             }
             catch (Exception ex)
             {
+                // A new document that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { this.db.Undo(_currentItem); this.LstItems.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio documento di valutazione del rischio", ex);
             }
         }
@@ -92,7 +95,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                 if (AskQuestion("Eliminare il documento di valutazione del rischio selezionato?") == MessageBoxResult.Yes)
                 {
                     // The row is removed from the list only after SaveChanges succeeds; if saving
-                    // throws, the item stays listed and selected.
+                    // throws, the item stays listed and Undo in the catch drops the pending flag.
                     DoucmentoValutazioneRischioRepository.Delete(this.db, _currentItem);
                     this.db.SaveChanges();
                     this.LstItems.Remove(_currentItem);
@@ -102,6 +105,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione documento di valutazione del rischio", ex);
+                Undo();
             }
         }
 
