@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Threading;
 
 namespace VallaTix.WPF.ViewModel.Anagrafiche
 {
@@ -271,10 +272,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 this.IsBusy = true;
 
-                // The query and filter run off the UI thread; the collection is built there too,
-                // and the list binding only sees it through the notification raised after the
-                // await, back on the calling context.
-                await Task.Run(() =>
+                // The query and filter run on the UI thread at background priority, after the busy
+                // message has been drawn, since the context is shared with the detail view models;
+                // the list binding only sees the collection through the notification raised after
+                // the await.
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                 {
                     try
                     {
@@ -298,7 +300,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         this.HandleError(this, "Errore caricamento attivita", e);
                     }
-                });
+                }, DispatcherPriority.Background);
 
                 //notifico cambio proprietà
                 this.OnPropertyChanged(this.NameOf(p => p.LstAttivita));
@@ -345,6 +347,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception e)
             {
+                // A new activity that could not be stored leaves the context and the list, so the
+                // next Save adds it once. The list is null when the load failed.
+                if (_currentAttivita.id == 0) { this.db.Undo(_currentAttivita); if (this.LstAttivita != null) this.LstAttivita.Remove(_currentAttivita); }
                 this.HandleError(this, "Errore salvataggio anagrafica attività", e);
             }
         }
@@ -360,7 +365,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                         .Delete(this.db, _currentAttivita);
 
                     // The list entry is removed only after SaveChanges succeeds; if saving throws,
-                    // the activity stays listed and selected.
+                    // the activity stays listed and the catch reverts the deletion.
                     this.db.SaveChanges();
 
                     this.LstAttivita.Remove(_currentAttivita);
@@ -370,6 +375,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception e)
             {
                 this.HandleError(this, "Errore eliminazione anagrafica attività", e);
+                this.Undo();
             }
         }
 

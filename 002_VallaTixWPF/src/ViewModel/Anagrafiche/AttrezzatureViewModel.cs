@@ -81,8 +81,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         AttrezzatureRepository.Add(db, _currentItem);
 
-                        // Added to the list before SaveChanges, so if saving throws the list shows
-                        // an item that never reached the database.
+                        // Added to the list before SaveChanges; if saving throws, the catch takes it
+                        // out of the list and the context again.
                         LstItems.Add(_currentItem);
                     }
 
@@ -95,6 +95,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new item that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio attrezzatura", ex);
             }
         }
@@ -118,6 +121,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione attrezzatura", ex);
+                Undo();
             }
         }
 
@@ -162,7 +166,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 OnPropertyChanged(this.NameOf(p => p.FieldsEnabled));
 
                 // Both association lists depend on the selected item, so they are invalidated on
-                // every selection change, including to null.
+                // every selection change, including to null; the selected links belong to the
+                // previous item, so they are dropped too.
+                CurrentRischioAssociato = null;
+                CurrentCorsoAssociato = null;
                 RefreshRischiAssociati();
 
                 RefreshCorsiAssociati();
@@ -325,6 +332,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the next
+                // save adds it once.
+                if (_currentRischioAssociato.id == 0) { db.Undo(_currentRischioAssociato); LstRischiAssociati.Remove(_currentRischioAssociato); }
                 HandleError(this, "Errore salvataggio rischio associato", ex);
             }
         }
@@ -346,6 +356,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione rischio associato", ex);
+                UndoRischio();
             }
         }
 
@@ -393,8 +404,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 SelezioneGradoRischioViewModel popupVM = sender as SelezioneGradoRischioViewModel;
 
-                // Assumes a risk link is selected; with none, this throws and the error is
-                // reported instead of a level being set.
+                // A risk link is selected: the command that opens the popup requires one.
                 CurrentRischioAssociato.GradoRischio = popupVM.GradoRischio;
 
                 // The popup is closed from here, only after the level has been applied.
@@ -524,9 +534,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 if (_selezionaGradoRischioCommand == null)
                 {
-                    // Enabled with an equipment selected even when no link is selected, which is
-                    // the case the handler does not guard.
-                    _selezionaGradoRischioCommand = new RelayCommand(param => SelezionaGradoRischio(), param => CurrentItem != null);
+                    // Enabled only with a risk link selected, since the handler sets its level.
+                    _selezionaGradoRischioCommand = new RelayCommand(param => SelezionaGradoRischio(), param => CurrentItem != null && CurrentRischioAssociato != null);
                 }
 
                 return _selezionaGradoRischioCommand;
@@ -660,6 +669,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the next
+                // save adds it once.
+                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }
@@ -682,6 +694,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione corso associato", ex);
+                UndoCorso();
             }
         }
 

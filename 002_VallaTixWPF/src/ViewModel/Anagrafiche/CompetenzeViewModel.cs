@@ -65,8 +65,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         CompetenzeRepository.Add(db, _currentCompetenza);
 
-                        // Listed before SaveChanges, so a failed save leaves an unsaved row in the
-                        // list.
+                        // Listed before SaveChanges; a failed save takes it out of the list and the
+                        // context again in the catch.
                         LstCompetenze.Add(_currentCompetenza);
                     }
 
@@ -77,6 +77,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new competence that could not be stored leaves the context and the list, so
+                // the next Save adds it once.
+                if (_currentCompetenza.id == 0) { db.Undo(_currentCompetenza); LstCompetenze.Remove(_currentCompetenza); }
                 HandleError(this, "Errore salvataggio competenza", ex);
             }
         }
@@ -98,6 +101,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione competenza", ex);
+                Undo();
             }
         }
 

@@ -113,9 +113,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 IsBusy = true;
 
-                // The query and filter run off the UI thread. The change notification is raised
-                // after the await, once the field holds the new collection.
-                await Task.Run(() =>
+                // The query and filter run on the UI thread at background priority, after the busy
+                // message has been drawn, since the context is shared with the detail view models.
+                // The change notification is raised after the await, once the field holds the new
+                // collection.
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                 {
                     try
                     {
@@ -138,7 +140,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         HandleError(this, "Errore caricamento corsi", ex);
                     }
-                });
+                }, DispatcherPriority.Background);
 
                 OnPropertyChanged(this.NameOf(p => p.LstCorsi));
                 // Also reached when loading failed inside the task, because that error is handled
@@ -174,6 +176,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new course that could not be stored leaves the context and the list, so the
+                // next Save adds it once. The list is null when the load failed.
+                if (_currentCorso.id == 0) { db.Undo(_currentCorso); if (this.LstCorsi != null) this.LstCorsi.Remove(_currentCorso); }
                 HandleError(this, "Errore salvataggio anagrafica corso", ex);
             }
         }
@@ -189,7 +194,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     db.SaveChanges();
 
                     // Removed from the list only after SaveChanges succeeds, so a failed delete
-                    // leaves the course visible.
+                    // leaves the course visible, and the catch reverts its pending change.
                     LstCorsi.Remove(_currentCorso);
                     // A null current course empties the detail and forces the list tab.
                     CurrentCorso = null;
@@ -198,6 +203,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione anagrafica corso", ex);
+                Undo();
             }
         }
 

@@ -91,8 +91,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentItem.id == 0)
                     {
                         DpiRepository.Add(db, _currentItem);
-                        // The new item joins the bound list before SaveChanges, so if the save
-                        // throws it stays visible with id 0 while the error is shown.
+                        // The new item joins the bound list before SaveChanges; if the save throws,
+                        // the catch takes it out of the list and the context again.
                         LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
@@ -103,6 +103,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new item that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio DPI", ex);
             }
         }
@@ -114,7 +117,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 if (AskQuestion("Eliminare il DPI selezionato?") == System.Windows.MessageBoxResult.Yes)
                 {
                     // The database delete runs before the list removal, so a failed delete leaves
-                    // the row in the grid and the selection unchanged.
+                    // the row in the grid; the catch reverts the deletion.
                     DpiRepository.Delete(db, _currentItem);
                     db.SaveChanges();
                     LstItems.Remove(_currentItem);
@@ -124,6 +127,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione DPI", ex);
+                Undo();
             }
         }
 
@@ -178,7 +182,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 OnPropertyChanged(this.NameOf(p => p.FieldsEnabled));
 
                 // Every selection change, including setting it to null, discards the cached course
-                // list so it is rebuilt for the newly selected item.
+                // list so it is rebuilt for the newly selected item, and drops the selected link,
+                // which belongs to the previous item.
+                CurrentCorsoAssociato = null;
                 RefreshCorsiAssociati();
             }
         }
@@ -392,6 +398,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new link that could not be stored leaves the context and the list, so the next
+                // save adds it once.
+                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }
@@ -412,6 +421,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione corso associato", ex);
+                UndoCorso();
             }
         }
 

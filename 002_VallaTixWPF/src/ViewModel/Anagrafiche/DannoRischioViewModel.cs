@@ -85,6 +85,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new item that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio danno rischio", ex);
             }
         }
@@ -107,6 +110,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione danno rischio", ex);
+                Undo();
             }
         }
 

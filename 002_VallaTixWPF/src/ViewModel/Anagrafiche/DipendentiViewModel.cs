@@ -17,6 +17,7 @@ using EVNODOR.Commons.ExtensionMethods;
 using VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems;
 using System.Windows.Controls;
 using VallaTix.DAL.Interfaces;
+using System.Windows.Threading;
 
 namespace VallaTix.WPF.ViewModel.Anagrafiche
 {
@@ -333,9 +334,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try
             {
                 IsBusy = true;
-                // The query runs on a worker thread using the shared context; another context
-                // operation started at the same time would overlap on it.
-                await Task.Run(() =>
+                // The query runs on the UI thread at background priority, after the busy message
+                // has been drawn, since the context is shared with the detail view models and the
+                // lazy lists the view reads.
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                 {
                     try
                     {
@@ -362,7 +364,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         HandleError(this, "Errore caricamento dipendenti", ex);
                     }
-                });
+                }, DispatcherPriority.Background);
                 OnPropertyChanged(this.NameOf<DipendentiViewModel>(p => p.LstDipendenti));
                 // If the awaited task throws, IsBusy stays true, since it is only reset on the
                 // success path.
@@ -387,7 +389,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         DipendentiRepository.Add(db, _currentDipendente);
                         // Added to the visible list before SaveChanges; if the save fails, the
-                        // entry stays in the list and in the context.
+                        // catch takes it out of the list and the context again.
                         LstDipendenti.Add(_currentDipendente);
                     }
 
@@ -398,6 +400,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new employee who could not be stored leaves the context and the list, so the
+                // next Save adds them once. The list is null when the load failed.
+                if (_currentDipendente.id == 0) { db.Undo(_currentDipendente); if (LstDipendenti != null) LstDipendenti.Remove(_currentDipendente); }
                 HandleError(this, "Errore salvataggio anagrafica dipendente", ex);
             }
         }
@@ -409,7 +414,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 if (AskQuestion("Eliminare l'anagrafica del dipendente selezionato?") == MessageBoxResult.Yes)
                 {
                     // Removed from the list only after the database delete succeeds, so a failed
-                    // delete keeps the row visible.
+                    // delete keeps the row visible and Undo reverts it.
                     DipendentiRepository.Delete(db, _currentDipendente);
                     db.SaveChanges();
                     LstDipendenti.Remove(_currentDipendente);
@@ -419,6 +424,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione anagrafica dipendente", ex);
+                Undo();
             }
         }
 

@@ -179,7 +179,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 if (_currentDocente.IsValid())
                 {
                     // Id 0 means not yet saved; it is added to the context and to the list before
-                    // SaveChanges, so a failed save leaves it in both.
+                    // SaveChanges, and a failed save takes it out of both in the catch.
                     if (CurrentDocente.id == 0)
                     {
                         DocentiRepository.Add(db, _currentDocente);
@@ -196,6 +196,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new trainer that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentDocente.id == 0) { db.Undo(_currentDocente); LstDocenti.Remove(_currentDocente); }
                 HandleError(this, "Errore salvataggio docente", ex);
             }
         }
@@ -216,6 +219,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione docente", ex);
+                Undo();
             }
         }
 

@@ -71,8 +71,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentItem.id == 0)
                     {
                         TipologieEsamiRepository.Add(db, _currentItem);
-                        // The list is updated before SaveChanges, so a failed save still leaves
-                        // the unsaved exam shown in the list.
+                        // The list is updated before SaveChanges; a failed save takes the exam out
+                        // of the list and the context again in the catch.
                         LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
@@ -83,6 +83,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new exam that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio", ex);
             }
         }
@@ -104,6 +107,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione", ex);
+                Undo();
             }
         }
 

@@ -128,6 +128,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new grade that could not be stored leaves the context, so a later Save does
+                // not insert it along with another grade. Save can run with no grade selected.
+                if (_currentItem != null && _currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio grado di rischio", ex);
             }
         }

@@ -13,6 +13,7 @@ using VallaTix.DAL.Repository;
 using System.Windows.Input;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Threading;
 using VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems;
 
 namespace VallaTix.WPF.ViewModel.Anagrafiche
@@ -237,7 +238,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 IsBusy = true;
 
-                await Task.Run(() =>
+                // Runs on the UI thread at background priority, after the busy message has been
+                // drawn, since the context is shared with the detail panels.
+                await Dispatcher.CurrentDispatcher.InvokeAsync(() =>
                 {
                     try
                     {
@@ -248,21 +251,18 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                         if (_visualizzaSoloAttivi)
                             lst = lst.Where(x => x.attivo).ToList();
 
-                        // The list is built on a worker thread and assigned to the field directly,
-                        // so the binding sees it only through the notification after the await,
-                        // back on the UI thread; raising it inside the task would touch the view
-                        // from the wrong thread.
+                        // The list is assigned to the field directly, so the binding sees it only
+                        // through the notification after the await.
                         this._lstIncarichi = new ObservableCollection<incarichi>(lst);
                     }
                     catch (Exception ex)
                     {
-                        // A load failure is reported from the worker thread and leaves the
-                        // previous list in place; the outer handler still runs the notification
-                        // and clears IsBusy.
+                        // A load failure is reported here and leaves the previous list in place;
+                        // the outer handler still runs the notification and clears IsBusy.
                         this.HandleError(this, "Errore caricamento incarichi", ex);
                     }
 
-                });
+                }, DispatcherPriority.Background);
                 this.OnPropertyChanged(this.NameOf(p => p.LstIncarichi));
                 IsBusy = false;
             }
@@ -296,6 +296,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
+                // A new item that could not be stored leaves the context and the list, so the next
+                // Save adds it once. The list is null when the load failed.
+                if (this._currentIncarico.id == 0) { db.Undo(this._currentIncarico); if (LstIncarichi != null) LstIncarichi.Remove(this._currentIncarico); }
                 HandleError(this, "Errore salvataggio anagrafica incarico", ex);
             }
         }
@@ -307,7 +310,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 if (AskQuestion("Eliminare l'anagrafica del incarico selezionato?") == MessageBoxResult.Yes)
                 {
                     // The row is removed from the list only after SaveChanges succeeds, so a
-                    // failed delete leaves it visible.
+                    // failed delete leaves it visible and Undo reverts it.
                     IncarichiRepository.Delete(db, this._currentIncarico);
                     db.SaveChanges();
 
@@ -318,6 +321,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione anagrafica incarico", ex);
+                Undo();
             }
         }
 

@@ -73,6 +73,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 }
             }
             catch (Exception ex) {
+                // A new item that could not be stored leaves the context and the list, so the next
+                // Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); this.LstItems.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio mezzo", ex);
             }
         }
@@ -80,7 +83,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try {
                 if (AskQuestion("Eliminare il mezzo selezionato?") == MessageBoxResult.Yes) {
                     // The row leaves LstItems only after SaveChanges succeeds; if it throws,
-                    // HandleError runs and the list still shows the row.
+                    // HandleError runs, the list still shows the row and Undo reverts it.
                     LuoghiLavoroRepository.Delete(db, _currentItem);
                     db.SaveChanges();
                     this.LstItems.Remove(_currentItem);
@@ -89,6 +92,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex) {
                 HandleError(this, "Errore eliminazione mezzo", ex);
+                Undo();
             }
         }
         private void Undo() {
@@ -122,11 +126,13 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         public luoghi_lavoro CurrentItem {
             get { return _currentItem; }
             // Setting any item, null included, resets the risk and course lists so they are
-            // rebuilt for the new selection.
+            // rebuilt for the new selection, and drops the selected links of the previous item.
             set {
                 _currentItem = value;
                 this.OnPropertyChanged(this.NameOf(p => p.CurrentItem));
                 this.OnPropertyChanged(this.NameOf(p => p.FieldsEnabled));
+                this.CurrentRischioAssociato = null;
+                this.CurrentCorsoAssociato = null;
                 RefreshRischiAssociati();
                 RefreshCorsiAssociati();
             }
@@ -285,6 +291,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 }
             }
             catch (Exception ex) {
+                // A new link that could not be stored leaves the context and the list, so the next
+                // save adds it once.
+                if (_currentRischioAssociato.id == 0) { db.Undo(_currentRischioAssociato); this.LstRischiAssociati.Remove(_currentRischioAssociato); }
                 HandleError(this, "Errore salvataggio rischio associato", ex);
             }
         }
@@ -304,6 +313,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex) {
                 HandleError(this, "Errore eliminazione rischio associato", ex);
+                UndoRischio();
             }
         }
         private void UndoRischio() {
@@ -396,9 +406,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         public ICommand SelezionaGradoRischioCommand {
             get {
                 if (_selezionaGradoRischioCommand == null) {
+                    // Enabled only with a risk link selected, since the handler sets its level.
                     _selezionaGradoRischioCommand = new RelayCommand(
                         param => this.SelezionaGradoRischio(),
-                        param => this.CurrentItem != null
+                        param => this.CurrentItem != null && CurrentRischioAssociato != null
                         );
 
                 }
@@ -492,6 +503,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 }
             }
             catch (Exception ex) {
+                // A new link that could not be stored leaves the context and the list, so the next
+                // save adds it once.
+                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); this.LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }
@@ -510,6 +524,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex) {
                 HandleError(this, "Errore eliminazione corso associato", ex);
+                UndoCorso();
             }
         }
         private void UndoCorso() {

@@ -62,6 +62,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 }
             }
             catch (Exception ex) {
+                // A new place that could not be stored leaves the context and the list, so the
+                // next Save adds it once.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); this.LstItems.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio", ex);
             }
         }
@@ -69,7 +72,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try {
                 if (AskQuestion("Eliminare il luogo selezionato?") == MessageBoxResult.Yes) {
                     // The row leaves LstItems only after SaveChanges succeeds; on error the list
-                    // still shows it.
+                    // still shows it and Undo reverts it.
                     LuoghiRepository.Delete(db, _currentItem);
                     db.SaveChanges();
                     this.LstItems.Remove(_currentItem);
@@ -78,6 +81,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex) {
                 HandleError(this, "Errore eliminazione", ex);
+                Undo();
             }
         }
         private void Undo() {
