@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Threading;
 using EVNODOR.Commons.ExtensionMethods;
 using VallaTix.DAL;
 using VallaTix.DAL.Helpers;
@@ -75,10 +76,10 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
         #region private methods
 
         /// <summary>
-        /// Builds the report off the UI thread and then shows it. Both modes can be on at once: the
-        /// mansioni branch then fills a StiReport of its own, and both reports are shown.
-        /// Template placement and compilation happen inside Task.Run, and the viewer is opened
-        /// after the await returns on the calling context.
+        /// Builds the report on the UI thread, queued after the busy message has been drawn, so
+        /// the shared context is never used from two threads, and then shows it. Both modes can be
+        /// on at once: the mansioni branch then fills a StiReport of its own, and both reports are
+        /// shown. The viewer is opened after the await returns.
         /// </summary>
         private async void GeneraReport()
         {
@@ -89,8 +90,8 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                 // viewer is open.
                 IsBusy = true;
                 BusyMessage = "Estrazione dati in corso...";
-                // The report object is created outside the lambda because both the background work
-                // and the ShowWithWpf call after the await use the same instance.
+                // The report object is created outside the lambda because both the queued work and
+                // the ShowWithWpf call after the await use the same instance.
                 StiReport report = new StiReport();
                 // Holds the activity report when the roles are exported too.
                 StiReport reportAttivita = null;
@@ -98,7 +99,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                 // normally. Execution then continues to IsBusy = false and ShowWithWpf even when
                 // extraction failed, showing whatever the report holds at that point.
                 await
-                    Task.Run(
+                    Dispatcher.CurrentDispatcher.InvokeAsync(
                         () =>
                         {
                             try
@@ -557,10 +558,10 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         // so they are set after Compile.
                                         report.Compile();
                                         // The creation date uses the short date format of the
-                                        // current culture of the worker thread.
+                                        // current culture.
                                         report["dataCreazione"] = DateTime.Now.ToShortDateString();
                                         // Reads the current risk-assessment document through the
-                                        // view model's shared context, from the worker thread.
+                                        // view model's shared context.
                                         var docRischio =
                                             db.DocumentoValutazioneRischio.FirstOrDefault(
                                                 x => x.id == ModelGlobals.Instance.IdDocumentoValutazioneRischioCorrente);
@@ -1299,7 +1300,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 // is still shown afterwards with whatever was built.
                                 HandleError(this, "Errore generazione report", e);
                             }
-                        });
+                        }, DispatcherPriority.Background);
                 IsBusy = false;
                 if (reportAttivita != null)
                     reportAttivita.ShowWithWpf();
