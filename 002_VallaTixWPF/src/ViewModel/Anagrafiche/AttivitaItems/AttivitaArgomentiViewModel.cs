@@ -134,8 +134,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
                     {
                         AttivitaRepository.AggiungiArgomento(_db, _currentItem);
                         // Only new links are added to the bound list; an edited one is already in
-                        // it.
-                        LstArgomentiAttivita.Add(_currentItem);
+                        // it. If saving throws, the new item stays in the context and selected, so
+                        // it can be corrected and saved again; the guard keeps it listed once.
+                        if (!LstArgomentiAttivita.Contains(_currentItem)) LstArgomentiAttivita.Add(_currentItem);
                     }
                     _db.SaveChanges();
 
@@ -145,9 +146,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.Id == 0) { _db.Undo(_currentItem); LstArgomentiAttivita.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio argomento attività", ex);
             }
         }

@@ -77,7 +77,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
                     if (CurrentItem.id == 0)
                     {
                         AttivitaRepository.AggiungiAttrezzatura(_db, _currentItem);
-                        LstAttrezzatureAttivita.Add(_currentItem);
+                        // If saving throws, the new item stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!LstAttrezzatureAttivita.Contains(_currentItem)) LstAttrezzatureAttivita.Add(_currentItem);
                     }
                     _db.SaveChanges();
 
@@ -87,9 +89,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAttrezzatureAttivita != null) LstAttrezzatureAttivita.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio attrezzatura attività", ex);
             }
         }

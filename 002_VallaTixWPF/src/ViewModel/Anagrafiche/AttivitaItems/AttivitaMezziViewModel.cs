@@ -82,9 +82,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
           if (this.CurrentItem.id == 0)
           {
             AttivitaRepository.AggiungiMezzo(_db, _currentItem);
-            // The item goes into the list before SaveChanges; if saving throws, the catch takes it
-            // out again.
-            LstAssociazioni.Add(_currentItem);
+            // If saving throws, the new item stays in the context and selected, so it can be
+            // corrected and saved again; the guard keeps it listed once.
+            if (!LstAssociazioni.Contains(_currentItem)) LstAssociazioni.Add(_currentItem);
           }
           _db.SaveChanges();
           // Clearing the selection disables the fields and the Save, Delete and Undo commands.
@@ -94,9 +94,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
       }
       catch (Exception ex)
       {
-        // A new link that could not be stored leaves the context and the list, so the next Save
-        // adds it once.
-        if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAssociazioni != null) LstAssociazioni.Remove(_currentItem); }
         HandleError(this, "Errore salvataggio mezzo attività", ex);
       }
     }

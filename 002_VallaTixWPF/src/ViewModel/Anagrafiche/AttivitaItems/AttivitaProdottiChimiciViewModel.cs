@@ -100,8 +100,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
                     {
                         DAL.Repository.Anagrafiche.AttivitaRepository.AggiungiProdottoChimico(_db, _currentItem);
                         // The new link is added to the displayed list by hand because the list is
-                        // loaded once and not re-queried after a save.
-                        LstAssociazioni.Add(_currentItem);
+                        // loaded once and not re-queried after a save. If saving throws, the new
+                        // item stays in the context and selected, so it can be corrected and saved
+                        // again; the guard keeps it listed once.
+                        if (!LstAssociazioni.Contains(_currentItem)) LstAssociazioni.Add(_currentItem);
                     }
                     // SaveChanges also writes any other pending change in the shared context, not
                     // just this link.
@@ -113,9 +115,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAssociazioni != null) LstAssociazioni.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio relazione prodotto chimico / attività", ex);
             }
         }

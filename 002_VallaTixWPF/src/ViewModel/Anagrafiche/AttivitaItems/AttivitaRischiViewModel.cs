@@ -103,7 +103,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
                     if (CurrentItem.id == 0) // inserimento nuovo
                     {
                         DAL.Repository.Anagrafiche.AttivitaRepository.AggiungiRischio(_db, _currentItem);
-                        LstRischiAssociati.Add(_currentItem);
+                        // If saving throws, the new item stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!LstRischiAssociati.Contains(_currentItem)) LstRischiAssociati.Add(_currentItem);
                     }
                     _db.SaveChanges();
                     CurrentItem = null;
@@ -113,9 +115,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstRischiAssociati != null) LstRischiAssociati.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio rischio attività", ex);
             }
         }

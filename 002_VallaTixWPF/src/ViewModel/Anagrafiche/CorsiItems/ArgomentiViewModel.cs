@@ -67,6 +67,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
                     // existing one is already tracked and just needs SaveChanges.
                     if(CurrentArgomento.id == 0)
                     {
+                        // If saving throws, the new topic stays in the context and current, so it
+                        // can be corrected and saved again.
                         CorsiRepository.AggiungiArgomento(_db, _currentArgomento);
                     }
                     _db.SaveChanges();
@@ -79,9 +81,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
             }
             catch (Exception ex)
             {
-                // A new topic that could not be stored leaves the context, so no later save writes
-                // it unasked.
-                if (_currentArgomento.id == 0) { _db.Undo(_currentArgomento); }
                 HandleError(this, "Errore salvataggio argomento corso", ex);
             }
         }

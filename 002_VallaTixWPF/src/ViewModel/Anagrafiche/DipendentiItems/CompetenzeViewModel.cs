@@ -80,6 +80,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
                     // must reload the employee's skills on its own.
                     if (CurrentCompetenza.id == 0)
                     {
+                        // If saving throws, the new skill stays in the context and current, so it
+                        // can be corrected and saved again.
                         DipendentiRepository.AddCompetenza(_db, _currentCompetenza);
                     }
 
@@ -92,9 +94,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             }
             catch (Exception ex)
             {
-                // A new skill that could not be stored leaves the context, so no later save writes
-                // it unasked.
-                if (_currentCompetenza.id == 0) { _db.Undo(_currentCompetenza); }
                 HandleError(this, "Errore salvataggio competenza dipendente", ex);
             }
         }

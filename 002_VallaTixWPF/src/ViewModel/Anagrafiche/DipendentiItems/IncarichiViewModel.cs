@@ -237,9 +237,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
                     if (CurrentIncarico.id == 0)
                     {
                         DipendentiRepository.AddIncarico(_db, _currentIncarico);
-                        // The item is added to the list before SaveChanges; if saving throws, the
-                        // catch takes it out again.
-                        LstItems.Add(_currentIncarico);
+                        // If saving throws, the new item stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!LstItems.Contains(_currentIncarico)) LstItems.Add(_currentIncarico);
                     }
 
                     _db.SaveChanges();
@@ -252,9 +252,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             }
             catch (Exception ex)
             {
-                // A new assignment that could not be stored leaves the context and the list, so
-                // the next Save adds it once.
-                if (_currentIncarico.id == 0) { _db.Undo(_currentIncarico); if (LstItems != null) LstItems.Remove(_currentIncarico); }
                 this.HandleError(this, "Errore salvataggio incarico dipendente", ex);
             }
         }

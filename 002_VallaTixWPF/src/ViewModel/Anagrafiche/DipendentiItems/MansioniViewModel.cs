@@ -231,6 +231,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
                     bool isNew = CurrentMansione.id == 0;
                     
                     if (isNew) {
+                        // If saving throws, the new role stays in the context and current, so it
+                        // can be corrected and saved again.
                         DipendentiRepository.AddMansione(_db, _currentMansione);
                     }
 
@@ -246,9 +248,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             }
             catch (Exception ex)
             {
-                // A new role that could not be stored leaves the context, so no later save writes
-                // it unasked.
-                if (_currentMansione.id == 0) { _db.Undo(_currentMansione); }
                 this.HandleError(this, "Errore salvataggio mansione dipendente", ex);
             }
         }

@@ -94,8 +94,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
                         IncarichiRepository.AggiungiCompetenza(_db, _currentItem);
 
                         // If the parent has no current assignment, LstCompetenzeAssociate is null
-                        // and this throws into HandleError.
-                        LstCompetenzeAssociate.Add(_currentItem);
+                        // and this throws into HandleError. If saving throws, the new item stays in
+                        // the context and selected, so it can be corrected and saved again; the
+                        // guard keeps it listed once.
+                        if (!LstCompetenzeAssociate.Contains(_currentItem)) LstCompetenzeAssociate.Add(_currentItem);
                     }
 
                     _db.SaveChanges();
@@ -107,9 +109,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstCompetenzeAssociate != null) LstCompetenzeAssociate.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio competenza incarico", ex);
             }
         }

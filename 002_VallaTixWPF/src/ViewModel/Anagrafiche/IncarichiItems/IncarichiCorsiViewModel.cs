@@ -91,8 +91,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
                         IncarichiRepository.AggiungiCorso(_db, _currentItem);
 
                         // If the parent has no current assignment, LstCorsiAssociati is null and
-                        // this throws into HandleError.
-                        LstCorsiAssociati.Add(_currentItem);
+                        // this throws into HandleError. If saving throws, the new item stays in the
+                        // context and selected, so it can be corrected and saved again; the guard
+                        // keeps it listed once.
+                        if (!LstCorsiAssociati.Contains(_currentItem)) LstCorsiAssociati.Add(_currentItem);
                     }
 
                     _db.SaveChanges();
@@ -104,9 +106,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.IncarichiItems
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstCorsiAssociati != null) LstCorsiAssociati.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio corso incarico", ex);
             }
         }

@@ -167,7 +167,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
                     {
                         MansioniRepository.AggiungiArgomento(_db, _currentItem);
 
-                        this.LstArgomentiMansione.Add(_currentItem);
+                        // If saving throws, the new item stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!this.LstArgomentiMansione.Contains(_currentItem)) this.LstArgomentiMansione.Add(_currentItem);
                     }
 
                     _db.SaveChanges();
@@ -180,9 +182,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.Id == 0) { _db.Undo(_currentItem); LstArgomentiMansione.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio argomento mansione", ex);
             }
         }

@@ -157,8 +157,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
                     if (CurrentItem.id == 0)
                     {
                         MansioniRepository.AggiungiAttivita(_db, _currentItem);
-                        // Adds the link to the bound list so the grid shows it without a reload.
-                        LstAssociazioni.Add(_currentItem);
+                        // Adds the link to the bound list so the grid shows it without a reload. If
+                        // saving throws, the new item stays in the context and selected, so it can
+                        // be corrected and saved again; the guard keeps it listed once.
+                        if (!LstAssociazioni.Contains(_currentItem)) LstAssociazioni.Add(_currentItem);
                     }
 
                     _db.SaveChanges();
@@ -168,9 +170,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAssociazioni != null) LstAssociazioni.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio attività mansione", ex);
             }
         }

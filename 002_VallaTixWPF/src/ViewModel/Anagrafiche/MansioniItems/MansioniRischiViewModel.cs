@@ -105,14 +105,14 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
                     {
                         MansioniRepository.AggiungiRischio(_db, _currentItem);
 
-                        // The cached list is updated by hand so the grid shows the new link
-                        // without a reload. It is null when the parent has no current job role, so
-                        // this Add then throws into HandleError.
-                        LstRischiAssociati.Add(CurrentItem);
+                        // The cached list is updated by hand so the grid shows the new link without
+                        // a reload. It is null when the parent has no current job role, so this
+                        // line then throws into HandleError. If saving throws, the new item stays
+                        // in the context and selected, so it can be corrected and saved again; the
+                        // guard keeps it listed once.
+                        if (!LstRischiAssociati.Contains(CurrentItem)) LstRischiAssociati.Add(CurrentItem);
                     }
 
-                    // The repository call and the Add both come before SaveChanges; a failed save
-                    // takes the link out of the context and the grid again in the catch.
                     _db.SaveChanges();
 
                     CurrentItem = null;
@@ -122,9 +122,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstRischiAssociati != null) LstRischiAssociati.Remove(_currentItem); }
                 HandleError(this, "Errore salvataggio rischio mansione", ex);
             }
         }

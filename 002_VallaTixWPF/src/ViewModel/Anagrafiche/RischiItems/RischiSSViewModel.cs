@@ -100,11 +100,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
 					{
                         RischiRepository.AggiungiSorveglianzaSanitaria(_db, _currentItem);
 
-                        this.LstAssociazioni.Add(_currentItem);
+                        // If saving throws, the new item stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!this.LstAssociazioni.Contains(_currentItem)) this.LstAssociazioni.Add(_currentItem);
 					}
 
-					// If SaveChanges throws, the catch takes a new link out of the context and
-					// LstAssociazioni again, and CurrentItem stays set.
 					_db.SaveChanges();
 
 					this.CurrentItem = null;
@@ -115,9 +115,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.RischiItems
 			}
 			catch (Exception ex)
 			{
-				// A new link that could not be stored leaves the context and the list, so the next
-				// Save adds it once.
-				if (_currentItem.id == 0) { _db.Undo(_currentItem); if (LstAssociazioni != null) LstAssociazioni.Remove(_currentItem); }
 				HandleError(this, "Errore salvataggio associazione sorveglianza sanitaria / rischio", ex);
 			}
 		}

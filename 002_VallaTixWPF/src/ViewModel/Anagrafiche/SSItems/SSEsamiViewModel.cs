@@ -55,6 +55,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     // the shared context.
                     if (this.CurrentEsame.id == 0)
                     {
+                        // If saving throws, the new exam stays in the context and current, so it
+                        // can be corrected and saved again.
                         SorveglianzaSanitariaRepository.AggiungiEsame(_db, _currentEsame);
                     }
                     // SaveChanges on the shared context commits every pending change in it,
@@ -69,9 +71,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
             }
             catch (Exception ex)
             {
-                // A new exam that could not be stored leaves the context, so no later save writes
-                // it unasked.
-                if (_currentEsame.id == 0) { _db.Undo(_currentEsame); }
                 base.HandleError(this, "Errore salvataggio esame sorveglianza sanitaria", ex);
             }
         }

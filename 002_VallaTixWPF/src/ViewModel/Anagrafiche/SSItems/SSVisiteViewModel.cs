@@ -59,6 +59,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     // context.
                     if (this.CurrentVisita.id == 0)
                     {
+                        // If saving throws, the new visit stays in the context and current, so it
+                        // can be corrected and saved again.
                         SorveglianzaSanitariaRepository.AggiungiVisita(_db, _currentVisita);
                     }
                     // Committing the shared context also saves any pending edits made in the
@@ -72,9 +74,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
             }
             catch (Exception ex)
             {
-                // A new visit that could not be stored leaves the context, so no later save writes
-                // it unasked.
-                if (_currentVisita.id == 0) { _db.Undo(_currentVisita); }
                 base.HandleError(this, "Errore salvataggio visita medica sorveglianza sanitaria", ex);
             }
         }
