@@ -334,7 +334,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                             .Add(this.db, _currentAttivita);
 
                         //aggiungo l'istanza ai risultati della ricerca
-                        this.LstAttivita.Add(_currentAttivita);
+                        if (!this.LstAttivita.Contains(_currentAttivita)) this.LstAttivita.Add(_currentAttivita);
                     }
 
                     this.db.SaveChanges();
@@ -347,9 +347,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception e)
             {
-                // A new activity that could not be stored leaves the context and the list, so the
-                // next Save adds it once. The list is null when the load failed.
-                if (_currentAttivita.id == 0) { this.db.Undo(_currentAttivita); if (this.LstAttivita != null) this.LstAttivita.Remove(_currentAttivita); }
+                // A new activity that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentAttivita.id == 0) { this.db.Undo(_currentAttivita); }
                 this.HandleError(this, "Errore salvataggio anagrafica attività", e);
             }
         }

@@ -81,9 +81,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         AttrezzatureRepository.Add(db, _currentItem);
 
-                        // Added to the list before SaveChanges; if saving throws, the catch takes it
-                        // out of the list and the context again.
-                        LstItems.Add(_currentItem);
+                        // Added to the list before SaveChanges; the guard keeps it listed once when
+                        // a failed save is retried.
+                        if (!LstItems.Contains(_currentItem)) LstItems.Add(_currentItem);
                     }
 
                     db.SaveChanges();
@@ -95,9 +95,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new item that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
+                // A new item that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio attrezzatura", ex);
             }
         }
@@ -317,7 +317,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         AttrezzatureRepository.AggiungiRischio(db, _currentRischioAssociato);                     
 
-                        LstRischiAssociati.Add(_currentRischioAssociato);
+                        // If saving throws, the new link stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!LstRischiAssociati.Contains(_currentRischioAssociato)) LstRischiAssociati.Add(_currentRischioAssociato);
                     }
                     else
                     {
@@ -332,9 +334,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the next
-                // save adds it once.
-                if (_currentRischioAssociato.id == 0) { db.Undo(_currentRischioAssociato); LstRischiAssociati.Remove(_currentRischioAssociato); }
                 HandleError(this, "Errore salvataggio rischio associato", ex);
             }
         }
@@ -654,7 +653,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         AttrezzatureRepository.AggiungiCorso(db, _currentCorsoAssociato);
 
-                        LstCorsiAssociati.Add(_currentCorsoAssociato);
+                        // If saving throws, the new link stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!LstCorsiAssociati.Contains(_currentCorsoAssociato)) LstCorsiAssociati.Add(_currentCorsoAssociato);
                     }
                     else
                     {
@@ -669,9 +670,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the next
-                // save adds it once.
-                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }

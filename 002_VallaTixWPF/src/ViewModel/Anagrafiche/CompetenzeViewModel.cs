@@ -65,9 +65,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         CompetenzeRepository.Add(db, _currentCompetenza);
 
-                        // Listed before SaveChanges; a failed save takes it out of the list and the
-                        // context again in the catch.
-                        LstCompetenze.Add(_currentCompetenza);
+                        // Listed before SaveChanges; the guard keeps it listed once when a failed
+                        // save is retried.
+                        if (!LstCompetenze.Contains(_currentCompetenza)) LstCompetenze.Add(_currentCompetenza);
                     }
 
                     db.SaveChanges();
@@ -77,9 +77,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new competence that could not be stored leaves the context and the list, so
-                // the next Save adds it once.
-                if (_currentCompetenza.id == 0) { db.Undo(_currentCompetenza); LstCompetenze.Remove(_currentCompetenza); }
+                // A new competence that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentCompetenza.id == 0) { db.Undo(_currentCompetenza); }
                 HandleError(this, "Errore salvataggio competenza", ex);
             }
         }

@@ -166,7 +166,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         //Inserimento
                         CorsiRepository.Add(db, _currentCorso);
-                        this.LstCorsi.Add(_currentCorso);
+                        // If saving throws, the new course stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!this.LstCorsi.Contains(_currentCorso)) this.LstCorsi.Add(_currentCorso);
                     }
                     // Writes everything pending in the shared context, including attachment and
                     // topic changes.
@@ -176,9 +178,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new course that could not be stored leaves the context and the list, so the
-                // next Save adds it once. The list is null when the load failed.
-                if (_currentCorso.id == 0) { db.Undo(_currentCorso); if (this.LstCorsi != null) this.LstCorsi.Remove(_currentCorso); }
                 HandleError(this, "Errore salvataggio anagrafica corso", ex);
             }
         }

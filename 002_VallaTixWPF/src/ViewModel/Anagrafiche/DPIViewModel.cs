@@ -91,9 +91,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentItem.id == 0)
                     {
                         DpiRepository.Add(db, _currentItem);
-                        // The new item joins the bound list before SaveChanges; if the save throws,
-                        // the catch takes it out of the list and the context again.
-                        LstItems.Add(_currentItem);
+                        // The new item joins the bound list before SaveChanges; the guard keeps it
+                        // listed once when a failed save is retried.
+                        if (!LstItems.Contains(_currentItem)) LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
                     // Clearing the selection disables the fields and resets the course list
@@ -103,9 +103,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new item that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
+                // A new item that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio DPI", ex);
             }
         }
@@ -383,7 +383,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                         DpiRepository.AggiungiCorso(db, _currentCorsoAssociato);
                         // LstCorsiAssociati can be null only when no item is selected.
                         // SaveCorsoCommand requires CurrentItem, so it is non-null here.
-                        LstCorsiAssociati.Add(_currentCorsoAssociato);
+                        // If saving throws, the new link stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!LstCorsiAssociati.Contains(_currentCorsoAssociato)) LstCorsiAssociati.Add(_currentCorsoAssociato);
                     }
                     else
                     {
@@ -398,9 +400,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the next
-                // save adds it once.
-                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }

@@ -70,7 +70,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         //Inserimento
                         DannoRischioRepository.Add(db, _currentItem);
-                        this.LstItems.Add(_currentItem);
+                        if (!this.LstItems.Contains(_currentItem)) this.LstItems.Add(_currentItem);
                     }
                     else
                     {
@@ -85,9 +85,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new item that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
+                // A new item that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio danno rischio", ex);
             }
         }

@@ -388,9 +388,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentDipendente.id == 0)
                     {
                         DipendentiRepository.Add(db, _currentDipendente);
-                        // Added to the visible list before SaveChanges; if the save fails, the
-                        // catch takes it out of the list and the context again.
-                        LstDipendenti.Add(_currentDipendente);
+                        // Added to the visible list before SaveChanges; the guard keeps it listed
+                        // once when a failed save is retried.
+                        if (!LstDipendenti.Contains(_currentDipendente)) LstDipendenti.Add(_currentDipendente);
                     }
 
                     db.SaveChanges();
@@ -400,9 +400,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new employee who could not be stored leaves the context and the list, so the
-                // next Save adds them once. The list is null when the load failed.
-                if (_currentDipendente.id == 0) { db.Undo(_currentDipendente); if (LstDipendenti != null) LstDipendenti.Remove(_currentDipendente); }
+                // A new employee who could not be stored leaves the context, so no later save
+                // inserts them; they stay listed and selected, and the next Save adds them again.
+                if (_currentDipendente.id == 0) { db.Undo(_currentDipendente); }
                 HandleError(this, "Errore salvataggio anagrafica dipendente", ex);
             }
         }

@@ -178,12 +178,12 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 if (_currentDocente.IsValid())
                 {
-                    // Id 0 means not yet saved; it is added to the context and to the list before
-                    // SaveChanges, and a failed save takes it out of both in the catch.
+                    // Id 0 means not yet saved; it is added to the context and, once, to the list
+                    // before SaveChanges.
                     if (CurrentDocente.id == 0)
                     {
                         DocentiRepository.Add(db, _currentDocente);
-                        LstDocenti.Add(_currentDocente);
+                        if (!LstDocenti.Contains(_currentDocente)) LstDocenti.Add(_currentDocente);
                     }
 
                     db.SaveChanges();
@@ -196,9 +196,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new trainer that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentDocente.id == 0) { db.Undo(_currentDocente); LstDocenti.Remove(_currentDocente); }
+                // A new trainer that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentDocente.id == 0) { db.Undo(_currentDocente); }
                 HandleError(this, "Errore salvataggio docente", ex);
             }
         }

@@ -71,9 +71,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentItem.id == 0)
                     {
                         TipologieEsamiRepository.Add(db, _currentItem);
-                        // The list is updated before SaveChanges; a failed save takes the exam out
-                        // of the list and the context again in the catch.
-                        LstItems.Add(_currentItem);
+                        // The list is updated before SaveChanges; the guard keeps the exam listed
+                        // once when a failed save is retried.
+                        if (!LstItems.Contains(_currentItem)) LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
                     // Clearing the selection disables the edit fields, which bind to
@@ -83,9 +83,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new exam that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
+                // A new exam that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio", ex);
             }
         }

@@ -286,7 +286,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentIncarico.id == 0)
                     {
                         IncarichiRepository.Add(db, this._currentIncarico);
-                        LstIncarichi.Add(this._currentIncarico);
+                        if (!LstIncarichi.Contains(this._currentIncarico)) LstIncarichi.Add(this._currentIncarico);
                     }
 
                     db.SaveChanges();
@@ -296,9 +296,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new item that could not be stored leaves the context and the list, so the next
-                // Save adds it once. The list is null when the load failed.
-                if (this._currentIncarico.id == 0) { db.Undo(this._currentIncarico); if (LstIncarichi != null) LstIncarichi.Remove(this._currentIncarico); }
+                // A new item that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (this._currentIncarico.id == 0) { db.Undo(this._currentIncarico); }
                 HandleError(this, "Errore salvataggio anagrafica incarico", ex);
             }
         }

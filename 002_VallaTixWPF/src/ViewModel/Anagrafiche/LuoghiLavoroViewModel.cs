@@ -63,7 +63,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 if (_currentItem.IsValid()) {
                     if (this.CurrentItem.id == 0) {
                         LuoghiLavoroRepository.Add(db, _currentItem);
-                        this.LstItems.Add(_currentItem);
+                        if (!this.LstItems.Contains(_currentItem)) this.LstItems.Add(_currentItem);
                     }
 
                     db.SaveChanges();
@@ -73,9 +73,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 }
             }
             catch (Exception ex) {
-                // A new item that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); this.LstItems.Remove(_currentItem); }
+                // A new item that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio mezzo", ex);
             }
         }
@@ -279,7 +279,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     // that SaveChanges writes it even if the change tracker saw no change.
                     if (this.CurrentRischioAssociato.id == 0) {
                         LuoghiLavoroRepository.AggiungiRischio(db, _currentRischioAssociato);
-                        this.LstRischiAssociati.Add(_currentRischioAssociato);
+                        // If saving throws, the new link stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!this.LstRischiAssociati.Contains(_currentRischioAssociato)) this.LstRischiAssociati.Add(_currentRischioAssociato);
                     }
                     else {
                         db.Entry(_currentRischioAssociato).State = EntityState.Modified;
@@ -291,9 +293,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 }
             }
             catch (Exception ex) {
-                // A new link that could not be stored leaves the context and the list, so the next
-                // save adds it once.
-                if (_currentRischioAssociato.id == 0) { db.Undo(_currentRischioAssociato); this.LstRischiAssociati.Remove(_currentRischioAssociato); }
                 HandleError(this, "Errore salvataggio rischio associato", ex);
             }
         }
@@ -491,7 +490,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     // state.
                     if (this.CurrentCorsoAssociato.id == 0) {
                         LuoghiLavoroRepository.AggiungiCorso(db, _currentCorsoAssociato);
-                        this.LstCorsiAssociati.Add(_currentCorsoAssociato);
+                        // If saving throws, the new link stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!this.LstCorsiAssociati.Contains(_currentCorsoAssociato)) this.LstCorsiAssociati.Add(_currentCorsoAssociato);
                     }
                     else {
                         db.Entry(_currentCorsoAssociato).State = EntityState.Modified;
@@ -503,9 +504,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 }
             }
             catch (Exception ex) {
-                // A new link that could not be stored leaves the context and the list, so the next
-                // save adds it once.
-                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); this.LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }

@@ -54,7 +54,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 if (_currentItem.IsValid()) {
                     if (this.CurrentItem.id == 0) {
                         LuoghiRepository.Add(db, _currentItem);
-                        this.LstItems.Add(_currentItem);
+                        if (!this.LstItems.Contains(_currentItem)) this.LstItems.Add(_currentItem);
                     }
 
                     db.SaveChanges();
@@ -62,9 +62,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 }
             }
             catch (Exception ex) {
-                // A new place that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); this.LstItems.Remove(_currentItem); }
+                // A new place that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio", ex);
             }
         }
