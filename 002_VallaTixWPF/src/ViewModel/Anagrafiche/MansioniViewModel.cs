@@ -166,7 +166,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentMansione.id == 0)
                     {
                         DAL.Repository.MansioniRepository.Add(this.db, this._currentMansione);
-                        this.LstMansioni.Add(this._currentMansione);
+                        if (!this.LstMansioni.Contains(this._currentMansione)) this.LstMansioni.Add(this._currentMansione);
                     }
                     this.db.SaveChanges();
                     // Clearing the selection disables the fields and switches the view back to the
@@ -178,9 +178,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new role that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentMansione.id == 0) { db.Undo(_currentMansione); this.LstMansioni?.Remove(_currentMansione); }
+                // A new role that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentMansione.id == 0) { db.Undo(_currentMansione); }
                 this.HandleError(this, "Errore salvataggio anagrafica mansione", ex);
             }
         }

@@ -91,7 +91,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentItem.id == 0)
                     {
                         MezziRepository.Add(db, _currentItem);
-                        LstItems.Add(_currentItem);
+                        if (!LstItems.Contains(_currentItem)) LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
                     // Clearing the selection also reloads the linked risk and course lists through
@@ -102,9 +102,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new vehicle that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
+                // A new vehicle that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio mezzo", ex);
             }
         }
@@ -327,8 +327,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         MezziRepository.AggiungiRischio(db, _currentRischioAssociato);
                         // Adding to the cached filtered list keeps the grid up to date without
-                        // re-reading the item's links.
-                        LstRischiAssociati.Add(_currentRischioAssociato);
+                        // re-reading the item's links. If saving throws, the new link stays in the
+                        // context and selected, so it can be corrected and saved again; the guard
+                        // keeps it listed once.
+                        if (!LstRischiAssociati.Contains(_currentRischioAssociato)) LstRischiAssociati.Add(_currentRischioAssociato);
                     }
                     else
                     {
@@ -341,9 +343,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentRischioAssociato.id == 0) { db.Undo(_currentRischioAssociato); LstRischiAssociati.Remove(_currentRischioAssociato); }
                 HandleError(this, "Errore salvataggio rischio associato", ex);
             }
         }
@@ -571,7 +570,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (_currentCorsoAssociato.id == 0)
                     {
                         MezziRepository.AggiungiCorso(db, _currentCorsoAssociato);
-                        LstCorsiAssociati.Add(_currentCorsoAssociato);
+                        // If saving throws, the new link stays in the context and selected, so it
+                        // can be corrected and saved again; the guard keeps it listed once.
+                        if (!LstCorsiAssociati.Contains(_currentCorsoAssociato)) LstCorsiAssociati.Add(_currentCorsoAssociato);
                     }
                     else
                     {
@@ -584,9 +585,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }

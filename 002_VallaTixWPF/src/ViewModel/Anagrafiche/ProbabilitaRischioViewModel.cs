@@ -64,7 +64,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentItem.id == 0)
                     {
                         ProbabilitaRischioRepository.Add(db, _currentItem);
-                        LstItems.Add(_currentItem);
+                        if (!LstItems.Contains(_currentItem)) LstItems.Add(_currentItem);
                     }
                     else
                     {
@@ -77,9 +77,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new record that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
+                // A new record that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio probabilità rischio", ex);
             }
         }

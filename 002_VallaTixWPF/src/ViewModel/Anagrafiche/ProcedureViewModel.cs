@@ -86,7 +86,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                         // Existing items are not marked modified here, so their changes are
                         // written only if the context already tracks them.
                         VallaTix.DAL.Repository.Anagrafiche.ProcedureRepository.Add(db, _currentItem);
-                        LstItems.Add(_currentItem);
+                        if (!LstItems.Contains(_currentItem)) LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
                     // Clearing the selection disables the edit fields and the Save, Delete and
@@ -96,9 +96,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new procedure that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
+                // A new procedure that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio procedura", ex);
             }
         }

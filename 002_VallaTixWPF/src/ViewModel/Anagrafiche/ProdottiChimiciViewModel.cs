@@ -94,7 +94,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentItem.id == 0)
                     {
                         VallaTix.DAL.Repository.Anagrafiche.ProdottiChimiciRepository.Add(db, _currentItem);
-                        LstItems.Add(_currentItem);
+                        if (!LstItems.Contains(_currentItem)) LstItems.Add(_currentItem);
                     }
                     else
                     {
@@ -108,9 +108,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new product that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems.Remove(_currentItem); }
+                // A new product that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio prodotto chimico", ex);
             }
         }
@@ -342,12 +342,13 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 {
                     if (_currentRischioAssociato.id == 0)
                     {
-                        // The new link is added to the visible list before SaveChanges; if saving
-                        // throws, the catch takes it out of the list and the context again.
+                        // The new link is added to the visible list before SaveChanges. If saving
+                        // throws, the new link stays in the context and selected, so it can be
+                        // corrected and saved again; the guard keeps it listed once.
                         VallaTix.DAL.Repository.Anagrafiche.ProdottiChimiciRepository.AggiungiRischio(db, _currentRischioAssociato);
                         // Goes through the property rather than the field; a product is required
                         // by the command, so the list is not null here.
-                        LstRischiAssociati.Add(_currentRischioAssociato);
+                        if (!LstRischiAssociati.Contains(_currentRischioAssociato)) LstRischiAssociati.Add(_currentRischioAssociato);
                     }
                     else
                     {
@@ -360,9 +361,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentRischioAssociato.id == 0) { db.Undo(_currentRischioAssociato); LstRischiAssociati.Remove(_currentRischioAssociato); }
                 HandleError(this, "Errore salvataggio rischio associato", ex);
             }
         }
@@ -580,10 +578,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 {
                     if (_currentCorsoAssociato.id == 0)
                     {
-                        // As with risks, the row joins the visible list before SaveChanges and
-                        // leaves it again in the catch if that call fails.
+                        // As with risks, the row joins the visible list before SaveChanges. If
+                        // saving throws, the new link stays in the context and selected, so it can
+                        // be corrected and saved again; the guard keeps it listed once.
                         VallaTix.DAL.Repository.Anagrafiche.ProdottiChimiciRepository.AggiungiCorso(db, _currentCorsoAssociato);
-                        LstCorsiAssociati.Add(_currentCorsoAssociato);
+                        if (!LstCorsiAssociati.Contains(_currentCorsoAssociato)) LstCorsiAssociati.Add(_currentCorsoAssociato);
                     }
                     else
                     {
@@ -596,9 +595,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new link that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentCorsoAssociato.id == 0) { db.Undo(_currentCorsoAssociato); LstCorsiAssociati.Remove(_currentCorsoAssociato); }
                 HandleError(this, "Errore salvataggio corso associato", ex);
             }
         }

@@ -61,9 +61,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentQualifica.id == 0)
                     {
                         QualificheRepository.Add(db, _currentQualifica);
-                        // The new entity goes into the list before SaveChanges. If saving throws,
-                        // the catch takes it out of the list and the context again.
-                        LstQualifiche.Add(_currentQualifica);
+                        // The new entity goes into the list before SaveChanges; the guard keeps it
+                        // listed once when a failed save is retried.
+                        if (!LstQualifiche.Contains(_currentQualifica)) LstQualifiche.Add(_currentQualifica);
                     }
                     db.SaveChanges();
                     // Clearing the selection disables the fields until another row is picked or
@@ -73,9 +73,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new qualification that could not be stored leaves the context and the list, so
-                // the next Save adds it once.
-                if (_currentQualifica.id == 0) { db.Undo(_currentQualifica); LstQualifiche.Remove(_currentQualifica); }
+                // A new qualification that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentQualifica.id == 0) { db.Undo(_currentQualifica); }
                 HandleError(this, "Errore salvataggio qualifica", ex);
             }
         }

@@ -190,9 +190,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentRischio.id == 0)
                     {
                         RischiRepository.Add(db, _currentRischio);
-                        // If the save throws, the catch takes the new risk out of the list and
-                        // the context again.
-                        LstRischi.Add(_currentRischio);
+                        // The guard keeps the new risk listed once when a failed save is retried.
+                        if (!LstRischi.Contains(_currentRischio)) LstRischi.Add(_currentRischio);
                     }
                     db.SaveChanges();
                     CurrentRischio = null;
@@ -203,9 +202,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new risk that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentRischio.id == 0) { db.Undo(_currentRischio); LstRischi?.Remove(_currentRischio); }
+                // A new risk that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentRischio.id == 0) { db.Undo(_currentRischio); }
                 HandleError(this, "Errore salvataggio anagrafica rischio", ex);
             }
         }

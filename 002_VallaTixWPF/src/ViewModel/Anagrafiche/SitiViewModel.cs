@@ -58,9 +58,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentSito.id == 0)
                     {
                         SitiRepository.AddSito(db, _currentSito);
-                        // Added before saving. A failed save takes the unsaved site out of both
-                        // the list and the context again in the catch.
-                        LstSiti.Add(_currentSito);
+                        // Added before saving; the guard keeps it listed once when a failed save is
+                        // retried.
+                        if (!LstSiti.Contains(_currentSito)) LstSiti.Add(_currentSito);
                     }
                     db.SaveChanges();
                     CurrentSito = null;
@@ -68,9 +68,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new site that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentSito.id == 0) { db.Undo(_currentSito); LstSiti.Remove(_currentSito); }
+                // A new site that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentSito.id == 0) { db.Undo(_currentSito); }
                 HandleError(this, "Errore salvataggio sito", ex);
             }
         }

@@ -146,9 +146,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentItem.id == 0)
                     {
                         SorveglianzaSanitariaRepository.Add(db, _currentItem);
-                        // The new item is added to the list before SaveChanges; a failed save
-                        // takes it out of the list and the context again in the catch.
-                        LstItems.Add(_currentItem);
+                        // The new item is added to the list before SaveChanges; the guard keeps it
+                        // listed once when a failed save is retried.
+                        if (!LstItems.Contains(_currentItem)) LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
                     // Unlike the other views, the selection is kept after saving, so the item
@@ -158,9 +158,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new item that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); LstItems?.Remove(_currentItem); }
+                // A new item that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio anagrafica sorveglianza sanitaria", ex);
             }
         }

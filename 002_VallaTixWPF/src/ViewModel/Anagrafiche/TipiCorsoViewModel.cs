@@ -63,9 +63,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (this.CurrentTipoCorso.id == 0)
                     {
                         TipiCorsoRepository.Add(db, _currentTipoCorso);
-                        // The list is updated before SaveChanges; if saving throws, the catch
-                        // takes the new item out of the list and the context again.
-                        this.LstTipiCorso.Add(_currentTipoCorso);
+                        // The list is updated before SaveChanges; the guard keeps it listed once
+                        // when a failed save is retried.
+                        if (!this.LstTipiCorso.Contains(_currentTipoCorso)) this.LstTipiCorso.Add(_currentTipoCorso);
                     }
                     db.SaveChanges();
                     this.CurrentTipoCorso = null;
@@ -73,9 +73,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new item that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentTipoCorso.id == 0) { db.Undo(_currentTipoCorso); this.LstTipiCorso.Remove(_currentTipoCorso); }
+                // A new item that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentTipoCorso.id == 0) { db.Undo(_currentTipoCorso); }
                 base.HandleError(this, "Errore salvataggio tipologia di corso", ex);
             }
         }

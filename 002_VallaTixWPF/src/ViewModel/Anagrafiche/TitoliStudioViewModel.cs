@@ -61,9 +61,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (this.CurrentTitoloStudio.id == 0)
                     {
                         TitoliStudioRepository.AddTitoloStudio(db, _currentTitoloStudio);
-                        // The item enters the list before SaveChanges; a failed save takes it
-                        // out of the list and the context again in the catch.
-                        this.LstTitoliStudio.Add(_currentTitoloStudio);
+                        // The item enters the list before SaveChanges; the guard keeps it listed
+                        // once when a failed save is retried.
+                        if (!this.LstTitoliStudio.Contains(_currentTitoloStudio)) this.LstTitoliStudio.Add(_currentTitoloStudio);
                     }
                     db.SaveChanges();
                     this.CurrentTitoloStudio = null;
@@ -71,9 +71,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new item that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentTitoloStudio.id == 0) { db.Undo(_currentTitoloStudio); this.LstTitoliStudio.Remove(_currentTitoloStudio); }
+                // A new item that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentTitoloStudio.id == 0) { db.Undo(_currentTitoloStudio); }
                 base.HandleError(this, "Errore salvataggio titolo di studio", ex);
             }
         }

@@ -58,9 +58,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (this.CurrentItem.id == 0)
                     {
                         VisiteMedicheRepository.Add(db, _currentItem);
-                        // Added to the list before SaveChanges; on an exception the catch takes it
-                        // out of the list and the context again.
-                        this.LstItems.Add(_currentItem);
+                        // Added to the list before SaveChanges; the guard keeps it listed once when
+                        // a failed save is retried.
+                        if (!this.LstItems.Contains(_currentItem)) this.LstItems.Add(_currentItem);
                     }
                     db.SaveChanges();
                     this.CurrentItem = null;
@@ -68,9 +68,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             catch (Exception ex)
             {
-                // A new item that could not be stored leaves the context and the list, so the next
-                // Save adds it once.
-                if (_currentItem.id == 0) { db.Undo(_currentItem); this.LstItems.Remove(_currentItem); }
+                // A new item that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { db.Undo(_currentItem); }
                 base.HandleError(this, "Errore salvataggio", ex);
             }
         }
