@@ -62,8 +62,8 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
         /// <summary>
         /// Id 0 marks a new user. The password is replaced by its hash only when plain text was
         /// entered, so saving with a blank box keeps the stored hash. The new user is added to the
-        /// list before saving; if the save fails it leaves the list and the context again, so the
-        /// next Save adds it once.
+        /// list before saving; if the save fails it leaves the context but stays listed and
+        /// selected, and the next Save adds it to the context again without listing it twice.
         /// </summary>
         private void Save()
         {
@@ -72,7 +72,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
                 if (UtenteCorrente.Id == 0)
                 {
                     db.Utenti.Add(UtenteCorrente);
-                    LstUtenti.Add(UtenteCorrente);
+                    if (!LstUtenti.Contains(UtenteCorrente)) LstUtenti.Add(UtenteCorrente);
                 }
                 if (!string.IsNullOrWhiteSpace(UtenteCorrente.PasswordPlainText))
                 {
@@ -84,7 +84,9 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             }
             catch (Exception)
             {
-                if (UtenteCorrente.Id == 0) { db.Undo(UtenteCorrente); LstUtenti.Remove(UtenteCorrente); }
+                // A new user that could not be stored leaves the context, so no later save inserts
+                // it; it stays listed and selected, and the next Save adds it again.
+                if (UtenteCorrente.Id == 0) { db.Undo(UtenteCorrente); }
                 ShowError("Errore salvataggio utente");
             }
         }

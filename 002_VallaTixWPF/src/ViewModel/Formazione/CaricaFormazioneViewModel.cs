@@ -400,10 +400,12 @@ namespace VallaTix.WPF.ViewModel.Formazione
                     // repository and to the list, so saving again after the key is assigned does
                     // not add it twice. If IsValid fails, nothing is saved and no message is shown
                     // here.
+                    // If saving throws, the new event stays in the context and selected, so it can
+                    // be corrected and saved again; the guard keeps it listed once.
                     if (CurrentEvento.id == 0)
                     {
                         EventiFormazioneRepository.Add(db, _currentEvento);
-                        LstEventi.Add(_currentEvento);
+                        if (!LstEventi.Contains(_currentEvento)) LstEventi.Add(_currentEvento);
                     }
 
                     db.SaveChanges();
@@ -412,9 +414,6 @@ namespace VallaTix.WPF.ViewModel.Formazione
             }
             catch (Exception ex)
             {
-                // A new event that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentEvento.id == 0) { db.Undo(_currentEvento); LstEventi.Remove(_currentEvento); }
                 HandleError(this, "Errore salvataggio evento formazione", ex);
             }
         }

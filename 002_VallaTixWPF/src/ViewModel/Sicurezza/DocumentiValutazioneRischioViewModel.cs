@@ -71,7 +71,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                     if (this.CurrentItem.id == 0)
                     {
                         DoucmentoValutazioneRischioRepository.Add(this.db, _currentItem);
-                        this.LstItems.Add(_currentItem);
+                        if (!this.LstItems.Contains(_currentItem)) this.LstItems.Add(_currentItem);
                     }
                     this.db.SaveChanges();
                     // Clearing the selection disables the edit fields and the Save, Delete and
@@ -81,9 +81,9 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
             }
             catch (Exception ex)
             {
-                // A new document that could not be stored leaves the context and the list, so the
-                // next Save adds it once.
-                if (_currentItem.id == 0) { this.db.Undo(_currentItem); this.LstItems.Remove(_currentItem); }
+                // A new document that could not be stored leaves the context, so no later save
+                // inserts it; it stays listed and selected, and the next Save adds it again.
+                if (_currentItem.id == 0) { this.db.Undo(_currentItem); }
                 HandleError(this, "Errore salvataggio documento di valutazione del rischio", ex);
             }
         }
