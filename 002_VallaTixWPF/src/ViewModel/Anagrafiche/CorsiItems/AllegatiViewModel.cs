@@ -244,9 +244,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
             }
             catch (Exception ex)
             {
-                // A new attachment that could not be stored leaves the context, so no later save
-                // writes it unasked.
-                if (_currentAllegato.id == 0) { this._db.Undo(_currentAllegato); }
                 this.HandleError(this, "Errore salvataggio allegato corso", ex);
             }
         }
