@@ -409,8 +409,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 var popupVM = sender as SelezioneGradoRischioViewModel;
                 // The grade is only set on the entity. It reaches the database when the link is
                 // saved.
-                if (CurrentRischioAssociato != null)
-                    CurrentRischioAssociato.GradoRischio = popupVM.GradoRischio;
+                CurrentRischioAssociato.GradoRischio = popupVM.GradoRischio;
                 popupVM.Chiudi();
             }
             catch (Exception ex)
@@ -475,8 +474,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 if (_selezionaGradoRischioCommand == null)
                 {
+                    // Enabled only with a risk link selected, since the handler sets its grade.
                     _selezionaGradoRischioCommand = new RelayCommand(obj => SelezionaGradoRischio(),
-                        obj => CurrentItem != null);
+                        obj => CurrentItem != null && CurrentRischioAssociato != null);
                 }
                 return _selezionaGradoRischioCommand;
             }

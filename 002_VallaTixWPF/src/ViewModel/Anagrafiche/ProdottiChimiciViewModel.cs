@@ -403,8 +403,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try
             {
                 VallaTix.WPF.ViewModel.Popup.SelezioneGradoRischioViewModel popupVM = new Popup.SelezioneGradoRischioViewModel(db);
-                // The handler sets the grade on the selected link; the command checks only for a
-                // product, and with no link the handler just closes the popup.
+                // The handler sets the grade on the selected link, so the command needs both a
+                // product and a selected link.
                 popupVM.GradoRischioSelezionato += popupVM_GradoRischioSelezionato;
                 VallaTix.WPF.View.Popup.SelezioneGradoRischioView view = new View.Popup.SelezioneGradoRischioView() { DataContext = popupVM };
                 // Modal; the grade is applied by the event handler before the popup closes itself
@@ -424,8 +424,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 VallaTix.WPF.ViewModel.Popup.SelezioneGradoRischioViewModel popupVM = sender as VallaTix.WPF.ViewModel.Popup.SelezioneGradoRischioViewModel;
                 // Only the grade is changed here; it is written to the database when the link is
                 // saved.
-                if (CurrentRischioAssociato != null)
-                    CurrentRischioAssociato.GradoRischio = popupVM.GradoRischio;
+                CurrentRischioAssociato.GradoRischio = popupVM.GradoRischio;
                 popupVM.Chiudi();
             }
             catch (Exception ex)
@@ -490,7 +489,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 if (_selezionaGradoRischioCommand == null)
                 {
-                    _selezionaGradoRischioCommand = new RelayCommand((param) => SelezionaGradoRischio(), param => _currentItem != null);
+                    // Enabled only with a risk link selected, since the handler sets its grade.
+                    _selezionaGradoRischioCommand = new RelayCommand((param) => SelezionaGradoRischio(), param => _currentItem != null && _currentRischioAssociato != null);
                 }
                 return _selezionaGradoRischioCommand;
             }
