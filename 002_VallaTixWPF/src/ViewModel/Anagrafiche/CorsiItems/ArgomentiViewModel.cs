@@ -67,8 +67,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
                     // existing one is already tracked and just needs SaveChanges.
                     if(CurrentArgomento.id == 0)
                     {
-                        // If saving throws, the new topic stays in the context and current, so it
-                        // can be corrected and saved again.
                         CorsiRepository.AggiungiArgomento(_db, _currentArgomento);
                     }
                     _db.SaveChanges();

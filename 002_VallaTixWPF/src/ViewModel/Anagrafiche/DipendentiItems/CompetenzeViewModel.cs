@@ -80,8 +80,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
                     // must reload the employee's skills on its own.
                     if (CurrentCompetenza.id == 0)
                     {
-                        // If saving throws, the new skill stays in the context and current, so it
-                        // can be corrected and saved again.
                         DipendentiRepository.AddCompetenza(_db, _currentCompetenza);
                     }
 
@@ -117,7 +115,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione competenza dipendente", ex);
-
                 Undo();
             }
         }

@@ -231,8 +231,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
                     bool isNew = CurrentMansione.id == 0;
                     
                     if (isNew) {
-                        // If saving throws, the new role stays in the context and current, so it
-                        // can be corrected and saved again.
                         DipendentiRepository.AddMansione(_db, _currentMansione);
                     }
 

@@ -205,7 +205,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             catch (Exception ex)
             {
                 HandleError(this, "Errore eliminazione argomento mansione", ex);
-
                 Undo();
             }
         }

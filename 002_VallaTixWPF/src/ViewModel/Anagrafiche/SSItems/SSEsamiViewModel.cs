@@ -55,8 +55,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     // the shared context.
                     if (this.CurrentEsame.id == 0)
                     {
-                        // If saving throws, the new exam stays in the context and current, so it
-                        // can be corrected and saved again.
                         SorveglianzaSanitariaRepository.AggiungiEsame(_db, _currentEsame);
                     }
                     // SaveChanges on the shared context commits every pending change in it,
@@ -69,10 +67,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     base.ShowInfo("Dati salvati correttamente");
                 }
             }
-            catch (Exception ex)
-            {
-                base.HandleError(this, "Errore salvataggio esame sorveglianza sanitaria", ex);
-            }
+            catch (Exception ex) { base.HandleError(this, "Errore salvataggio esame sorveglianza sanitaria", ex); }
         }
 
         private void Delete()

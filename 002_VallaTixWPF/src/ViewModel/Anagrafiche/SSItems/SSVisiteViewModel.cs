@@ -59,8 +59,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     // context.
                     if (this.CurrentVisita.id == 0)
                     {
-                        // If saving throws, the new visit stays in the context and current, so it
-                        // can be corrected and saved again.
                         SorveglianzaSanitariaRepository.AggiungiVisita(_db, _currentVisita);
                     }
                     // Committing the shared context also saves any pending edits made in the
@@ -72,10 +70,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                     base.ShowInfo("Dati salvati correttamente");
                 }
             }
-            catch (Exception ex)
-            {
-                base.HandleError(this, "Errore salvataggio visita medica sorveglianza sanitaria", ex);
-            }
+            catch (Exception ex) { base.HandleError(this, "Errore salvataggio visita medica sorveglianza sanitaria", ex); }
         }
 
         private void Delete()
