@@ -38,7 +38,6 @@ public static class ArrotondamentoHelper
             {
                 return Convert.ToDouble(myVal);
             }
-            string _parteInteraConVirgola = string.Concat(parteIntera_parteDecimale[0].ToString(), ",");
             string parteDecArrotondata = string.Empty;
             int? decimaleCorrente = null;
 
