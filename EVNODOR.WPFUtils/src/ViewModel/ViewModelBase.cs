@@ -33,12 +33,12 @@ namespace EVNODOR.WPFUtils.ViewModel
 
         protected void ShowInfo(string text)
         {
-            MessageBox.Show(text, "Informazione", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            MessageBox.Show(text, "Informazione", MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
         protected void ShowError(string text)
         {
-            MessageBox.Show(text, "Errore", MessageBoxButton.OK, MessageBoxImage.Hand);
+            MessageBox.Show(text, "Errore", MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         protected void ShowExclamation(string text)

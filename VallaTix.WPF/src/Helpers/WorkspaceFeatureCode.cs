@@ -29,51 +29,46 @@ namespace VallaTix.WPF.Helpers
                         var model = DAL.ModelGlobals.Instance.GetNewDBModel();
 
                         var workspaces = model.FeatureApplicative.ToList();
-                        Assembly ThisAssembly = Assembly.GetExecutingAssembly();
+                        Assembly thisAssembly = Assembly.GetExecutingAssembly();
                         foreach (var workspace in workspaces)
                         {
 
-                            var _featureCode = workspace.CodiceFeature;
-                            var _resource = workspace.Classe;
-                            var _featureAssemblyName = workspace.Modulo.AssemblyName;
+                            var codiceFeature = workspace.CodiceFeature;
+                            var classe = workspace.Classe;
+                            var featureAssemblyName = workspace.Modulo.AssemblyName;
 
                             // Assemblies referenced by this one are tried first, then assemblies
                             // already loaded in the current AppDomain.
-                            var AssemblyRef = ThisAssembly.GetReferencedAssemblies().FirstOrDefault(x => x.Name == _featureAssemblyName);
-                            if (AssemblyRef != null)
+                            var assemblyRef = thisAssembly.GetReferencedAssemblies().FirstOrDefault(x => x.Name == featureAssemblyName);
+                            if (assemblyRef != null)
                             {
-                                targetAssembly = Assembly.Load(AssemblyRef.FullName);
-                                objType = targetAssembly.GetTypes().FirstOrDefault(x => x.FullName == _resource);
+                                targetAssembly = Assembly.Load(assemblyRef.FullName);
+                                objType = targetAssembly.GetTypes().FirstOrDefault(x => x.FullName == classe);
                             }
                             else
                             {
-                                var Asms = AppDomain.CurrentDomain.GetAssemblies();
-                                var Asm = Asms.FirstOrDefault();
-                                var AsmName = Asm.GetName().Name;
-
-                                var pippo = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().Name == _featureAssemblyName);
-                                if (pippo != null)
+                                var loadedAssembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().Name == featureAssemblyName);
+                                if (loadedAssembly != null)
                                 {
-                                    targetAssembly = Assembly.Load(pippo.FullName);
-                                    AssemblyRef = targetAssembly.GetName();
-                                    objType = targetAssembly.GetTypes().FirstOrDefault(x => x.FullName == _resource);
+                                    targetAssembly = Assembly.Load(loadedAssembly.FullName);
+                                    assemblyRef = targetAssembly.GetName();
+                                    objType = targetAssembly.GetTypes().FirstOrDefault(x => x.FullName == classe);
 
                                 }
                             }
                             // When neither lookup finds the type, the calling assembly is searched
                             // as a last resort.
-                            if (AssemblyRef == null || objType == null)
+                            if (assemblyRef == null || objType == null)
                             {
                                 var root = Assembly.GetCallingAssembly();
                                 targetAssembly = Assembly.Load(root.FullName);
-                                objType = targetAssembly.GetTypes().FirstOrDefault(x => x.FullName == _resource);
+                                objType = targetAssembly.GetTypes().FirstOrDefault(x => x.FullName == classe);
                             }
-                            if (objType == null) Console.WriteLine(_resource);
+                            if (objType == null) Console.WriteLine(classe);
 
                             // An item is added even when the type was not found, so Tipo may be
-                            // null; the constructor also receives the class name as the code and
-                            // the feature code as the title.
-                            WorkspaceFeatureItem item = new WorkspaceFeatureItem(objType, _resource, _featureCode);
+                            // null.
+                            WorkspaceFeatureItem item = new WorkspaceFeatureItem(objType, classe, codiceFeature);
                             _lstWorkspaceFeatureCode.Add(item);
 
                         }
@@ -81,7 +76,7 @@ namespace VallaTix.WPF.Helpers
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show("Errore caricamento feature" + ex, "Errore", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    MessageBox.Show("Errore caricamento feature" + ex, "Errore", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 return _lstWorkspaceFeatureCode;
 
@@ -93,15 +88,15 @@ namespace VallaTix.WPF.Helpers
 
     public class WorkspaceFeatureItem
     {
-        public WorkspaceFeatureItem(Type _tipo, string _codiceFeature, string _titoloFeature)
+        public WorkspaceFeatureItem(Type tipo, string classe, string codiceFeature)
         {
-            Tipo = _tipo;
-            CodiceFeature = _codiceFeature;
-            TitoloFeature = _titoloFeature;
+            Tipo = tipo;
+            Classe = classe;
+            CodiceFeature = codiceFeature;
         }
         public Type Tipo { get; set; }
+        public string Classe { get; set; }
         public string CodiceFeature { get; set; }
-        public string TitoloFeature { get; set; }
     }
 
 }

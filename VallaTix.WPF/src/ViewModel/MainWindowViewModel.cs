@@ -128,8 +128,8 @@ namespace VallaTix.WPF.ViewModel
 		}
 
 		/// <summary>
-		/// Looks the feature up by its title (TitoloFeature) and then builds the workspace from its
-		/// code (CodiceFeature). When two entries share a title, the first one wins. Any failure is
+		/// Looks the feature up by its code (CodiceFeature) and then builds the workspace from its
+		/// class (Classe). When two entries share a code, the first one wins. Any failure is
 		/// reported through HandleError and is not thrown to the command.
 		/// </summary>
 		public void ViewWorkspace(string featureCode)
@@ -138,7 +138,7 @@ namespace VallaTix.WPF.ViewModel
 			{
 
 				var workspaceFeature = WorkspaceFeatureCode.LstWorkspaceFeatureCode
-					.FirstOrDefault(x => x.TitoloFeature == featureCode);
+					.FirstOrDefault(x => x.CodiceFeature == featureCode);
 				// A screen that may be open only once is selected again instead of opened twice.
 				var aperto = Workspaces.FirstOrDefault(x => x != null && x.OpenOnce && x.GetType() == workspaceFeature.Tipo);
 				if (aperto != null)
@@ -146,7 +146,7 @@ namespace VallaTix.WPF.ViewModel
 					CurrentWorkSpace = aperto;
 					return;
 				}
-				var workspace = WorkspaceHelper.GetWorkspaceByFeature(workspaceFeature.CodiceFeature);
+				var workspace = WorkspaceHelper.GetWorkspaceByFeature(workspaceFeature.Classe);
 				AddWorkspace(workspace);
 			}
 			catch (Exception ex)
