@@ -62,7 +62,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             this.DettaglioMezzi =
                 new AttivitaMezziViewModel(db, this);
             this.DettaglioLuoghi =
-                new AttivitaLuoghiLavoro(db, this);
+                new AttivitaLuoghiLavoroViewModel(db, this);
             this.DettaglioProcedure =
                 new AttivitaProcedureViewModel(db, this);
             this.DettaglioProdottiChimici =
@@ -93,7 +93,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         { get; set; }
         public AttivitaMezziViewModel DettaglioMezzi
         { get; set; }
-        public AttivitaLuoghiLavoro DettaglioLuoghi
+        public AttivitaLuoghiLavoroViewModel DettaglioLuoghi
         { get; set; }
         public AttivitaProcedureViewModel DettaglioProcedure
         { get; set; }
@@ -280,7 +280,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 {
                     try
                     {
-                        var attivita = DAL.Repository.Anagrafiche.AttivitaRepository
+                        var attivita = AttivitaRepository
                             .Get(this.db, false);
                         // The flag is read when the load runs, so changing VisualizzaSoloAttivi
                         // alone does not refilter the list; it takes effect on the next
@@ -330,7 +330,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     if (CurrentAttivita.id == 0)
                     {
                         //nuova istanza
-                        DAL.Repository.Anagrafiche.AttivitaRepository
+                        AttivitaRepository
                             .Add(this.db, _currentAttivita);
 
                         //aggiungo l'istanza ai risultati della ricerca
@@ -361,7 +361,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 if (this.AskQuestion("Eliminare l'anagrafica dell'attività selezionata?") ==
                     MessageBoxResult.Yes)
                 {
-                    DAL.Repository.Anagrafiche.AttivitaRepository
+                    AttivitaRepository
                         .Delete(this.db, _currentAttivita);
 
                     // The list entry is removed only after SaveChanges succeeds; if saving throws,

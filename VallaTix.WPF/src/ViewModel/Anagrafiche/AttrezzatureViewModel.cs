@@ -73,7 +73,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 // Invalid items are silently skipped: no save, no message, and the selection stays
                 // so the user can correct it.
-                if (_currentItem.IsValid() == true)
+                if (_currentItem.IsValid())
                 {
                     // An id of 0 marks an entity never saved; existing ones are already tracked,
                     // so only new ones need adding and listing.
@@ -308,7 +308,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             try
             {
-                if (_currentRischioAssociato.IsValid() == true)
+                if (_currentRischioAssociato.IsValid())
                 {
                     // New links go through the repository; existing ones are marked Modified
                     // explicitly so every column is written even when the change tracker saw no
@@ -493,7 +493,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 if (_saveRischioCommand == null)
                 {
-                    _saveRischioCommand = new RelayCommand(pram => SaveRischio(), param => CurrentItem != null && CurrentRischioAssociato != null);
+                    _saveRischioCommand = new RelayCommand(param => SaveRischio(), param => CurrentItem != null && CurrentRischioAssociato != null);
                 }
 
                 return _saveRischioCommand;
@@ -645,7 +645,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             try
             {
-                if (_currentCorsoAssociato.IsValid() == true)
+                if (_currentCorsoAssociato.IsValid())
                 {
                     // Same rule as for risks: id 0 means add through the repository, otherwise
                     // force the Modified state before saving.
@@ -732,7 +732,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 if (_saveCorsoCommand == null)
                 {
-                    _saveCorsoCommand = new RelayCommand(pram => SaveCorso(), param => CurrentItem != null && CurrentCorsoAssociato != null);
+                    _saveCorsoCommand = new RelayCommand(param => SaveCorso(), param => CurrentItem != null && CurrentCorsoAssociato != null);
                 }
 
                 return _saveCorsoCommand;

@@ -57,7 +57,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try
             {
                 // An invalid competence is neither saved nor deselected, and no message is shown.
-                if (_currentCompetenza.IsValid() == true)
+                if (_currentCompetenza.IsValid())
                 {
                     // Only never-saved items (id 0) are added to the context and list; edits to
                     // existing ones are already tracked.

@@ -147,9 +147,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 // there.
                 IsBusy = false;
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                HandleError(this, "Errore caricamento corsi", ex2);
+                HandleError(this, "Errore caricamento corsi", ex);
             }
         }
 
@@ -158,7 +158,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             try
             {
                 // Only valid courses are written. An invalid course stays pending in the context.
-                if (_currentCorso.IsValid() == true)
+                if (_currentCorso.IsValid())
                 {
                     // Id 0 means the course is not stored yet, so it is added to the context and
                     // to the visible list. A course loaded from this context is already tracked.
@@ -224,14 +224,12 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             try
             {
-                String _path = AppDomain.CurrentDomain.BaseDirectory;
+                String path = AppDomain.CurrentDomain.BaseDirectory;
                 // The report template and the localization file are read from Resources\Report
                 // under the executable's folder.
-                String _repPath = _path + "Resources\\Report\\Corsi.mrt";
-
                 StiReport rep = new StiReport();
-                rep.Load(_repPath);
-                StiLocalization.Load(_path + "Resources\\Report\\it.xml");
+                rep.Load(path + "Resources\\Report\\Corsi.mrt");
+                StiLocalization.Load(path + "Resources\\Report\\it.xml");
 
                 // The template's own connections are replaced, so the report reads the same
                 // database as the application.
@@ -256,7 +254,6 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             try
             {
-                String fileName = String.Empty;
                 var dialog = new SaveFileDialog();
                 dialog.Filter = "File CSV (*.csv)|*.csv";
                 // The dialog opens in the user's Documents folder.

@@ -391,7 +391,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         // The link is marked Modified explicitly so all of its columns are
                         // written, not only the changes the context detected.
-                        db.Entry<dpi_elenco_corsi>(_currentCorsoAssociato).State = System.Data.Entity.EntityState.Modified;
+                        db.Entry(_currentCorsoAssociato).State = System.Data.Entity.EntityState.Modified;
                     }
                     db.SaveChanges();
                     CurrentCorsoAssociato = null;
@@ -464,7 +464,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 if (_saveCorsoCommand == null)
                 {
                     _saveCorsoCommand = new RelayCommand(
-                        (pram) => this.SaveCorso(),
+                        (param) => this.SaveCorso(),
                         (param) => CurrentItem != null && CurrentCorsoAssociato != null 
                     );
                 }

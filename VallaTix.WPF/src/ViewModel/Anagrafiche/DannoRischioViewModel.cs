@@ -62,7 +62,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             try
             {
-                if (_currentItem.IsValid() == true)
+                if (_currentItem.IsValid())
                 {
                     // Id 0 inserts the item and adds it to the list. Any other id marks the whole
                     // entity Modified, so every column is written.

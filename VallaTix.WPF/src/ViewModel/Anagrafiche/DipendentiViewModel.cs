@@ -38,7 +38,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
 
         public DipendentiViewModel()
         {
-            BackgroundColor = new System.Windows.Media.SolidColorBrush(App.AnagraficheBackColor);
+            BackgroundColor = new SolidColorBrush(App.AnagraficheBackColor);
             DisplayName = "Dipendenti";
             this.OpenOnce = true;
             // Permission is looked up by feature code; a missing entry closes the workspace, but
@@ -161,7 +161,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             set
             {
                 _isBusy = value;
-                OnPropertyChanged(this.NameOf<DipendentiViewModel>(p => p.IsBusy));
+                OnPropertyChanged(this.NameOf(p => p.IsBusy));
             }
         }
 
@@ -171,12 +171,12 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         public bool ElencoSelected { get { return _elencoSelected; }
             set {
                 _elencoSelected = value;
-                OnPropertyChanged(this.NameOf<DipendentiViewModel>(p => p.ElencoSelected));
+                OnPropertyChanged(this.NameOf(p => p.ElencoSelected));
             } }
 
         public bool DettaglioSelected { get { return _dettaglioSelected; }
             set { _dettaglioSelected = value;
-                OnPropertyChanged(this.NameOf<DipendentiViewModel>(p => p.DettaglioSelected));
+                OnPropertyChanged(this.NameOf(p => p.DettaglioSelected));
             } }
 
 
@@ -189,7 +189,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             get { return _visualizzaInOrganico; }
             set { _visualizzaInOrganico = value;
-                OnPropertyChanged(this.NameOf<DipendentiViewModel>(p => p.VisualizzaInOrganico));
+                OnPropertyChanged(this.NameOf(p => p.VisualizzaInOrganico));
             }
         }
 
@@ -201,7 +201,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
             set {
                  _visualizzaCessati=value;
-                 OnPropertyChanged(this.NameOf<DipendentiViewModel>(p => p.VisualizzaCessati));
+                 OnPropertyChanged(this.NameOf(p => p.VisualizzaCessati));
                 
                
             }
@@ -218,8 +218,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             get { return _currentDipendente; }
             set { _currentDipendente = value;
-                OnPropertyChanged(this.NameOf<DipendentiViewModel>(p => p.CurrentDipendente));
-                OnPropertyChanged(this.NameOf<DipendentiViewModel>(p => p.FieldsEnabled));
+                OnPropertyChanged(this.NameOf(p => p.CurrentDipendente));
+                OnPropertyChanged(this.NameOf(p => p.FieldsEnabled));
                 // Clearing the selection switches the view back to the list tab.
                 if (_currentDipendente == null)
                 {
@@ -342,7 +342,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     try
                     {
                        
-                        var tmp = DipendentiRepository.Get(db);
+                        var elencoDipendenti = DipendentiRepository.Get(db);
 
                         // The two filters combine: both off gives an empty list, both on gives
                         // everyone.
@@ -350,22 +350,22 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                         {
                             // Each filter works on the already loaded list in memory, not in the
                             // query.
-                            tmp = tmp.Where(x => x.data_dimissioni == null).ToList();
+                            elencoDipendenti = elencoDipendenti.Where(x => x.data_dimissioni == null).ToList();
                         }
                         if (!VisualizzaInOrganico)
                         {
-                            tmp = tmp.Where(x => x.data_dimissioni != null).ToList();
+                            elencoDipendenti = elencoDipendenti.Where(x => x.data_dimissioni != null).ToList();
 
                         }
 
-                        _lstDipendenti = new ObservableCollection<dipendenti>(tmp);
+                        _lstDipendenti = new ObservableCollection<dipendenti>(elencoDipendenti);
                     }
                     catch (Exception ex)
                     {
                         HandleError(this, "Errore caricamento dipendenti", ex);
                     }
                 }, DispatcherPriority.Background);
-                OnPropertyChanged(this.NameOf<DipendentiViewModel>(p => p.LstDipendenti));
+                OnPropertyChanged(this.NameOf(p => p.LstDipendenti));
                 // If the awaited task throws, IsBusy stays true, since it is only reset on the
                 // success path.
                 IsBusy = false;
@@ -448,15 +448,15 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             try
             {
-                string FolderReport = AppDomain.CurrentDomain.BaseDirectory;
+                string folderReport = AppDomain.CurrentDomain.BaseDirectory;
                 // Report and localisation files are resolved from the application folder, so they
                 // must be deployed under Resources\Report.
-                string FileReport = FolderReport + @"Resources\Report\Dipendenti.mrt";
+                string fileReport = folderReport + @"Resources\Report\Dipendenti.mrt";
 
                 Stimulsoft.Report.StiReport report = new Stimulsoft.Report.StiReport();
-                report.Load(FileReport);
+                report.Load(fileReport);
 
-                Stimulsoft.Base.Localization.StiLocalization.Load(FolderReport + @"Resources\Report\it.xml");
+                Stimulsoft.Base.Localization.StiLocalization.Load(folderReport + @"Resources\Report\it.xml");
 
                 
                 

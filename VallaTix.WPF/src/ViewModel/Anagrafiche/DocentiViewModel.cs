@@ -33,7 +33,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             DisplayName = "Docenti";
             this.OpenOnce = true;
-            BackgroundColor = new System.Windows.Media.SolidColorBrush(App.AnagraficheBackColor);
+            BackgroundColor = new SolidColorBrush(App.AnagraficheBackColor);
             // Missing permission closes the workspace; otherwise _isReadOnly keeps its default
             // false.
             var perm = ModelGlobals.Instance.LstPermessi.Find(x => x.FeatureCode == "AN.DocentiViewModel");
@@ -89,8 +89,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             get { return _currentDocente; }
             set { _currentDocente = value;
-                OnPropertyChanged(this.NameOf<DocentiViewModel>(p => p.CurrentDocente));
-                OnPropertyChanged(this.NameOf<DocentiViewModel>(p => p.FieldsEnabled));
+                OnPropertyChanged(this.NameOf(p => p.CurrentDocente));
+                OnPropertyChanged(this.NameOf(p => p.FieldsEnabled));
             }
         }
         public bool FieldsEnabled

@@ -117,7 +117,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         // Existing grades are marked Modified explicitly so every column is
                         // written.
-                        db.Entry<gradi_rischio>(_currentItem).State = System.Data.Entity.EntityState.Modified;
+                        db.Entry(_currentItem).State = System.Data.Entity.EntityState.Modified;
                     }
                     db.SaveChanges();
                     // The selection is cleared after a successful save, which disables the fields

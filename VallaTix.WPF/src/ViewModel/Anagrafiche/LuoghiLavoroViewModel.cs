@@ -334,8 +334,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 var popupVM = new ViewModel.Popup.SelezioneGradoRischioViewModel(db);
                 popupVM.GradoRischioSelezionato += popupVM_GradoRischioSelezionato;
 
-                var popupV = new View.Popup.SelezioneGradoRischioView { DataContext = popupVM };
-                popupV.ShowDialog();
+                var popupView = new View.Popup.SelezioneGradoRischioView { DataContext = popupVM };
+                popupView.ShowDialog();
             }
             catch (Exception ex) {
                 HandleError(this, "Errore selezione grado di rischio", ex);
@@ -372,7 +372,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         public ICommand SaveRischioCommand {
             get {
                 if (_saveRischioCommand == null) {
-                    _saveRischioCommand = new RelayCommand(pram => this.SaveRischio(),
+                    _saveRischioCommand = new RelayCommand(param => this.SaveRischio(),
                         param => this.CurrentItem != null && CurrentRischioAssociato != null);
 
                 }
@@ -550,7 +550,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         public ICommand SaveCorsoCommand {
             get {
                 if (_saveCorsoCommand == null) {
-                    _saveCorsoCommand = new RelayCommand(pram => this.SaveCorso(),
+                    _saveCorsoCommand = new RelayCommand(param => this.SaveCorso(),
                         param => this.CurrentItem != null && CurrentCorsoAssociato != null);
 
                 }

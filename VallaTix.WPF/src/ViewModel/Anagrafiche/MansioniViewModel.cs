@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
 using VallaTix.DAL.Model;
+using VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Common = EVNODOR.WPFUtils.Common;
@@ -24,7 +25,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
     {
         #region Fields
 
-        private ObservableCollection<mansioni> _lstAttivita;
+        private ObservableCollection<mansioni> _lstMansioni;
         private mansioni _currentMansione;
         private bool _isBusy;
         private bool _elencoSelected;
@@ -33,7 +34,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         /// This context lives as long as the screen. Pending changes, including those made in the
         /// detail tabs, stay tracked until Save or Undo.
         /// </summary>
-        private DAL.Model.TELLEZAModel db = DAL.ModelGlobals.Instance.GetNewDBModel();
+        private TELLEZAModel db = DAL.ModelGlobals.Instance.GetNewDBModel();
         private Common.RelayCommand _newCommand;
         private Common.RelayCommand _saveCommand;
         private Common.RelayCommand _deleteCommand;
@@ -47,19 +48,19 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         public MansioniViewModel()
             : base()
         {
-            this.BackgroundColor = new System.Windows.Media.SolidColorBrush(App.AnagraficheBackColor);
+            this.BackgroundColor = new SolidColorBrush(App.AnagraficheBackColor);
             this.DisplayName = "Mansioni";
             this.OpenOnce = true;
             // This is set before the first load so that the initial list holds only roles whose
             // attivo flag is true.
             this.VisualizzaSoloAttivi = true;
 
-            this.DettaglioCompetenze = new ViewModel.Anagrafiche.MansioniItems.MansioniCompetenzeViewModel(db, this);
-            this.DettaglioAttivita = new ViewModel.Anagrafiche.MansioniItems.MansioniAttivitaViewModel(db, this);
-            this.DettaglioIncarichi = new ViewModel.Anagrafiche.MansioniItems.MansioniIncarichiViewModel(db, this);
-            this.DettaglioRischi = new ViewModel.Anagrafiche.MansioniItems.MansioniRischiViewModel(db, this);
-            this.DettaglioCorsi = new ViewModel.Anagrafiche.MansioniItems.MansioniCorsiViewModel(db, this);
-            this.DettaglioArgomenti = new ViewModel.Anagrafiche.MansioniItems.MansioniArgomentiViewModel(db, this);
+            this.DettaglioCompetenze = new MansioniCompetenzeViewModel(db, this);
+            this.DettaglioAttivita = new MansioniAttivitaViewModel(db, this);
+            this.DettaglioIncarichi = new MansioniIncarichiViewModel(db, this);
+            this.DettaglioRischi = new MansioniRischiViewModel(db, this);
+            this.DettaglioCorsi = new MansioniCorsiViewModel(db, this);
+            this.DettaglioArgomenti = new MansioniArgomentiViewModel(db, this);
             this.CaricaMansioni();
             // This must be paired with the unsubscribe in CleanupBeforeClose. Otherwise the global
             // registry keeps this instance alive and keeps notifying it.
@@ -70,17 +71,17 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
 
         #region Public Properties
 
-        public ViewModel.Anagrafiche.MansioniItems.MansioniCompetenzeViewModel DettaglioCompetenze { get; set; }
-        public ViewModel.Anagrafiche.MansioniItems.MansioniAttivitaViewModel DettaglioAttivita { get; set; }
-        public ViewModel.Anagrafiche.MansioniItems.MansioniIncarichiViewModel DettaglioIncarichi { get; set; }
-        public ViewModel.Anagrafiche.MansioniItems.MansioniRischiViewModel DettaglioRischi { get; set; }
-        public ViewModel.Anagrafiche.MansioniItems.MansioniCorsiViewModel DettaglioCorsi { get; set; }
-        public ViewModel.Anagrafiche.MansioniItems.MansioniArgomentiViewModel DettaglioArgomenti { get; set; }
+        public MansioniCompetenzeViewModel DettaglioCompetenze { get; set; }
+        public MansioniAttivitaViewModel DettaglioAttivita { get; set; }
+        public MansioniIncarichiViewModel DettaglioIncarichi { get; set; }
+        public MansioniRischiViewModel DettaglioRischi { get; set; }
+        public MansioniCorsiViewModel DettaglioCorsi { get; set; }
+        public MansioniArgomentiViewModel DettaglioArgomenti { get; set; }
 
 
         public ObservableCollection<mansioni> LstMansioni
         {
-            get { return _lstAttivita; }
+            get { return _lstMansioni; }
         }
 
         public bool VisualizzaSoloAttivi
@@ -89,7 +90,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             set
             {
                 _visualizzaSoloAttivi = value;
-                OnPropertyChanged(this.NameOf(p => VisualizzaSoloAttivi));
+                OnPropertyChanged(this.NameOf(p => p.VisualizzaSoloAttivi));
             }
         }
 
@@ -127,11 +128,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                         // The filter is read only at load time. Changing VisualizzaSoloAttivi does
                         // not trigger a reload by itself.
                         if (this._visualizzaSoloAttivi)
-                            elencoMansioni = elencoMansioni.Where(x => x.attivo == true).ToList();
+                            elencoMansioni = elencoMansioni.Where(x => x.attivo).ToList();
 
                         // The collection is replaced, not refilled. The UI learns of it only
                         // through the notification raised after the await.
-                        this._lstAttivita = new ObservableCollection<mansioni>(elencoMansioni);
+                        this._lstMansioni = new ObservableCollection<mansioni>(elencoMansioni);
                     }
                     catch (Exception ex)
                     {
@@ -142,7 +143,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 }, DispatcherPriority.Background);
                 // This runs even when loading failed, so the list keeps its previous contents, or
                 // stays null on the first load.
-                OnPropertyChanged(this.NameOf(p => LstMansioni));
+                OnPropertyChanged(this.NameOf(p => p.LstMansioni));
                 IsBusy = false;
             }
             catch (Exception ex)
@@ -249,7 +250,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             set
             {
                 _isBusy = value;
-                OnPropertyChanged(this.NameOf(p => IsBusy));
+                OnPropertyChanged(this.NameOf(p => p.IsBusy));
             }
         }
 
@@ -261,7 +262,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             set
             {
                 _elencoSelected = value;
-                OnPropertyChanged(this.NameOf(p => ElencoSelected));
+                OnPropertyChanged(this.NameOf(p => p.ElencoSelected));
             }
         }
 
@@ -271,7 +272,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             set
             {
                 _dettaglioSelected = value;
-                OnPropertyChanged(this.NameOf(p => DettaglioSelected));
+                OnPropertyChanged(this.NameOf(p => p.DettaglioSelected));
             }
         }
 
@@ -287,8 +288,8 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             set
             {
                 _currentMansione = value;
-                OnPropertyChanged(this.NameOf(p => CurrentMansione));
-                OnPropertyChanged(this.NameOf(p => FieldsEnabled));
+                OnPropertyChanged(this.NameOf(p => p.CurrentMansione));
+                OnPropertyChanged(this.NameOf(p => p.FieldsEnabled));
 
                 if (_currentMansione == null)
                 {

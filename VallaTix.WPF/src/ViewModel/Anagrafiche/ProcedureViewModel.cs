@@ -35,7 +35,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         /// Each instance owns its own context, so tracked edits and undo stay local to this
         /// workspace until SaveChanges.
         /// </summary>
-        VallaTix.DAL.Model.TELLEZAModel     db = ModelGlobals.Instance.GetNewDBModel();
+        TELLEZAModel db = ModelGlobals.Instance.GetNewDBModel();
         #endregion
         #region ctor
         public ProcedureViewModel()

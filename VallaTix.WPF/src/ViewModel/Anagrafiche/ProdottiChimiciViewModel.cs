@@ -35,7 +35,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         #region rischi
         ObservableCollection<prodotti_chimici_elenco_rischi> _lstRischiAssociati;
         prodotti_chimici_elenco_rischi          _currentRischioAssociato;
-        IList<VallaTix.DAL.Model.rischi>   _lstRischi;
+        IList<rischi>   _lstRischi;
 
         RelayCommand _newRischioCommand;
         RelayCommand _saveRischioCommand;
@@ -46,7 +46,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         #region corsi
         ObservableCollection<prodotti_chimici_elenco_corsi> _lstCorsiAssociati;
         prodotti_chimici_elenco_corsi _currentCorsoAssociato;
-        IList<VallaTix.DAL.Model.corsi> _lstCorsi;
+        IList<corsi> _lstCorsi;
 
         RelayCommand _newCorsoCommand;
         RelayCommand _saveCorsoCommand;
@@ -58,7 +58,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         /// A context private to this workspace; the risk-grade popup receives it too, so grades it
         /// returns belong to the same context.
         /// </summary>
-        VallaTix.DAL.Model.TELLEZAModel db = ModelGlobals.Instance.GetNewDBModel();
+        TELLEZAModel db = ModelGlobals.Instance.GetNewDBModel();
         #endregion
         #region ctor
         public ProdottiChimiciViewModel()
@@ -277,7 +277,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
         }
 
-        public IList<VallaTix.DAL.Model.rischi> LstRischi
+        public IList<rischi> LstRischi
         {
             get
             {
@@ -451,7 +451,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 if (_saveRischioCommand == null)
                 {
-                    _saveRischioCommand = new RelayCommand((pram) => SaveRischio(), param => _currentItem != null && _currentRischioAssociato != null);
+                    _saveRischioCommand = new RelayCommand((param) => SaveRischio(), param => _currentItem != null && _currentRischioAssociato != null);
                 }
                 return _saveRischioCommand;
             }
@@ -532,7 +532,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             }
         }
 
-        public IList<VallaTix.DAL.Model.corsi> LstCorsi
+        public IList<corsi> LstCorsi
         {
             get
             {
@@ -540,7 +540,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 {
                     // Only active courses, sorted by name, can be picked; loaded once per
                     // workspace and not refreshed on document changes.
-                    _lstCorsi = VallaTix.DAL.Repository.CorsiRepository.Get(db).Where(x=>x.attivo).OrderBy(x=>x.nome).ToList();
+                    _lstCorsi = CorsiRepository.Get(db).Where(x=>x.attivo).OrderBy(x=>x.nome).ToList();
                 }
                 return _lstCorsi;
             }
@@ -654,7 +654,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 if (_saveCorsoCommand == null)
                 {
-                    _saveCorsoCommand = new RelayCommand((pram) => SaveCorso(), param => _currentItem != null && _currentCorsoAssociato != null);
+                    _saveCorsoCommand = new RelayCommand((param) => SaveCorso(), param => _currentItem != null && _currentCorsoAssociato != null);
                 }
                 return _saveCorsoCommand;
             }

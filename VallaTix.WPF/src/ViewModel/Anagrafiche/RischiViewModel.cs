@@ -89,11 +89,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         // All risks are fetched and the active filter is applied in memory. With
                         // an empty result the list is empty, not null.
-                        IList<rischi> rischi = RischiRepository.Get(db, false);
-                        if (_visualizzaSoloAttivi) { rischi = rischi.Where(x => x.attivo).ToList(); }
+                        IList<rischi> elencoRischi = RischiRepository.Get(db, false);
+                        if (_visualizzaSoloAttivi) { elencoRischi = elencoRischi.Where(x => x.attivo).ToList(); }
                         // The collection is built once the busy message has been drawn and is only
                         // announced to the view after the await returns.
-                        _lstRischi = new ObservableCollection<rischi>(rischi);
+                        _lstRischi = new ObservableCollection<rischi>(elencoRischi);
                     }
                     catch (Exception ex)
                     {

@@ -47,7 +47,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             VisualizzaSoloAttivi = true;
             DettaglioEsami = new SSEsamiViewModel(db, this);
             DettaglioVisite = new SSVisiteViewModel(db, this);
-            CaricaCorsi();
+            CaricaSorveglianzaSanitaria();
         }
 
         private void New()
@@ -67,10 +67,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         public SSVisiteViewModel DettaglioVisite { get; set; }
 
         /// <summary>
-        /// Despite its name, this loads surveillance programmes. It is async void, so the list is
-        /// null until the first background load completes.
+        /// It is async void, so the list is null until the first background load completes.
         /// </summary>
-        private async void CaricaCorsi()
+        private async void CaricaSorveglianzaSanitaria()
         {
             try
             {
@@ -81,8 +80,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                     {
                         // Here the active-only filter is passed to the repository, unlike the
                         // risks view, which filters in memory.
-                        IList<sorveglianza_sanitaria> items = SorveglianzaSanitariaRepository.Get(db, _visualizzaSoloAttivi);
-                        _lstItems = new ObservableCollection<sorveglianza_sanitaria>(items);
+                        _lstItems = new ObservableCollection<sorveglianza_sanitaria>(SorveglianzaSanitariaRepository.Get(db, _visualizzaSoloAttivi));
                     }
                     catch (Exception ex)
                     {
@@ -242,7 +240,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             {
                 // Searching reloads with the current VisualizzaSoloAttivi value, but the selection
                 // is not cleared, so it may point to an item no longer in the list.
-                if (_searchCommand == null) { _searchCommand = new RelayCommand(param => CaricaCorsi()); }
+                if (_searchCommand == null) { _searchCommand = new RelayCommand(param => CaricaSorveglianzaSanitaria()); }
                 return _searchCommand;
             }
         }

@@ -25,9 +25,9 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
             this.OpenOnce = true;
         }
 
-        private ObservableCollection<VallaTix.DAL.Model.titoli_studio> _lstTitoliStudio;
+        private ObservableCollection<titoli_studio> _lstTitoliStudio;
 
-        private VallaTix.DAL.Model.titoli_studio _currentTitoloStudio;
+        private titoli_studio _currentTitoloStudio;
 
         private RelayCommand _newCommand;
         private RelayCommand _saveCommand;
@@ -44,7 +44,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
         {
             try
             {
-                this.CurrentTitoloStudio = new VallaTix.DAL.Model.titoli_studio();
+                this.CurrentTitoloStudio = new titoli_studio();
             }
             catch (Exception ex) { base.HandleError(this, "Errore creazione nuovo titolo di studio", ex); }
         }
@@ -113,7 +113,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
 
         #region Public Properties
 
-        public ObservableCollection<VallaTix.DAL.Model.titoli_studio> LstTitoliStudio
+        public ObservableCollection<titoli_studio> LstTitoliStudio
         {
             get
             {
@@ -121,14 +121,14 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche
                 {
                     // Filled once from the context on first access and maintained by hand
                     // afterwards.
-                    _lstTitoliStudio = new ObservableCollection<VallaTix.DAL.Model.titoli_studio>(TitoliStudioRepository.GetTitoliStudio(db));
+                    _lstTitoliStudio = new ObservableCollection<titoli_studio>(TitoliStudioRepository.GetTitoliStudio(db));
                 }
 
                 return _lstTitoliStudio;
             }
         }
 
-        public VallaTix.DAL.Model.titoli_studio CurrentTitoloStudio
+        public titoli_studio CurrentTitoloStudio
         {
             get { return _currentTitoloStudio; }
             set

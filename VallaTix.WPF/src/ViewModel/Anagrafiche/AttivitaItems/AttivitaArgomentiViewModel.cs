@@ -29,7 +29,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
         private RelayCommand _saveCommand;
         private RelayCommand _deleteCommand;
         private RelayCommand _undoCommand;
-        private ObservableCollection<attivita_elenco_argomenti> _LstArgomentiAttivita;
+        private ObservableCollection<attivita_elenco_argomenti> _lstArgomentiAttivita;
 
         #endregion
 
@@ -48,7 +48,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             // the next read.
             if(e.PropertyName == _parent.NameOf(p=> p.CurrentAttivita))
             {
-                _LstArgomentiAttivita = null;
+                _lstArgomentiAttivita = null;
                 OnPropertyChanged(this.NameOf(p => p.LstArgomentiAttivita));
             }
         }
@@ -99,16 +99,16 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
                 // document, and all of them are written by a single SaveChanges.
                 foreach (var argomento in popupVM.LstArgomenti.Where(x => x.IsSelected))
                 {
-                    var LstSaveArgomento = new attivita_elenco_argomenti()
+                    var argomentoAttivita = new attivita_elenco_argomenti()
                     {
                         DettaglioAttivita = _parent.CurrentAttivita,
                         Argomento = argomento
                         ,FK_DocumentoValutazioneRischio = ModelGlobals.Instance.IdDocumentoValutazioneRischioCorrente
                     };
-                    AttivitaRepository.AggiungiArgomento(_db, LstSaveArgomento);
+                    AttivitaRepository.AggiungiArgomento(_db, argomentoAttivita);
                     // Added to the bound list straight away so the grid shows it without
                     // reloading.
-                    LstArgomentiAttivita.Add(LstSaveArgomento);
+                    LstArgomentiAttivita.Add(argomentoAttivita);
                 }
                 _db.SaveChanges();
                 // The popup is closed only after a successful save; if saving fails it stays open
@@ -211,10 +211,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             {
                 // Stays null while no activity is selected, so the list is only built once there
                 // is an activity to load for.
-                if (_LstArgomentiAttivita == null && _parent.CurrentAttivita != null)
-                    _LstArgomentiAttivita = new ObservableCollection<attivita_elenco_argomenti>(AttivitaRepository.GetArgomenti(_db, _parent.CurrentAttivita.id));
+                if (_lstArgomentiAttivita == null && _parent.CurrentAttivita != null)
+                    _lstArgomentiAttivita = new ObservableCollection<attivita_elenco_argomenti>(AttivitaRepository.GetArgomenti(_db, _parent.CurrentAttivita.id));
 
-                return _LstArgomentiAttivita;
+                return _lstArgomentiAttivita;
             }
         }
         public bool FieldsEnabled

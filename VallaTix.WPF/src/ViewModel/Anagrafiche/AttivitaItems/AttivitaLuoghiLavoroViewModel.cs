@@ -17,7 +17,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
   /// View model for the workplaces linked to the activity selected in the parent; it shares the
   /// parent's context, so its saves also write any other pending changes in that context.
   /// </summary>
-  public class AttivitaLuoghiLavoro : ViewModelBase
+  public class AttivitaLuoghiLavoroViewModel : ViewModelBase
   {
     #region Proprietà
     //Riferimenti UI
@@ -36,7 +36,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
     #endregion
 
     #region Inizializzazione
-    public AttivitaLuoghiLavoro(TELLEZAModel db, AttivitaViewModel parent)
+    public AttivitaLuoghiLavoroViewModel(TELLEZAModel db, AttivitaViewModel parent)
     {
       _db = db;
       _parent = parent;

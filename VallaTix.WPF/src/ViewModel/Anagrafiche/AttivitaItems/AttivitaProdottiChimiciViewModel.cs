@@ -14,7 +14,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
     /// View model for the chemical products linked to the parent's current activity, sharing the
     /// parent's TELLEZAModel context so that saves and undos act on the same tracked entities.
     /// </summary>
-    public class AttivitaProdottiChimiciViewModel : EVNODOR.WPFUtils.ViewModel.ViewModelBase
+    public class AttivitaProdottiChimiciViewModel : ViewModelBase
     {
 
         #region Fields
@@ -44,7 +44,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             _parent = parent;
             // The subscription keeps the parent alive as long as this view model and is never
             // removed here, so each instance stays attached to its parent.
-            _parent.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(_parent_PropertyChanged);
+            _parent.PropertyChanged += _parent_PropertyChanged;
         }
 
         #endregion

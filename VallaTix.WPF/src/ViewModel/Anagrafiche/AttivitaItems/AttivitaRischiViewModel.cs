@@ -34,7 +34,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
         private RelayCommand _deleteCommand;
         private RelayCommand _undoCommand;
 
-        private RelayCommand _selezionaGradoRischoCommand;
+        private RelayCommand _selezionaGradoRischioCommand;
 
         private ObservableCollection<attivita_elenco_rischi> _lstRischiAssociati;
 
@@ -47,7 +47,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             _db = db;
             _parent = parent;
 
-            _parent.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(_parent_PropertyChanged);
+            _parent.PropertyChanged += _parent_PropertyChanged;
 
             // Registers for assessment document changes; CleanupBeforeClose removes the
             // registration, and skipping it would leave this instance subscribed after its view is
@@ -299,10 +299,10 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
         {
             get
             {
-                if (_selezionaGradoRischoCommand == null)
-                    _selezionaGradoRischoCommand = new RelayCommand(param => this.SelezionaGradoRischio(),
+                if (_selezionaGradoRischioCommand == null)
+                    _selezionaGradoRischioCommand = new RelayCommand(param => this.SelezionaGradoRischio(),
                         param => this.CurrentItem != null);
-                return _selezionaGradoRischoCommand;
+                return _selezionaGradoRischioCommand;
             }
         }
 

@@ -65,8 +65,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
                 dlg.DefaultExt = ".*"; // Default file extension
                 dlg.Filter = "Tutti i files (.*)|*.*"; // Filter files by extension
 
-                var result = dlg.ShowDialog();
-                if (result == true)
+                if (dlg.ShowDialog() == true)
                 {
                     // Only the path is stored here; the file content is not read, so a later move
                     // or delete of the file breaks opening it.
@@ -102,8 +101,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
                 dlg.DefaultExt = ".*"; // Default file extension
                 dlg.Filter = "Tutti i files (.*)|*.*"; // Filter files by extension
 
-                var result = dlg.ShowDialog();
-                if (result == true)
+                if (dlg.ShowDialog() == true)
                 {
 
                     Stream data = dlg.OpenFile();
@@ -156,12 +154,12 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
                     // The content is written to the temp folder under its stored name;
                     // FileMode.Create overwrites an earlier copy of the same name, and this fails
                     // if that copy is still open and locked.
-                    string tempPath = System.IO.Path.GetTempPath() + _currentAllegato.nomefile;
+                    string tempPath = Path.GetTempPath() + _currentAllegato.nomefile;
                     FileStream fs = new FileStream(tempPath, FileMode.Create);
                     fs.Write(_currentAllegato.allegato, 0, _currentAllegato.allegato.Length);
                     fs.Close();
 
-                    System.Diagnostics.Process process = new System.Diagnostics.Process();
+                    Process process = new Process();
                     process.StartInfo.FileName = "explorer.exe";
                     // Quotes are stripped and the path re-wrapped in quotes so names with spaces
                     // reach explorer.exe as one argument; explorer then opens the file with its

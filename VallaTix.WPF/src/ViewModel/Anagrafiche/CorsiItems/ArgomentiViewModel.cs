@@ -126,7 +126,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.CorsiItems
                 // later do not show until a new view model is built.
                 if(_lstTipiCorso == null)
                 {
-                    _lstTipiCorso = VallaTix.DAL.Repository.TipiCorsoRepository.Get(_db)
+                    _lstTipiCorso = TipiCorsoRepository.Get(_db)
                                                                                     .Where(x => x.attivo)
                                                                                     .ToList();
                 }

@@ -45,7 +45,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.DipendentiItems
             
             // Subscribing here keeps this view model reachable for as long as the parent lives,
             // since no unsubscribe is shown.
-            this._parent.PropertyChanged += new PropertyChangedEventHandler(_parent_PropertyChanged);
+            this._parent.PropertyChanged += _parent_PropertyChanged;
         }
 
         void _parent_PropertyChanged(object sender, PropertyChangedEventArgs e)

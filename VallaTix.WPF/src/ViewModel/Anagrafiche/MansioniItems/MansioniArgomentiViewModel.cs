@@ -33,7 +33,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
         private RelayCommand _deleteCommand;
         private RelayCommand _undoCommand;
 
-        private ObservableCollection<mansioni_elenco_argomenti> _LstArgomentiMansione;
+        private ObservableCollection<mansioni_elenco_argomenti> _lstArgomentiMansione;
 
         #endregion // Private Members
 
@@ -59,7 +59,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             {
                 // Clearing the cache makes the next LstArgomentiMansione read reload from the
                 // repository for the newly selected role.
-                _LstArgomentiMansione = null;
+                _lstArgomentiMansione = null;
 
                 OnPropertyChanged(this.NameOf(p => p.LstArgomentiMansione));
             }
@@ -263,13 +263,13 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
             {
                 // Stays null while no job role is selected, so bindings get null rather than an
                 // empty list.
-                if (_LstArgomentiMansione == null
+                if (_lstArgomentiMansione == null
                     && this.Parent.CurrentMansione != null)
                 {
-                    _LstArgomentiMansione = new ObservableCollection<mansioni_elenco_argomenti>(MansioniRepository.GetArgomenti(_db, this.Parent.CurrentMansione.id));
+                    _lstArgomentiMansione = new ObservableCollection<mansioni_elenco_argomenti>(MansioniRepository.GetArgomenti(_db, this.Parent.CurrentMansione.id));
                 }
 
-                return _LstArgomentiMansione;
+                return _lstArgomentiMansione;
             }
         }
         

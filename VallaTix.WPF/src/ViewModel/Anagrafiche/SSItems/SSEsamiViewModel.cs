@@ -17,17 +17,17 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
     /// </summary>
     public class SSEsamiViewModel : ViewModelBase
     {
-        public SSEsamiViewModel(VallaTix.DAL.Model.TELLEZAModel db, SorveglianzaSanitariaViewModel parent)
+        public SSEsamiViewModel(TELLEZAModel db, SorveglianzaSanitariaViewModel parent)
         {
             _db = db;
             _parent = parent;
         }
 
-        private VallaTix.DAL.Model.TELLEZAModel _db;
+        private TELLEZAModel _db;
         private SorveglianzaSanitariaViewModel _parent;
 
-        private VallaTix.DAL.Model.sorveglianza_sanitaria_elenco_esami _currentEsame;
-        private IList<VallaTix.DAL.Model.esame> _lstEsami;
+        private sorveglianza_sanitaria_elenco_esami _currentEsame;
+        private IList<esame> _lstEsami;
 
         private RelayCommand _newCommand;
         private RelayCommand _saveCommand;
@@ -40,7 +40,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
             {
                 // The new exam is linked to the parent's current item when created; if none is
                 // selected, the link is null.
-                this.CurrentEsame = new VallaTix.DAL.Model.sorveglianza_sanitaria_elenco_esami() { DettaglioSorveglianzaSanitaria = this._parent.CurrentItem };
+                this.CurrentEsame = new sorveglianza_sanitaria_elenco_esami() { DettaglioSorveglianzaSanitaria = this._parent.CurrentItem };
             }
             catch (Exception ex) { base.HandleError(this, "Errore aggiunta nuovo esame sorveglianza sanitaria", ex); }
         }
@@ -99,7 +99,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
 
         #region Public Properties
 
-        public IList<VallaTix.DAL.Model.esame> LstEsami
+        public IList<esame> LstEsami
         {
             get
             {
@@ -107,7 +107,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
                 {
                     // Only active exam types, sorted by description, loaded once; types changed
                     // later are not shown until a new instance is created.
-                    _lstEsami = VallaTix.DAL.Repository.Anagrafiche.TipologieEsamiRepository.Get(_db).Where(x => x.attivo).OrderBy(x => x.descrizione).ToList();
+                    _lstEsami = TipologieEsamiRepository.Get(_db).Where(x => x.attivo).OrderBy(x => x.descrizione).ToList();
                 }
 
                 return _lstEsami;
@@ -119,7 +119,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
             get { return this._parent; }
         }
 
-        public VallaTix.DAL.Model.sorveglianza_sanitaria_elenco_esami CurrentEsame
+        public sorveglianza_sanitaria_elenco_esami CurrentEsame
         {
             get { return _currentEsame; }
             set

@@ -17,16 +17,16 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
     /// </summary>
     public class SSVisiteViewModel : ViewModelBase
     {
-        public SSVisiteViewModel(VallaTix.DAL.Model.TELLEZAModel db, SorveglianzaSanitariaViewModel parent)
+        public SSVisiteViewModel(TELLEZAModel db, SorveglianzaSanitariaViewModel parent)
         {
             _db = db;
             _parent = parent;
         }
 
-        private VallaTix.DAL.Model.TELLEZAModel _db;
+        private TELLEZAModel _db;
         private SorveglianzaSanitariaViewModel _parent;
 
-        private VallaTix.DAL.Model.sorveglianza_sanitaria_elenco_visite _currentVisita;
+        private sorveglianza_sanitaria_elenco_visite _currentVisita;
 
         private RelayCommand _newCommand;
         private RelayCommand _saveCommand;
@@ -36,7 +36,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
         /// <summary>
         /// Visit types for the picker, filled on first access.
         /// </summary>
-        private IList<VallaTix.DAL.Model.visite_mediche> _lstVisite;
+        private IList<visite_mediche> _lstVisite;
 
         private void New()
         {
@@ -44,7 +44,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
             {
                 // Linked to the parent's current item at creation; a null parent selection gives a
                 // null link.
-                this.CurrentVisita = new VallaTix.DAL.Model.sorveglianza_sanitaria_elenco_visite() { DettaglioSorveglianzaSanitaria = this._parent.CurrentItem };
+                this.CurrentVisita = new sorveglianza_sanitaria_elenco_visite() { DettaglioSorveglianzaSanitaria = this._parent.CurrentItem };
             }
             catch (Exception ex) { base.HandleError(this, "Errore aggiunta nuova visita medica sorveglianza sanitaria", ex); }
         }
@@ -102,7 +102,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
 
         #region Public Properties
 
-        public IList<VallaTix.DAL.Model.visite_mediche> LstVisite
+        public IList<visite_mediche> LstVisite
         {
             get
             {
@@ -121,7 +121,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.SSItems
             get { return this._parent; }
         }
 
-        public VallaTix.DAL.Model.sorveglianza_sanitaria_elenco_visite CurrentVisita
+        public sorveglianza_sanitaria_elenco_visite CurrentVisita
         {
             get { return _currentVisita; }
             set
