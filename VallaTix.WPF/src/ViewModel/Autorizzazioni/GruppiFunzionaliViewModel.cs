@@ -37,7 +37,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
         RelayCommand _addFeatureCommand;
         RelayCommand _removeFeatureCommand;
         RelayCommand _addUserCommand;
-        RelayCommand removeUserCommand;
+        RelayCommand _removeUserCommand;
 
         public GruppiFunzionaliViewModel()
         {
@@ -289,7 +289,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
         /// Null until a module is chosen. The cache is dropped by SelectedModulo, so it reloads
         /// only when the module changes.
         /// </summary>
-        public IList<adm_FeatureApplicative> LstFunzioanlita
+        public IList<adm_FeatureApplicative> LstFunzionalita
         {
             get
             {
@@ -336,7 +336,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             { 
                 _selectedModulo = value;
                 _lstFunzionalita = null;
-                OnPropertyChanged(this.NameOf(p => p.LstFunzioanlita));
+                OnPropertyChanged(this.NameOf(p => p.LstFunzionalita));
             }
         }
 
@@ -370,7 +370,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
         }
         #endregion
 
-        #region Commanda
+        #region Commands
         public ICommand NewCommand
         {
             get
@@ -444,11 +444,11 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
         {
             get
             {
-                if (removeUserCommand == null)
+                if (_removeUserCommand == null)
                 {
-                    removeUserCommand = new RelayCommand(param => this.RemoveUtente((int)param));
+                    _removeUserCommand = new RelayCommand(param => this.RemoveUtente((int)param));
                 }
-                return removeUserCommand;
+                return _removeUserCommand;
             }
         }
         #endregion

@@ -8,7 +8,6 @@ using VallaTix.DAL.Model;
 using VallaTix.DAL.Repository;
 using VallaTix.DAL.Repository.Anagrafiche;
 using System.Windows;
-using VallaTix.DAL.Repository.Anagrafiche;
 
 namespace VallaTix.WPF.ViewModel.Controlli
 {
@@ -97,7 +96,7 @@ namespace VallaTix.WPF.ViewModel.Controlli
                 {
                     ProbabilitaRischioHelper item = new ProbabilitaRischioHelper()
                     {
-                        Probabilitarischio = pr,
+                        ProbabilitaRischio = pr,
                         LstDanni = new List<DannoRischioHelper>()
                     };
                     foreach (var dr in LstDanni)
@@ -144,8 +143,7 @@ namespace VallaTix.WPF.ViewModel.Controlli
         /// </summary>
         void drItem_GradoRischioSelezionato(object sender, EventArgs e)
         {
-            DannoRischioHelper drItem = sender as DannoRischioHelper;
-            Selezione = drItem;
+            Selezione = sender as DannoRischioHelper;
         }
 
         public DannoRischioHelper Selezione
@@ -219,7 +217,7 @@ namespace VallaTix.WPF.ViewModel.Controlli
                 GradoRischioSelezionato(this, EventArgs.Empty);
         }
         #endregion
-        #region Propreties
+        #region Properties
         public danno_rischio DannoRischio
         {
             get; set;
@@ -250,7 +248,7 @@ namespace VallaTix.WPF.ViewModel.Controlli
     /// </summary>
     public class ProbabilitaRischioHelper
     {
-        public probabilita_rischio Probabilitarischio { get; set; }
+        public probabilita_rischio ProbabilitaRischio { get; set; }
         public List<DannoRischioHelper> LstDanni { get; set; }
     }
     

@@ -32,7 +32,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
         ObservableCollection<dipendenti> _dipendentiFiltro = new ObservableCollection<dipendenti>();
         ObservableCollection<corsi> _corsiFiltro = new ObservableCollection<corsi>();
         ObservableCollection<argomenti_corsi> _argomentiFiltro = new ObservableCollection<argomenti_corsi>();
-        IList<DatiCorsoEffettuato> _lstDatiCorsiffettuati;
+        IList<DatiCorsoEffettuato> _lstDatiCorsiEffettuati;
         bool _isBusy = false;
         #endregion propertyHelpers
         #region costruttori
@@ -158,7 +158,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                 }
 
                 ArgomentiView popupView = new ArgomentiView();
-                popupVM.SelezioneCompletata += argomentiSelezionaCompletata;
+                popupVM.SelezioneCompletata += popupArgomentiVM_SelezioneCompletata;
                 popupView.DataContext = popupVM;
                 popupView.ShowDialog();
             }
@@ -171,7 +171,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
         /// <summary>
         /// Replaces the topic filter with the ticked topics.
         /// </summary>
-        private void argomentiSelezionaCompletata(object sender, EventArgs e)
+        private void popupArgomentiVM_SelezioneCompletata(object sender, EventArgs e)
         {
             try
             {
@@ -230,7 +230,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                         {
                             // Writes the backing field, not the property; the list change is
                             // raised once, after the await.
-                            _lstDatiCorsiffettuati = EventiFormazioneRepository.Ricerca(db, _corsiFiltro, _dipendentiFiltro, _argomentiFiltro, _dataInizio, _dataFine);
+                            _lstDatiCorsiEffettuati = EventiFormazioneRepository.Ricerca(db, _corsiFiltro, _dipendentiFiltro, _argomentiFiltro, _dataInizio, _dataFine);
                         }
                         catch (Exception ex)
                         {
@@ -263,7 +263,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                 // The list is searched again with the current filters, so the data matches the
                 // filter texts printed below. An empty result stops the export.
                 LstDatiCorsiEffettuati = EventiFormazioneRepository.Ricerca(db, _corsiFiltro, _dipendentiFiltro, _argomentiFiltro, _dataInizio, _dataFine);
-                if (_lstDatiCorsiffettuati == null || _lstDatiCorsiffettuati.Count == 0)
+                if (_lstDatiCorsiEffettuati == null || _lstDatiCorsiEffettuati.Count == 0)
                 {
                     ShowExclamation("Non sono presenti corsi da esportare");
                     return;
@@ -427,10 +427,10 @@ namespace VallaTix.WPF.ViewModel.Formazione
         /// </summary>
         public IList<DatiCorsoEffettuato> LstDatiCorsiEffettuati
         {
-            get { return _lstDatiCorsiffettuati; }
+            get { return _lstDatiCorsiEffettuati; }
             set
             {
-                _lstDatiCorsiffettuati = value;
+                _lstDatiCorsiEffettuati = value;
                 OnPropertyChanged(this.NameOf(p => p.LstDatiCorsiEffettuati));
             }
         }

@@ -39,7 +39,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
         /// popups and every search made here share it.
         /// </summary>
         private VallaTix.DAL.Model.TELLEZAModel db = VallaTix.DAL.ModelGlobals.Instance.GetNewDBModel();
-        private IList<VallaTix.DAL.Helpers.DatiCorsoEffettuato> _lstDatiCorsoEffettuato;
+        private IList<VallaTix.DAL.Helpers.DatiCorsoEffettuato> _lstDatiCorsiEffettuati;
         private bool _isBusy;
         #endregion
 
@@ -116,7 +116,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                     {
                         try
                         {
-                            _lstDatiCorsoEffettuato = VallaTix.DAL.Repository.EventiFormazioneRepository.Ricerca(this.db, this.SelectedDipendente, this.DataInizio, this.DataFine);
+                            _lstDatiCorsiEffettuati = VallaTix.DAL.Repository.EventiFormazioneRepository.Ricerca(this.db, this.SelectedDipendente, this.DataInizio, this.DataFine);
                         }
                         catch (Exception ex)
                         {
@@ -191,7 +191,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                         var pdfPath = $"{this.basePath}\\Scheda formazione {dip.cognome} {dip.nome} dal {this.DataInizio:d-M-yyyy} al {this.DataFine:d-M-yyyy}.pdf";
                         // Each employee is searched on its own with the shared date range. An
                         // employee with no courses still gets a PDF with an empty list.
-                        IList<VallaTix.DAL.Helpers.DatiCorsoEffettuato> LstDatiCorsiEffettuati = VallaTix.DAL.Repository.EventiFormazioneRepository.Ricerca(this.db, dip, this.DataInizio, this.DataFine);
+                        IList<VallaTix.DAL.Helpers.DatiCorsoEffettuato> lstDatiCorsiEffettuati = VallaTix.DAL.Repository.EventiFormazioneRepository.Ricerca(this.db, dip, this.DataInizio, this.DataFine);
                         // The template is loaded and compiled again for every employee, so no
                         // parameters or data carry over from the previous sheet.
                         StiReport report = new StiReport();
@@ -214,7 +214,7 @@ namespace VallaTix.WPF.ViewModel.Formazione
                         else
                             report["filtroDate"] = $"Dati storici sulla formazione effettuata dal {this.DataInizio:dd/MM/yyyy} al {this.DataFine:dd/MM/yyyy}";
                         // "elencoCorsi" is the name of the data source that the template binds to.
-                        report.RegBusinessObject("elencoCorsi", LstDatiCorsiEffettuati);
+                        report.RegBusinessObject("elencoCorsi", lstDatiCorsiEffettuati);
                         report.Render();
                         StiPdfExportSettings settings = new StiPdfExportSettings();
                         // JPEG at quality 100 and 500 dpi, so the PDFs favour image quality over
@@ -369,11 +369,11 @@ namespace VallaTix.WPF.ViewModel.Formazione
         {
             get
             {
-                return _lstDatiCorsoEffettuato;
+                return _lstDatiCorsiEffettuati;
             }
             set
             {
-                _lstDatiCorsoEffettuato = value;
+                _lstDatiCorsiEffettuati = value;
                 OnPropertyChanged(this.NameOf(p => p.LstDatiCorsiEffettuati));
             }
         }

@@ -49,7 +49,7 @@ namespace VallaTix.WPF.ViewModel.Popup
 
         #endregion
 
-        #region Propreties
+        #region Properties
         /// <summary>
         /// The caller's list is used as is, so IsSelected flags already set on it are kept and
         /// count toward enabling Conferma.

@@ -49,7 +49,7 @@ namespace VallaTix.WPF.ViewModel.Popup
 
         #endregion
 
-        #region Propreties
+        #region Properties
         /// <summary>
         /// Loaded once on first read, keeping only active courses, and every flag is cleared so
         /// ticks from earlier use of the same entities do not carry over.

@@ -49,7 +49,7 @@ namespace VallaTix.WPF.ViewModel.Popup
 
         #endregion
 
-        #region Propreties
+        #region Properties
         /// <summary>
         /// Select-all ticks only the filtered rows when a non-empty filter list is set, otherwise
         /// the whole list. If LstDipendenti was never read, the fallback loop meets a null list.

@@ -17,7 +17,7 @@ namespace VallaTix.WPF.ViewModel.Popup
 
 
         TELLEZAModel _db;
-        IList<docenti> _lstDipendenti;
+        IList<docenti> _lstDocenti;
         RelayCommand _confermaCommand;
         RelayCommand _annullaCommand;
         #endregion
@@ -54,7 +54,7 @@ namespace VallaTix.WPF.ViewModel.Popup
 
         #endregion
 
-        #region Propreties
+        #region Properties
         /// <summary>
         /// Loaded once, active teachers only; unlike the other pickers the flags are cleared by the
         /// constructor, not here.
@@ -63,11 +63,11 @@ namespace VallaTix.WPF.ViewModel.Popup
         {
             get
             {
-                if (_lstDipendenti == null)
+                if (_lstDocenti == null)
                 {
-                    _lstDipendenti = DocentiRepository.Get(_db).Where(x => x.attivo).ToList();
+                    _lstDocenti = DocentiRepository.Get(_db).Where(x => x.attivo).ToList();
                 }
-                return _lstDipendenti;
+                return _lstDocenti;
             }
             
         }

@@ -4,8 +4,6 @@ using EVNODOR.WPFUtils.ViewModel;
 using VallaTix.DAL.Repository;
 using VallaTix.DAL.Model;
 using VallaTix.DAL.Repository.Anagrafiche;
-using VallaTix.DAL.Repository;
-using VallaTix.DAL.Model;
 using VallaTix.WPF.ViewModel.Controlli;
 
 namespace VallaTix.WPF.ViewModel.Popup

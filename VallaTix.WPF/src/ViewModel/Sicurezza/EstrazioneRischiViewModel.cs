@@ -139,11 +139,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         // Each selected activity produces a heading, then its
                                         // sections in a fixed order: risks, courses, competences,
                                         // equipment, vehicles, workplaces, chemicals, procedures.
-                                        foreach (var attivit in attivita)
+                                        foreach (var attivitaHelper in attivita)
                                         {
                                             AggiungiTitoloETesto(myPage,
-                                                $"Attività: {attivit.Descrizione}",
-                                                attivit.Note, 10f);
+                                                $"Attività: {attivitaHelper.Descrizione}",
+                                                attivitaHelper.Note, 10f);
 
                                             #region attivita
 
@@ -153,7 +153,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                             if (EstraiRischi)
                                             {
                                                 AggiungiTitoloETesto(myPage,
-                                                    $"Rischi associati all'attività", null, 10f);
+                                                    "Rischi associati all'attività", null, 10f);
 
                                                 // This risk table is built cell by cell with literal
                                                 // text, not bound to a data source. Each risk
@@ -168,7 +168,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 rischi.ColumnCount = 3;
                                                 // One header row plus one row per risk. For example,
                                                 // 4 risks give RowCount 5, which means 15 cells.
-                                                rischi.RowCount = attivit.LstRischi.Count + 1;
+                                                rischi.RowCount = attivitaHelper.LstRischi.Count + 1;
                                                 rischi.HeaderRowsCount = 1;
                                                 rischi.FooterRowsCount = 0;
                                                 rischi.Width = myPage.Width;
@@ -225,11 +225,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 // consecutive cells: name, grade, notes. The second
                                                 // risk therefore starts at 6 and the third at 9.
                                                 int count = 3;
-                                                foreach (RischiReportHelper rischi_asset in attivit.LstRischi)
+                                                foreach (RischiReportHelper rischio in attivitaHelper.LstRischi)
                                                 {
                                                     StiTableCell cell = rischi.Components[count] as
                                                         StiTableCell;
-                                                    cell.Text.Value = rischi_asset.Rischio;
+                                                    cell.Text.Value = rischio.Rischio;
                                                     // This Side assignment acts on the cell's current
                                                     // border, which the next line then replaces with a
                                                     // new StiBorder that already has all sides set.
@@ -246,7 +246,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     count++;
 
                                                     cell = rischi.Components[count] as StiTableCell;
-                                                    cell.Text.Value = rischi_asset.GradoRischio;
+                                                    cell.Text.Value = rischio.GradoRischio;
                                                     cell.Border.Side = StiBorderSides.All;
                                                     cell.Border = new StiBorder(StiBorderSides.All,
                                                         Color.FromArgb(255, 127, 127, 127), 1d,
@@ -262,9 +262,9 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     // forced to 255 so the fill is always opaque.
                                                     cell.Brush =
                                                         new StiSolidBrush(Color.FromArgb(255,
-                                                            rischi_asset.BackgroundColor.R,
-                                                            rischi_asset.BackgroundColor.G,
-                                                            rischi_asset.BackgroundColor.B));
+                                                            rischio.BackgroundColor.R,
+                                                            rischio.BackgroundColor.G,
+                                                            rischio.BackgroundColor.B));
 
                                                     count++;
 
@@ -273,7 +273,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     // appears on its own line in the wrapped cell. A
                                                     // null Note just leaves the second line empty.
                                                     cell.Text.Value =
-                                                        $"{rischi_asset.Provenienza}\r\n{rischi_asset.Note}";
+                                                        $"{rischio.Provenienza}\r\n{rischio.Note}";
                                                     cell.Border.Side = StiBorderSides.All;
                                                     cell.Border = new StiBorder(StiBorderSides.All,
                                                         Color.FromArgb(255, 127, 127, 127), 1d,
@@ -299,11 +299,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                             // empty.
                                             if (EstraiCorsi)
                                             {
-                                                if (attivit.LstCorsi.Count > 0)
+                                                if (attivitaHelper.LstCorsi.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Corsi legati all'attività: {attivit.Descrizione}",
-                                                        attivit.Note, 10f);
+                                                        $"Corsi legati all'attività: {attivitaHelper.Descrizione}",
+                                                        attivitaHelper.Note, 10f);
 
                                                     // The columns of each DataTable become the printed
                                                     // columns of AggiungiTabella, in the same order.
@@ -321,7 +321,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     dtCorsi.Columns.Add(new DataColumn("TIPO"));
                                                     dtCorsi.Columns.Add(new DataColumn("PERIODICITA"));
                                                     dtCorsi.Columns.Add(new DataColumn("PROVENIENZA"));
-                                                    foreach (CorsiReportHelper corso in attivit.LstCorsi)
+                                                    foreach (CorsiReportHelper corso in attivitaHelper.LstCorsi)
                                                     {
                                                         var row = dtCorsi.NewRow();
                                                         row["NOME"] = corso.Nome;
@@ -349,10 +349,10 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                                             if (EstraiCompetenze)
                                             {
-                                                if (attivit.LstCompetenze.Count > 0)
+                                                if (attivitaHelper.LstCompetenze.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Competenze necessarie per l'attività: {attivit.Descrizione}",
+                                                        $"Competenze necessarie per l'attività: {attivitaHelper.Descrizione}",
                                                         null, 10f);
 
                                                     DataTable dtComp = new DataTable();
@@ -360,7 +360,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     dtComp.Columns.Add(new DataColumn("NOME"));
                                                     dtComp.Columns.Add(new DataColumn("DESCRIZIONE"));
                                                     dtComp.Columns.Add(new DataColumn("PROVENIENZA"));
-                                                    foreach (CompetenzeReportHelper comp in attivit.LstCompetenze)
+                                                    foreach (CompetenzeReportHelper comp in attivitaHelper.LstCompetenze)
                                                     {
                                                         var row = dtComp.NewRow();
                                                         row["NOME"] = comp.Nome;
@@ -381,10 +381,10 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                                             if (EstraiAttrezzature)
                                             {
-                                                if (attivit.LstAttrezzature.Count > 0)
+                                                if (attivitaHelper.LstAttrezzature.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Attrezzature legate all'attività",
+                                                        "Attrezzature legate all'attività",
                                                         null, 10f);
 
                                                     DataTable dtAttrezzature = new DataTable();
@@ -394,7 +394,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     dtAttrezzature.Columns.Add(new DataColumn("PROVENIENZA"));
                                                     foreach (
                                                         AttrezzatureReportHelper attrezz in
-                                                            attivit.LstAttrezzature)
+                                                            attivitaHelper.LstAttrezzature)
                                                     {
                                                         var row = dtAttrezzature.NewRow();
                                                         row["DESCRIZIONE"] = attrezz.Descrizione;
@@ -416,10 +416,10 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                                             if (EstraiMezzi)
                                             {
-                                                if (attivit.LstMezzi.Count > 0)
+                                                if (attivitaHelper.LstMezzi.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Mezzi legati all'attività",
+                                                        "Mezzi legati all'attività",
                                                         null, 10f);
 
                                                     DataTable dtMezzi = new DataTable();
@@ -427,7 +427,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     dtMezzi.Columns.Add(new DataColumn("DESCRIZIONE"));
                                                     dtMezzi.Columns.Add(new DataColumn("NOTE"));
                                                     dtMezzi.Columns.Add(new DataColumn("PROVENIENZA"));
-                                                    foreach (MezziReportHelper mezzo in attivit.LstMezzi)
+                                                    foreach (MezziReportHelper mezzo in attivitaHelper.LstMezzi)
                                                     {
                                                         var row = dtMezzi.NewRow();
                                                         row["DESCRIZIONE"] = mezzo.Descrizione;
@@ -449,10 +449,10 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                                             if (EstraiLuoghiLavoro)
                                             {
-                                                if (attivit.LstLuoghiLavoro.Count > 0)
+                                                if (attivitaHelper.LstLuoghiLavoro.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Luoghi di lavoro legati all'attività",
+                                                        "Luoghi di lavoro legati all'attività",
                                                         null, 10f);
 
                                                     DataTable dtLuoghiLav = new DataTable();
@@ -462,7 +462,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     dtLuoghiLav.Columns.Add(new DataColumn("PROVENIENZA"));
                                                     foreach (
                                                         LuoghiLavoroReportHelper luogo in
-                                                            attivit.LstLuoghiLavoro)
+                                                            attivitaHelper.LstLuoghiLavoro)
                                                     {
                                                         var row = dtLuoghiLav.NewRow();
                                                         row["DESCRIZIONE"] = luogo.Descrizione;
@@ -484,10 +484,10 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                                             if (EstraiProdottiChimici)
                                             {
-                                                if (attivit.LstProdottiChimici.Count > 0)
+                                                if (attivitaHelper.LstProdottiChimici.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Prodotti chimici legati all'attività",
+                                                        "Prodotti chimici legati all'attività",
                                                         null, 10f);
 
                                                     DataTable dtProdChimici = new DataTable();
@@ -497,7 +497,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     dtProdChimici.Columns.Add(new DataColumn("PROVENIENZA"));
                                                     foreach (
                                                         ProdottiChimiciReportHelper prod in
-                                                            attivit.LstProdottiChimici)
+                                                            attivitaHelper.LstProdottiChimici)
                                                     {
                                                         var row = dtProdChimici.NewRow();
                                                         row["DESCRIZIONE"] = prod.Descrizione;
@@ -519,10 +519,10 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                                             if (EstraiProcedure)
                                             {
-                                                if (attivit.LstProcedure.Count > 0)
+                                                if (attivitaHelper.LstProcedure.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Procedure legate all'attività",
+                                                        "Procedure legate all'attività",
                                                         null, 10f);
 
                                                     DataTable dtProcedure = new DataTable();
@@ -532,7 +532,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     dtProcedure.Columns.Add(new DataColumn("PROVENIENZA"));
                                                     foreach (
                                                         ProcedureHelperClass procedura in
-                                                            attivit.LstProcedure)
+                                                            attivitaHelper.LstProcedure)
                                                     {
                                                         var row = dtProcedure.NewRow();
                                                         row["NOME"] = procedura.Nome;
@@ -596,60 +596,60 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                         List<ReportDatiMansioni_Procedure> lstDatiProcedure =
                                             new List<ReportDatiMansioni_Procedure>();
 
-                                        foreach(AttivitaHelperClass attivit in attivita)
+                                        foreach(AttivitaHelperClass attivitaHelper in attivita)
                                         {
-                                            foreach (RischiReportHelper rischio in attivit.LstRischi)
+                                            foreach (RischiReportHelper rischio in attivitaHelper.LstRischi)
                                             {
                                                 // CopyFrom returns a type that must be cast back.
                                                 // The helper's fields are copied into the data row
                                                 // type, and then the activity description is added.
                                                 var data = (ReportDatiMansioni_Rischi)new ReportDatiMansioni_Rischi().CopyFrom(rischio);
-                                                data.Attivita = attivit.Descrizione;
+                                                data.Attivita = attivitaHelper.Descrizione;
                                                 lstDatiRischi.Add(data);
                                             }
-                                            foreach (CompetenzeReportHelper comp in attivit.LstCompetenze)
+                                            foreach (CompetenzeReportHelper comp in attivitaHelper.LstCompetenze)
                                             {
                                                 var data = (ReportDatiMansioni_Competenze)new ReportDatiMansioni_Competenze().CopyFrom(comp);
-                                                data.Attivita = attivit.Descrizione;
+                                                data.Attivita = attivitaHelper.Descrizione;
                                                 lstDatiCompetenze.Add(data);
                                             }
-                                            foreach (CorsiReportHelper corso in attivit.LstCorsi)
+                                            foreach (CorsiReportHelper corso in attivitaHelper.LstCorsi)
                                             {
                                                 var data = (ReportDatiMansioni_Corsi)new ReportDatiMansioni_Corsi().CopyFrom(corso);
-                                                data.Attivita = attivit.Descrizione;
+                                                data.Attivita = attivitaHelper.Descrizione;
                                                 lstDatiCorsi.Add(data);
                                             }
-                                            foreach (AttrezzatureReportHelper attrezz in attivit.LstAttrezzature)
+                                            foreach (AttrezzatureReportHelper attrezz in attivitaHelper.LstAttrezzature)
                                             {
                                                 var data = (ReportDatiMansioni_Attrezzature)new ReportDatiMansioni_Attrezzature().CopyFrom(attrezz);
-                                                data.Attivita = attivit.Descrizione;
+                                                data.Attivita = attivitaHelper.Descrizione;
                                                 lstDatiAttrezzature.Add(data);
                                             }
-                                            foreach(MezziReportHelper mezzo in attivit.LstMezzi)
+                                            foreach(MezziReportHelper mezzo in attivitaHelper.LstMezzi)
                                             {
                                                 var data = (ReportDatiMansioni_Mezzi)new ReportDatiMansioni_Mezzi().CopyFrom(mezzo);
-                                                data.Attivita = attivit.Descrizione;
+                                                data.Attivita = attivitaHelper.Descrizione;
                                                 lstDatiMezzi.Add(data);
                                             }
 
-                                            foreach (LuoghiLavoroReportHelper luogo in attivit.LstLuoghiLavoro)
+                                            foreach (LuoghiLavoroReportHelper luogo in attivitaHelper.LstLuoghiLavoro)
                                             {
                                                 var data = (ReportDatiMansioni_LuoghiLavoro)new ReportDatiMansioni_LuoghiLavoro().CopyFrom(luogo);
-                                                data.Attivita = attivit.Descrizione;
+                                                data.Attivita = attivitaHelper.Descrizione;
                                                 lstDatiLuoghiLavoro.Add(data);
                                             }
 
-                                            foreach (ProdottiChimiciReportHelper prodotto in attivit.LstProdottiChimici)
+                                            foreach (ProdottiChimiciReportHelper prodotto in attivitaHelper.LstProdottiChimici)
                                             {
                                                 var data = (ReportDatiMansioni_ProdottiChimici)new ReportDatiMansioni_ProdottiChimici().CopyFrom(prodotto);
-                                                data.Attivita = attivit.Descrizione;
+                                                data.Attivita = attivitaHelper.Descrizione;
                                                 lstDatiProdottiChimici.Add(data);
                                             }
 
-                                            foreach (ProcedureHelperClass procedura in attivit.LstProcedure)
+                                            foreach (ProcedureHelperClass procedura in attivitaHelper.LstProcedure)
                                             {
                                                 var data = (ReportDatiMansioni_Procedure)new ReportDatiMansioni_Procedure().CopyFrom(procedura);
-                                                data.Attivita = attivit.Descrizione;
+                                                data.Attivita = attivitaHelper.Descrizione;
                                                 lstDatiProcedure.Add(data);
                                             }
                                         }
@@ -755,7 +755,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                             if (EstraiRischi)
                                             {
                                                 AggiungiTitoloETesto(myPage,
-                                                    $"Rischi associati alla mansione", null, 10f);
+                                                    "Rischi associati alla mansione", null, 10f);
 
                                                 StiTable rischi = new StiTable();
                                                 rischi.Name = $"TBL{numTabella}";
@@ -807,11 +807,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 // index 3 and advance by three per risk.
                                                 int count = 3;
                                                 foreach (
-                                                    RischiReportHelper rischi_asset in mansione.LstRischi)
+                                                    RischiReportHelper rischio in mansione.LstRischi)
                                                 {
                                                     StiTableCell cell = rischi.Components[count] as
                                                         StiTableCell;
-                                                    cell.Text.Value = rischi_asset.Rischio;
+                                                    cell.Text.Value = rischio.Rischio;
                                                     cell.Border.Side = StiBorderSides.All;
                                                     cell.Border = new StiBorder(StiBorderSides.All,
                                                         Color.FromArgb(255, 127, 127, 127), 1d,
@@ -825,7 +825,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     count++;
 
                                                     cell = rischi.Components[count] as StiTableCell;
-                                                    cell.Text.Value = rischi_asset.GradoRischio;
+                                                    cell.Text.Value = rischio.GradoRischio;
                                                     cell.Border.Side = StiBorderSides.All;
                                                     cell.Border = new StiBorder(StiBorderSides.All,
                                                         Color.FromArgb(255, 127, 127, 127), 1d,
@@ -838,15 +838,15 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     cell.HorAlignment = StiTextHorAlignment.Left;
                                                     cell.Brush =
                                                         new StiSolidBrush(Color.FromArgb(255,
-                                                            rischi_asset.BackgroundColor.R,
-                                                            rischi_asset.BackgroundColor.G,
-                                                            rischi_asset.BackgroundColor.B));
+                                                            rischio.BackgroundColor.R,
+                                                            rischio.BackgroundColor.G,
+                                                            rischio.BackgroundColor.B));
 
                                                     count++;
 
                                                     cell = rischi.Components[count] as StiTableCell;
                                                     cell.Text.Value =
-                                                        $"{rischi_asset.Provenienza}\r\n{rischi_asset.Note}";
+                                                        $"{rischio.Provenienza}\r\n{rischio.Note}";
                                                     cell.Border.Side = StiBorderSides.All;
                                                     cell.Border = new StiBorder(StiBorderSides.All,
                                                         Color.FromArgb(255, 127, 127, 127), 1d,
@@ -881,12 +881,12 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                     dtInc.Columns.Add(new DataColumn("NOTE"));
                                                     foreach (
                                                         IncarichiReportHelper
-                                                            incarica in mansione.LstIncarichi)
+                                                            incarico in mansione.LstIncarichi)
                                                     {
                                                         var row = dtInc.NewRow();
-                                                        row["NOME"] = incarica.Nome;
-                                                        row["DESCRIZIONE"] = incarica.Descrizione;
-                                                        row["NOTE"] = incarica.Note;
+                                                        row["NOME"] = incarico.Nome;
+                                                        row["DESCRIZIONE"] = incarico.Descrizione;
+                                                        row["NOTE"] = incarico.Note;
                                                         dtInc.Rows.Add(row);
                                                     }
                                                     report.RegData(dtInc);
@@ -977,7 +977,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 if (mansione.LstAttrezzature.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Attrezzature legate alla mansione",
+                                                        "Attrezzature legate alla mansione",
                                                         null, 10f);
 
                                                     DataTable dtAttrezzature = new DataTable();
@@ -1012,7 +1012,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 if (mansione.LstMezzi.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Mezzi legati alla mansione",
+                                                        "Mezzi legati alla mansione",
                                                         null, 10f);
 
                                                     DataTable dtMezzi = new DataTable();
@@ -1045,7 +1045,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 if (mansione.LstLuoghiLavoro.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Luoghi di lavoro legati alla mansione",
+                                                        "Luoghi di lavoro legati alla mansione",
                                                         null, 10f);
 
                                                     DataTable dtLuoghiLav = new DataTable();
@@ -1080,7 +1080,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 if (mansione.LstProdottiChimici.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Prodotti chimici legati alla mansione",
+                                                        "Prodotti chimici legati alla mansione",
                                                         null, 10f);
 
                                                     DataTable dtProdChimici = new DataTable();
@@ -1115,7 +1115,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 if (mansione.LstProcedure.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"Procedure legate alla mansione",
+                                                        "Procedure legate alla mansione",
                                                         null, 10f);
 
                                                     DataTable dtProcedure = new DataTable();
@@ -1152,7 +1152,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                                 if (mansione.LstDPI.Count > 0)
                                                 {
                                                     AggiungiTitoloETesto(myPage,
-                                                        $"DPI legati alla mansione",
+                                                        "DPI legati alla mansione",
                                                         null, 10f);
 
                                                     DataTable dtDPI = new DataTable();
@@ -1411,7 +1411,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                 tbl.Height = page.GridSize*12;
                 // Binding the table to the data source is what makes the data row repeat for each
                 // DataRow.
-                tbl.DataSourceName = $"{dt.TableName}";
+                tbl.DataSourceName = dt.TableName;
                 page.Components.Add(tbl);
                 tbl.CreateCell();
                 tbl.TableStyle = (StiTableStyle)12;
@@ -1496,11 +1496,11 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
         /// gets this risk's name appended to its provenance on a new line.
         /// </summary>
         private void GetDPIRischio(rischi rischio,
-            ref Dictionary<int, DPIReportHelper> dictDPI,
-            ref Dictionary<int, CorsiReportHelper> dictCorsi)
+            Dictionary<int, DPIReportHelper> dictDPI,
+            Dictionary<int, CorsiReportHelper> dictCorsi)
         {
-            DPIReportHelper dpiRischio = new DPIReportHelper();
-            CorsiReportHelper corsiDPIHelper = new CorsiReportHelper();
+            DPIReportHelper dpiRischio;
+            CorsiReportHelper corsiDPIHelper;
 
             // Callers invoke this only when a risk is first added to their dictionary. A DPI
             // shared by several distinct risks lists each of those risks once.
@@ -1521,25 +1521,25 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                     dpiRischio.Provenienza = $"{dpiRischio.Provenienza}\r\nRischio {rischio.nome}";
                 }
 
-                foreach (dpi_elenco_corsi corsi in dpi.DettaglioDPI.CorsiAssociati)
+                foreach (dpi_elenco_corsi corsoDpi in dpi.DettaglioDPI.CorsiAssociati)
                 {
                     // Course keys here are FK_Corso values, as in every other caller that fills
                     // the same dictionary.
-                    if (!dictCorsi.ContainsKey(corsi.FK_Corso))
+                    if (!dictCorsi.ContainsKey(corsoDpi.FK_Corso))
                     {
                         corsiDPIHelper = new CorsiReportHelper()
                         {
-                            Nome = corsi.Corso.nome,
-                            Descrizione = corsi.Corso.descrizione,
-                            Periodicita = corsi.periodicita.ToString(),
-                            Tipo = corsi.Corso.TipoCorso.descrizione,
+                            Nome = corsoDpi.Corso.nome,
+                            Descrizione = corsoDpi.Corso.descrizione,
+                            Periodicita = corsoDpi.periodicita.ToString(),
+                            Tipo = corsoDpi.Corso.TipoCorso.descrizione,
                             Provenienza = $"Rischio {rischio.nome}"
                         };
-                        dictCorsi.Add(corsi.FK_Corso, corsiDPIHelper);
+                        dictCorsi.Add(corsoDpi.FK_Corso, corsiDPIHelper);
                     }
                     else
                     {
-                        corsiDPIHelper = dictCorsi[corsi.FK_Corso];
+                        corsiDPIHelper = dictCorsi[corsoDpi.FK_Corso];
                         corsiDPIHelper.Provenienza = $"{corsiDPIHelper.Provenienza}\r\nRischio {rischio.nome}";
                     }
                 }
@@ -1663,7 +1663,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             // DPI and their courses are collected only the first time a risk
                             // appears in this role, so a risk seen again adds no DPI a second
                             // time.
-                            GetDPIRischio(ris_mans.DettaglioRischio, ref dictDPIHelper, ref dictCorsiHelper);
+                            GetDPIRischio(ris_mans.DettaglioRischio, dictDPIHelper, dictCorsiHelper);
 
                             RischiReportHelper rischioHelper = new RischiReportHelper();
                             rischioHelper.Rischio = ris_mans.DettaglioRischio.nome;
@@ -1694,7 +1694,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                         if (dictCorsiHelper.ContainsKey(corso_mans.FK_Corso))
                         {
                             CorsiReportHelper corsiHelper = dictCorsiHelper[corso_mans.FK_Corso];
-                            corsiHelper.Provenienza += $"\r\nMansione";
+                            corsiHelper.Provenienza += "\r\nMansione";
                             dictCorsiHelper[corso_mans.FK_Corso] = corsiHelper;
                         }
                         else
@@ -1706,7 +1706,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             // "1 anni 6 mesi 0 giorni".
                             corsiHelper.Periodicita =
                                 $"{corso_mans.DettaglioCorso.periodicitaAnni} anni {corso_mans.DettaglioCorso.PeriodicitaMesi} mesi {corso_mans.DettaglioCorso.PeriodicitaGiorni} giorni";
-                            corsiHelper.Provenienza = $"Mansione";
+                            corsiHelper.Provenienza = "Mansione";
                             corsiHelper.Tipo = corso_mans.DettaglioCorso.TipoCorso.descrizione;
                             dictCorsiHelper.Add(corso_mans.FK_Corso, corsiHelper);
                         }
@@ -1780,7 +1780,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             }
                             else
                             {
-                                GetDPIRischio(ris_attivita.DettaglioRischio, ref dictDPIHelper, ref dictCorsiHelper);
+                                GetDPIRischio(ris_attivita.DettaglioRischio, dictDPIHelper, dictCorsiHelper);
 
                                 RischiReportHelper rischioHelper = new RischiReportHelper();
                                 rischioHelper.Rischio = ris_attivita.DettaglioRischio.nome;
@@ -1809,9 +1809,9 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                         // The activity helper added to the role carries only description and note.
                         // The activity's equipment, risks and other items are merged into the role
                         // dictionaries instead.
-                        AttivitaHelperClass attivit = new AttivitaHelperClass();
-                        attivit.Descrizione = attivita.DettaglioAttivita.descrizione;
-                        attivit.Note = attivita.DettaglioAttivita.note;
+                        AttivitaHelperClass attivitaHelper = new AttivitaHelperClass();
+                        attivitaHelper.Descrizione = attivita.DettaglioAttivita.descrizione;
+                        attivitaHelper.Note = attivita.DettaglioAttivita.note;
 
                         #region competenze_attivita
 
@@ -1916,7 +1916,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 }
                                 else
                                 {
-                                    GetDPIRischio(rischi_attrezzatura.Rischio, ref dictDPIHelper, ref dictCorsiHelper);
+                                    GetDPIRischio(rischi_attrezzatura.Rischio, dictDPIHelper, dictCorsiHelper);
 
                                     RischiReportHelper rischioHelper = new RischiReportHelper();
                                     rischioHelper.Rischio =
@@ -2043,7 +2043,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 }
                                 else
                                 {
-                                    GetDPIRischio(rischi_mezzo.Rischio, ref dictDPIHelper, ref dictCorsiHelper);
+                                    GetDPIRischio(rischi_mezzo.Rischio, dictDPIHelper, dictCorsiHelper);
 
                                     RischiReportHelper rischioHelper = new RischiReportHelper();
                                     rischioHelper.Rischio = rischi_mezzo.Rischio.nome;
@@ -2163,7 +2163,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 }
                                 else
                                 {
-                                    GetDPIRischio(rischi_luogo.Rischio, ref dictDPIHelper, ref dictCorsiHelper);
+                                    GetDPIRischio(rischi_luogo.Rischio, dictDPIHelper, dictCorsiHelper);
 
                                     RischiReportHelper rischioHelper = new RischiReportHelper();
                                     rischioHelper.Rischio = rischi_luogo.Rischio.nome;
@@ -2284,7 +2284,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                                 }
                                 else
                                 {
-                                    GetDPIRischio(rischi_prodotto.Rischio, ref dictDPIHelper, ref dictCorsiHelper);
+                                    GetDPIRischio(rischi_prodotto.Rischio, dictDPIHelper, dictCorsiHelper);
 
                                     RischiReportHelper rischioHelper = new RischiReportHelper();
                                     rischioHelper.Rischio = rischi_prodotto.Rischio.nome;
@@ -2350,13 +2350,13 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                             if (dictProcedureHelper.ContainsKey(
                                 procedura_attivita.DettaglioProcedura.id))
                             {
-                                ProcedureHelperClass prodHelper =
+                                ProcedureHelperClass proceHelper =
                                     dictProcedureHelper[
                                         procedura_attivita.DettaglioProcedura.id];
-                                prodHelper.Provenienza +=
+                                proceHelper.Provenienza +=
                                     $"\r\nAttività {procedura_attivita.DettaglioAttivita.descrizione}";
                                 dictProcedureHelper[procedura_attivita.DettaglioProcedura.id] =
-                                    prodHelper;
+                                    proceHelper;
                             }
                             else
                             {
@@ -2374,7 +2374,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                         #endregion
 
-                        mansioneHelper.LstAttivita.Add(attivit);
+                        mansioneHelper.LstAttivita.Add(attivitaHelper);
                     }
 
                     #endregion
@@ -2469,9 +2469,9 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                     Dictionary<int, ProcedureHelperClass> dictProcedureHelper =
                         new Dictionary<int, ProcedureHelperClass>();
 
-                    AttivitaHelperClass attivit = new AttivitaHelperClass();
-                    attivit.Descrizione = attivita.descrizione;
-                    attivit.Note = attivita.note;
+                    AttivitaHelperClass attivitaHelper = new AttivitaHelperClass();
+                    attivitaHelper.Descrizione = attivita.descrizione;
+                    attivitaHelper.Note = attivita.note;
 
                     #region rischi_attivita
 
@@ -3044,13 +3044,13 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                         if (dictProcedureHelper.ContainsKey(
                             procedura_attivita.DettaglioProcedura.id))
                         {
-                            ProcedureHelperClass prodHelper =
+                            ProcedureHelperClass proceHelper =
                                 dictProcedureHelper[
                                     procedura_attivita.DettaglioProcedura.id];
-                            prodHelper.Provenienza +=
+                            proceHelper.Provenienza +=
                                 $"\r\nAttività {procedura_attivita.DettaglioAttivita.descrizione}";
                             dictProcedureHelper[procedura_attivita.DettaglioProcedura.id] =
-                                prodHelper;
+                                proceHelper;
                         }
                         else
                         {
@@ -3070,45 +3070,45 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
 
                     foreach (KeyValuePair<int, RischiReportHelper> rischio in dictRischi)
                     {
-                        attivit.LstRischi.Add(rischio.Value);
+                        attivitaHelper.LstRischi.Add(rischio.Value);
                     }
                     foreach (KeyValuePair<int, CorsiReportHelper> corso in dictCorsiHelper)
                     {
-                        attivit.LstCorsi.Add(corso.Value);
+                        attivitaHelper.LstCorsi.Add(corso.Value);
                     }
                     foreach (KeyValuePair<int, CompetenzeReportHelper> compe in dictCompetenzeHelper)
                     {
-                        attivit.LstCompetenze.Add(compe.Value);
+                        attivitaHelper.LstCompetenze.Add(compe.Value);
                     }
                     foreach (KeyValuePair<int, MezziReportHelper> mezzo in dictMezziHelper)
                     {
-                        attivit.LstMezzi.Add(mezzo.Value);
+                        attivitaHelper.LstMezzi.Add(mezzo.Value);
                     }
                     foreach (
                         KeyValuePair<int, AttrezzatureReportHelper> attrez in
                             dictAttrezzatureHelper)
                     {
-                        attivit.LstAttrezzature.Add(attrez.Value);
+                        attivitaHelper.LstAttrezzature.Add(attrez.Value);
                     }
                     foreach (KeyValuePair<int, LuoghiLavoroReportHelper> luogo in dictLuoghiHelper)
                     {
-                        attivit.LstLuoghiLavoro.Add(luogo.Value);
+                        attivitaHelper.LstLuoghiLavoro.Add(luogo.Value);
                     }
                     foreach (
                         KeyValuePair<int, ProdottiChimiciReportHelper> prod in dictProdottiHelper)
                     {
-                        attivit.LstProdottiChimici.Add(prod.Value);
+                        attivitaHelper.LstProdottiChimici.Add(prod.Value);
                     }
                     foreach (
                         KeyValuePair<int, ProcedureHelperClass> proce in
                             dictProcedureHelper)
                     {
-                        attivit.LstProcedure.Add(proce.Value);
+                        attivitaHelper.LstProcedure.Add(proce.Value);
                     }
 
                     // An exception while building an activity skips it and all later activities.
                     // The catch returns those already added.
-                    lstRet.Add(attivit);
+                    lstRet.Add(attivitaHelper);
                 }
             }
             catch (Exception e)

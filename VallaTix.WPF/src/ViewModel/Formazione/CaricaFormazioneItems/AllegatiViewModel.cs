@@ -201,10 +201,10 @@ namespace VallaTix.WPF.ViewModel.Formazione.CaricaFormazioneItems
                     FileStream fstr = new FileStream(tempFilePath, FileMode.Create);
                     fstr.Write(_currentAllegato.allegato, 0, _currentAllegato.allegato.Length);
                     fstr.Close();
-                    var file = new Process();
-                    file.StartInfo.FileName = "explorer.exe";
-                    file.StartInfo.Arguments = "\"" + tempFilePath + "\"";
-                    file.Start();
+                    var pAllegato = new Process();
+                    pAllegato.StartInfo.FileName = "explorer.exe";
+                    pAllegato.StartInfo.Arguments = "\"" + tempFilePath + "\"";
+                    pAllegato.Start();
                 }
             }
             catch (Exception ex)

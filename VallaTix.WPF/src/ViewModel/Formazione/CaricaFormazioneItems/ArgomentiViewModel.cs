@@ -116,7 +116,7 @@ namespace VallaTix.WPF.ViewModel.Formazione.CaricaFormazioneItems
                 // Only a change of CurrentEvento triggers a reload; every other parent property is
                 // ignored.
                 if (e.PropertyName == _parent.NameOf(p => p.CurrentEvento))
-                    RefreshCorsi();
+                    RefreshArgomenti();
             }
             catch (Exception ex)
             {
@@ -124,7 +124,7 @@ namespace VallaTix.WPF.ViewModel.Formazione.CaricaFormazioneItems
             }
         }
 
-        private void RefreshCorsi()
+        private void RefreshArgomenti()
         {
             try
             {

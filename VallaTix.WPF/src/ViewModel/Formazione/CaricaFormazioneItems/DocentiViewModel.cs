@@ -44,7 +44,7 @@ namespace VallaTix.WPF.ViewModel.Formazione.CaricaFormazioneItems
             _parent = parent;
             // Keeps the list in step with the parent: every change of CurrentEvento reloads the
             // teachers for the new event.
-            _parent.PropertyChanged += _parent_PropertyChanged; ;
+            _parent.PropertyChanged += _parent_PropertyChanged;
             
 			_isReadOnly = isReadOnly;
 
