@@ -61,7 +61,7 @@ namespace VallaTix.DAL.Model
         /// Property names are used as they stand by calling code. Renaming one means updating every
         /// query that uses it.
         /// </summary>
-        public DbSet<adm_GruppoFunzionale> GruppiFunzioanli { get; set; }
+        public DbSet<adm_GruppoFunzionale> GruppiFunzionali { get; set; }
         public DbSet<adm_GruppoFunzionaleFunzioanlita> FunzionalitaGruppiFunzionali { get; set; }
         public DbSet<adm_GruppoFunzionaleUtenti> UtentiGruppiFunzionali { get; set; }
         public DbSet<adm_Utente> Utenti { get; set; }

@@ -29,7 +29,7 @@ namespace VallaTix.DAL.Model
         /// <summary>
         /// EF pairs this by type with Funzionalita on the link entity.
         /// </summary>
-        public virtual IList<adm_GruppoFunzionaleFunzioanlita> LstGruppiFunzioanli { get; set; }
+        public virtual IList<adm_GruppoFunzionaleFunzioanlita> LstGruppiFunzionali { get; set; }
     }
 
 

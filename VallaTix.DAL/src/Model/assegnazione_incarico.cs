@@ -12,7 +12,7 @@ namespace VallaTix.DAL.Model
     [Table("assegnazione_incarico")]
     public class assegnazione_incarico:EntityBaseClass
     {
-        private DocumentoValutazioneRischio _documentoValutazioneRischo;
+        private DocumentoValutazioneRischio _documentoValutazioneRischio;
         /// <summary>
         /// Both dates may be null, and nothing here checks that the start comes before the end.
         /// </summary>
@@ -30,10 +30,10 @@ namespace VallaTix.DAL.Model
 
         public DocumentoValutazioneRischio DocumentoValutazioneRischio
         {
-            get { return _documentoValutazioneRischo; }
+            get { return _documentoValutazioneRischio; }
             set
             {
-                _documentoValutazioneRischo = value;
+                _documentoValutazioneRischio = value;
                 OnPropertyChanged(this.NameOf(p => p.DocumentoValutazioneRischio));
             }
         }

@@ -12,7 +12,7 @@ namespace VallaTix.DAL.Model
     [Table("assegnazione_mansione")]
     public class assegnazione_mansione:EntityBaseClass
     {
-        private DocumentoValutazioneRischio _documentoValutazioneRischo;
+        private DocumentoValutazioneRischio _documentoValutazioneRischio;
         /// <summary>
         /// Both dates may be null, and their order is not checked.
         /// </summary>
@@ -32,10 +32,10 @@ namespace VallaTix.DAL.Model
 
         public DocumentoValutazioneRischio DocumentoValutazioneRischio
         {
-            get { return _documentoValutazioneRischo; }
+            get { return _documentoValutazioneRischio; }
             set
             {
-                _documentoValutazioneRischo = value;
+                _documentoValutazioneRischio = value;
                 OnPropertyChanged(this.NameOf(p => p.DocumentoValutazioneRischio));
             }
         }

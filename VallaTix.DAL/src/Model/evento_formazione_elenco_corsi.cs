@@ -16,7 +16,7 @@ namespace VallaTix.DAL.Model
         public int corso { get; set; }
 
         [ForeignKey("evento_formazione")]
-        public virtual evento_formazione DettalioEventoFormazione { get; set; }
+        public virtual evento_formazione DettaglioEventoFormazione { get; set; }
         [ForeignKey("corso")]
         public virtual corsi DettaglioCorso { get; set; }
     }

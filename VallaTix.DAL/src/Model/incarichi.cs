@@ -39,14 +39,14 @@ namespace VallaTix.DAL.Model
         [ForeignKey("FK_DocumentoValutazioneRischio")]
         public DocumentoValutazioneRischio DocumentoValutazioneRischio
         {
-            get { return _documentoValutazioneRischo; }
+            get { return _documentoValutazioneRischio; }
             set
             {
-                _documentoValutazioneRischo = value;
+                _documentoValutazioneRischio = value;
                 OnPropertyChanged(this.NameOf(p => p.DocumentoValutazioneRischio));
             }
         }
-        private DocumentoValutazioneRischio _documentoValutazioneRischo;
+        private DocumentoValutazioneRischio _documentoValutazioneRischio;
 
         public string nome
         {

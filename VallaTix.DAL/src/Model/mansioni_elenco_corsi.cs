@@ -7,7 +7,7 @@ namespace VallaTix.DAL.Model
 {
     /// <summary>
     /// Link row assigning a course to a job role within the current risk-evaluation document. The
-    /// role key is FK_mansione and its navigation Dettagliomansione (lower-case m).
+    /// role key is FK_mansione and its navigation DettaglioMansione.
     /// </summary>
     [Table("mansioni_elenco_corsi")]
     public class mansioni_elenco_corsi : EntityBaseClass
@@ -53,7 +53,7 @@ namespace VallaTix.DAL.Model
         [ForeignKey("FK_Corso")]
         public virtual corsi DettaglioCorso { get; set; }
         [ForeignKey("FK_mansione")]
-        public virtual mansioni Dettagliomansione { get; set; }
+        public virtual mansioni DettaglioMansione { get; set; }
         #endregion
     }
 }

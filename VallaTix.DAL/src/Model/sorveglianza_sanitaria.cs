@@ -24,7 +24,7 @@ namespace VallaTix.DAL.Model
             FK_DocumentoValutazioneRischio = ModelGlobals.Instance.IdDocumentoValutazioneRischioCorrente;
         }
 
-        private DocumentoValutazioneRischio _documentoValutazioneRischo;
+        private DocumentoValutazioneRischio _documentoValutazioneRischio;
         private string _descrizione;
         private bool _attivo;
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -41,10 +41,10 @@ namespace VallaTix.DAL.Model
 
         public DocumentoValutazioneRischio DocumentoValutazioneRischio
         {
-            get { return _documentoValutazioneRischo; }
+            get { return _documentoValutazioneRischio; }
             set
             {
-                _documentoValutazioneRischo = value;
+                _documentoValutazioneRischio = value;
                 // NameOf takes the name from the lambda, so renaming the property keeps the WPF
                 // binding notification in step.
                 OnPropertyChanged(this.NameOf(p => p.DocumentoValutazioneRischio));

@@ -16,7 +16,7 @@ namespace VallaTix.DAL.Model
             FK_DocumentoValutazioneRischio = ModelGlobals.Instance.IdDocumentoValutazioneRischioCorrente;
         }
 
-        private DocumentoValutazioneRischio _documentoValutazioneRischo;
+        private DocumentoValutazioneRischio _documentoValutazioneRischio;
         private int _periodicita;
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int id { get; set; }
@@ -30,10 +30,10 @@ namespace VallaTix.DAL.Model
 
         public DocumentoValutazioneRischio DocumentoValutazioneRischio
         {
-            get { return _documentoValutazioneRischo; }
+            get { return _documentoValutazioneRischio; }
             set
             {
-                _documentoValutazioneRischo = value;
+                _documentoValutazioneRischio = value;
                 OnPropertyChanged(this.NameOf(p => p.DocumentoValutazioneRischio));
             }
         }

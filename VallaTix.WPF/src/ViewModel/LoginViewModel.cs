@@ -85,7 +85,7 @@ namespace VallaTix.WPF.ViewModel
                     ModelGlobals.Instance.Utente = utente;
 
                     // load permissions
-                    var qry = from gf in db.GruppiFunzioanli
+                    var qry = from gf in db.GruppiFunzionali
                               join gfu in db.UtentiGruppiFunzionali on gf.Id equals gfu.FK_GruppoFunzionale
                               where gfu.FK_Utente == utente.Id
                               select gf;

@@ -275,7 +275,7 @@ namespace VallaTix.WPF.ViewModel
                 {
                     // Passes true as the repository's second argument. The list is materialised
                     // with ToList(), so later reads do not hit the database.
-                    _lstDocValutazioneRischio = DoucmentoValutazioneRischioRepository.Get(db, true).OrderByDescending(x => x.FineValidita).ToList();
+                    _lstDocValutazioneRischio = DocumentoValutazioneRischioRepository.Get(db, true).OrderByDescending(x => x.FineValidita).ToList();
                 }
 
                 return _lstDocValutazioneRischio;

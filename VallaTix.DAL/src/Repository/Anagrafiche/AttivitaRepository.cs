@@ -114,7 +114,7 @@ namespace VallaTix.DAL.Repository.Anagrafiche {
         /// Link lists are filtered on both the activity id and the link row's own document key. A
         /// link saved under another document stays hidden even for the same activity.
         /// </summary>
-        public static IList<attivita_elenco_attrezzature> GetAtturezzature(TELLEZAModel db, int idAttivita) {
+        public static IList<attivita_elenco_attrezzature> GetAttrezzature(TELLEZAModel db, int idAttivita) {
             // Sorting uses the linked register's descrizione, not a field of the link row.
             return db.AttrezzatureAttivita.Where(x => x.attivita == idAttivita && x.FK_DocumentoValutazioneRischio == ModelGlobals.Instance.IdDocumentoValutazioneRischioCorrente).OrderBy(x => x.DettaglioAttrezzatura.descrizione).ToList();
         }

@@ -74,7 +74,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
                 bool isNuovo = _currentGruppoFunzionale.Id == 0;
                 if (isNuovo)
                 {
-                    db.GruppiFunzioanli.Add(_currentGruppoFunzionale);
+                    db.GruppiFunzionali.Add(_currentGruppoFunzionale);
                 }
                 db.SaveChanges();
                 if (isNuovo)
@@ -105,7 +105,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
                 {
                     db.FunzionalitaGruppiFunzionali.RemoveRange(CurrentGruppoFunzionale.LstFunzionalita);
                     db.UtentiGruppiFunzionali.RemoveRange(CurrentGruppoFunzionale.LstUtenti);
-                    db.GruppiFunzioanli.Remove(CurrentGruppoFunzionale);
+                    db.GruppiFunzionali.Remove(CurrentGruppoFunzionale);
                     db.SaveChanges();
                     LstGruppiFunzionali.Remove(CurrentGruppoFunzionale);
                     CurrentGruppoFunzionale = null;
@@ -266,7 +266,7 @@ namespace VallaTix.WPF.ViewModel.Autorizzazioni
             {
                 if (_lstGruppiFunzionali == null)
                 {
-                    _lstGruppiFunzionali = new ObservableCollection<adm_GruppoFunzionale>(db.GruppiFunzioanli.OrderBy(x => x.NomeGruppo));
+                    _lstGruppiFunzionali = new ObservableCollection<adm_GruppoFunzionale>(db.GruppiFunzionali.OrderBy(x => x.NomeGruppo));
                 }
                 return _lstGruppiFunzionali;
             }

@@ -70,7 +70,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                     // edits.
                     if (this.CurrentItem.id == 0)
                     {
-                        DoucmentoValutazioneRischioRepository.Add(this.db, _currentItem);
+                        DocumentoValutazioneRischioRepository.Add(this.db, _currentItem);
                         if (!this.LstItems.Contains(_currentItem)) this.LstItems.Add(_currentItem);
                     }
                     this.db.SaveChanges();
@@ -96,7 +96,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                 {
                     // The row is removed from the list only after SaveChanges succeeds; if saving
                     // throws, the item stays listed and Undo in the catch drops the pending flag.
-                    DoucmentoValutazioneRischioRepository.Delete(this.db, _currentItem);
+                    DocumentoValutazioneRischioRepository.Delete(this.db, _currentItem);
                     this.db.SaveChanges();
                     this.LstItems.Remove(_currentItem);
                     this.CurrentItem = null;
@@ -137,7 +137,7 @@ namespace VallaTix.WPF.ViewModel.Sicurezza
                 // Loaded on first access from the shared context, leaving out the documents Delete
                 // has flagged; later additions and removals are applied to this collection by hand.
                 if (_lstItems == null)
-                    _lstItems = new ObservableCollection<DocumentoValutazioneRischio>(DoucmentoValutazioneRischioRepository.Get(this.db, soloAttivi:true));
+                    _lstItems = new ObservableCollection<DocumentoValutazioneRischio>(DocumentoValutazioneRischioRepository.Get(this.db, soloAttivi:true));
                 return _lstItems;
             }
         }

@@ -171,7 +171,7 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.AttivitaItems
             {
                 // Null while no activity is selected; bindings must handle a missing list.
                 if (_lstAttrezzatureAttivita == null && _parent.CurrentAttivita != null)
-                    _lstAttrezzatureAttivita = new ObservableCollection<attivita_elenco_attrezzature>(AttivitaRepository.GetAtturezzature(_db, _parent.CurrentAttivita.id));
+                    _lstAttrezzatureAttivita = new ObservableCollection<attivita_elenco_attrezzature>(AttivitaRepository.GetAttrezzature(_db, _parent.CurrentAttivita.id));
 
                 return _lstAttrezzatureAttivita;
             }

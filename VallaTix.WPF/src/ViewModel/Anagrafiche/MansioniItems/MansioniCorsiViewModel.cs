@@ -132,11 +132,11 @@ namespace VallaTix.WPF.ViewModel.Anagrafiche.MansioniItems
         {
             try
             {
-                // The new link is bound to the job role selected now through Dettagliomansione. It
+                // The new link is bound to the job role selected now through DettaglioMansione. It
                 // stays in memory until Save and has id 0.
                 CurrentItem = new mansioni_elenco_corsi()
                 {
-                    Dettagliomansione = this._parent.CurrentMansione
+                    DettaglioMansione = this._parent.CurrentMansione
                 };
             }
             catch (Exception ex)

@@ -76,7 +76,7 @@ namespace VallaTix.WPF.ViewModel.Formazione.CaricaFormazioneItems
                 {
                     evento_formazione_elenco_corsi corsoEvento = new evento_formazione_elenco_corsi()
                     {
-                        DettalioEventoFormazione = _parent.CurrentEvento,
+                        DettaglioEventoFormazione = _parent.CurrentEvento,
                         DettaglioCorso = corso
                     };
                     // The link is pending in the context until a later SaveChanges writes it.

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace VallaTix.DAL.Repository.Sicurezza
 {
-    public static class DoucmentoValutazioneRischioRepository
+    public static class DocumentoValutazioneRischioRepository
     {
         /// <summary>
         /// With soloAttivi false, soft-deleted documents are included too.
