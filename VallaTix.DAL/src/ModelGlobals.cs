@@ -27,7 +27,6 @@ namespace VallaTix.DAL
         private string _catalog;
         private string user;
         private string pwd;
-        private TELLEZAModel db;
         private SqlConnectionStringBuilder _sqlBuilder;
         private int _idDocumentoValutazioneRischioCorrente;
         private bool _docValutazioneRischioBloccato;
@@ -129,7 +128,7 @@ namespace VallaTix.DAL
                     Assembly dalAssembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().Name == "VallaTix.DAL");
                     if (dalAssembly != null)
                     {
-                        logUpdate += string.Format("Verifica delle migrations presenti nel DAL\r\n");
+                        logUpdate += "Verifica delle migrations presenti nel DAL\r\n";
                         // Every exported type whose full name contains the migrations namespace is
                         // treated as a migration, in the order reflection returns them.
                         foreach (Type type in dalAssembly.ExportedTypes.Where(x => x.FullName.Contains("VallaTix.DAL.Migrations")))
@@ -142,11 +141,11 @@ namespace VallaTix.DAL
                             string migrationName = type.FullName.Split('.').Last();
                             // Defaults to running the migration; only a matching history row turns
                             // it off.
-                            Boolean d = true;
+                            Boolean eseguiMigrazione = true;
                             using (SqlConnection conn = new SqlConnection(Instance.SqlBuilder.ToString()))
                             using (SqlCommand cmdExistsTable = new SqlCommand())
                             {
-                                logUpdate += string.Format("Check presenza tabella __MigrationHistory su database\r\n");
+                                logUpdate += "Check presenza tabella __MigrationHistory su database\r\n";
                                 // The table is checked first, because querying a missing
                                 // __MigrationHistory would throw.
                                 cmdExistsTable.CommandText = "IF OBJECT_ID (N'__MigrationHistory', N'U') IS NOT NULL SELECT 1 AS res ELSE SELECT 0 AS res;";
@@ -161,7 +160,7 @@ namespace VallaTix.DAL
                                 //esiste la table
                                 if (numResult == 1)
                                 {
-                                    logUpdate += string.Format("Tabella già presente, almeno una migrazione sul db è stata eseguita\r\n");
+                                    logUpdate += "Tabella già presente, almeno una migrazione sul db è stata eseguita\r\n";
                                     cmdExistsTable.CommandText = "select count(*) from __MigrationHistory where MigrationId like @migrationName";
                                     // Wildcards on both sides match the class name anywhere inside
                                     // MigrationId, not only as the whole id.
@@ -172,25 +171,25 @@ namespace VallaTix.DAL
                                     numResult = rdr.GetInt32(0);
                                     if (numResult == 0)
                                     {
-                                        d = true; //non l'ha ancora fatta
-                                        logUpdate += string.Format("Migrazione non trovata, da eseguire\r\n");
+                                        eseguiMigrazione = true; //non l'ha ancora fatta
+                                        logUpdate += "Migrazione non trovata, da eseguire\r\n";
                                     }
                                     else
                                     {
-                                        logUpdate += string.Format("Migrazione già effettuata\r\n");
-                                        d = false;
+                                        logUpdate += "Migrazione già effettuata\r\n";
+                                        eseguiMigrazione = false;
                                     }
                                     rdr.Close();
                                     conn.Close();
                                 }
                                 else
                                 {
-                                    logUpdate += string.Format("Tabella non presente, nessuna migrazione mai eseguita\r\n");
+                                    logUpdate += "Tabella non presente, nessuna migrazione mai eseguita\r\n";
                                 }
                                 conn.Close();
                             }
 
-                            if (d)
+                            if (eseguiMigrazione)
                             {
                                 logUpdate += string.Format("Esecuzione migrazione con nome {0}\r\n", migrationName);
                                 // Update with a target also applies any earlier pending migrations
@@ -227,11 +226,11 @@ namespace VallaTix.DAL
                 // A new GUID per run keeps file names from colliding, both locally and on the
                 // server.
                 string updateLogFile = Guid.NewGuid().ToString() + ".txt";
-                string updateLogDir = AppDomain.CurrentDomain.BaseDirectory;
-                updateLogDir += "\\" + updateLogFile;
-                if (File.Exists(updateLogDir)) File.Delete(updateLogDir);
+                string updateLogPath = AppDomain.CurrentDomain.BaseDirectory;
+                updateLogPath += "\\" + updateLogFile;
+                if (File.Exists(updateLogPath)) File.Delete(updateLogPath);
 
-                StreamWriter sw = new StreamWriter(updateLogDir);
+                StreamWriter sw = new StreamWriter(updateLogPath);
                 string nomePdc = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
                 sw.WriteLine("Utente: " + nomePdc);
                 sw.WriteLine("Data: " + DateTime.Now.ToLongDateString());
@@ -241,7 +240,7 @@ namespace VallaTix.DAL
                 FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://logs.example/Log/" + updateLogFile);
                 request.Method = WebRequestMethods.Ftp.UploadFile;
                 request.Credentials = new NetworkCredential("<FTP_USER>", "<FTP_PASSWORD>");
-                StreamReader sourceStream = new StreamReader(updateLogDir);
+                StreamReader sourceStream = new StreamReader(updateLogPath);
                 // The text is re-encoded as UTF-8 so that ContentLength matches the bytes actually
                 // written.
                 byte[] fileContents = Encoding.UTF8.GetBytes(sourceStream.ReadToEnd());
@@ -287,9 +286,9 @@ namespace VallaTix.DAL
             set
             {
                 _idDocumentoValutazioneRischioCorrente = value;
-                foreach (var wp in _lstSubscribers)
+                foreach (var subscriber in _lstSubscribers)
                 {
-                    wp.DocumentoRischioChanged();
+                    subscriber.DocumentoRischioChanged();
                 }
             }
         }

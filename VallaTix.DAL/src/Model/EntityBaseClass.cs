@@ -17,21 +17,20 @@ namespace VallaTix.DAL.Model
             var handler = PropertyChanged;
             if (handler != null)
             {
-                var e = new PropertyChangedEventArgs(propertyName);
-                handler(this, e);
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 
         protected void ShowInfo(string messageText)
         {
             MessageBox.Show(messageText, "Informazione", MessageBoxButton.OK,
-                MessageBoxImage.Asterisk);
+                MessageBoxImage.Information);
         }
 
         protected void ShowError(string messageText)
         {
             MessageBox.Show(messageText, "Errore", MessageBoxButton.OK,
-                MessageBoxImage.Hand);
+                MessageBoxImage.Error);
         }
 
         /// <summary>
@@ -47,8 +46,7 @@ namespace VallaTix.DAL.Model
         protected MessageBoxResult AskQuestion(string questionText)
         {
             // With YesNo buttons the result is Yes or No.
-            var r = MessageBox.Show(questionText, "Conferma", MessageBoxButton.YesNo, MessageBoxImage.Question);
-            return r;
+            return MessageBox.Show(questionText, "Conferma", MessageBoxButton.YesNo, MessageBoxImage.Question);
         }
     }
 }

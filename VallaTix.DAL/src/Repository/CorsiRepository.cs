@@ -8,8 +8,8 @@ namespace VallaTix.DAL.Repository
     {
         public static IList<corsi> Get(TELLEZAModel db)
         {
-            // Soft-deleted courses are excluded; a null IsDeleted counts as not deleted.
-            return db.Corsi.Where(x => x.IsDeleted == false || x.IsDeleted == null).OrderBy(x => x.nome).ToList();
+            // Soft-deleted courses are excluded.
+            return db.Corsi.Where(x => x.IsDeleted == false).OrderBy(x => x.nome).ToList();
         }
 
         public static void Add(TELLEZAModel db, corsi item) { db.Corsi.Add(item); }

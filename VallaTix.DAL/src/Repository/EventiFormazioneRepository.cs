@@ -389,11 +389,9 @@ namespace VallaTix.DAL.Repository
 
             // Passing dipendentiFiltro limits the Dipendenti column to the selected employees, or
             // lists all when none are selected.
-            IList<DatiCorsoEffettuato> lstRit = ConvertiEventi((from e in lstEventi
-                                                                where !e.DaEliminare
-                                                                select e), true, dipendentiFiltro);
-
-            return lstRit;
+            return ConvertiEventi((from e in lstEventi
+                                   where !e.DaEliminare
+                                   select e), true, dipendentiFiltro);
         }
 
         /// <summary>

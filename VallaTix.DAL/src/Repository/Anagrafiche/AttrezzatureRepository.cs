@@ -32,12 +32,12 @@ namespace VallaTix.DAL.Repository.Anagrafiche {
         /// <summary>
         /// The course link is only staged. It is written when the caller saves db.
         /// </summary>
-        public static void AggiungiCorso(TELLEZAModel db, attrezzature_elenco_corsi _currentCorsoAssociato) {
-            db.AttrezzatureElencoCorsi.Add(_currentCorsoAssociato);
+        public static void AggiungiCorso(TELLEZAModel db, attrezzature_elenco_corsi item) {
+            db.AttrezzatureElencoCorsi.Add(item);
         }
 
-        public static void RimuoviCorso(TELLEZAModel db, attrezzature_elenco_corsi _currentCorsoAssociato) {
-            db.AttrezzatureElencoCorsi.Remove(_currentCorsoAssociato);
+        public static void RimuoviCorso(TELLEZAModel db, attrezzature_elenco_corsi item) {
+            db.AttrezzatureElencoCorsi.Remove(item);
         }
     }
 }
